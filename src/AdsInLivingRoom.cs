@@ -1,7 +1,5 @@
-using GameData;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using LootSystem;
 
 public class AdsInLivingRoom : BaseInteractiveObj
 {

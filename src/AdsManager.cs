@@ -153,7 +153,7 @@ public class AdsManager : MonoBehaviour
 
     public bool IsAdsAvailable( AdsType adsType )
     {
-        if( adsType == AdsType.REWARDED )
+        if( adsType == AdsType.Rewarded )
         {
             return RewardBasedVideoAd.Instance.IsLoaded();
         }
@@ -175,7 +175,7 @@ public class AdsManager : MonoBehaviour
             m_videoAdsRewardedDelegate = rewardedDelegate;
             m_videoAdsDeclinedDelegate = declinedDelegate;
 
-            if( adsType == AdsType.REWARDED )
+            if( adsType == AdsType.Rewarded )
             {
                 RewardBasedVideoAd.Instance.Show();
             }

@@ -76,7 +76,7 @@ public class CameraShake : MonoBehaviour
             m_shakeDuration = Mathf.Lerp(m_shakeDuration, 0, Time.deltaTime);
 
             // update camera position
-            if (m_mode == ShakingMode.Rotate)
+            if (m_mode == ShakingMode.Rotation)
             {
                 transform.localRotation = Quaternion.Euler(randomAmount);
             }
@@ -91,7 +91,7 @@ public class CameraShake : MonoBehaviour
         }
 
         // Rotation or local offset is set back to its rest value once the shake ends.
-        if (m_mode == ShakingMode.Rotate)
+        if (m_mode == ShakingMode.Rotation)
         {
             transform.localRotation = Quaternion.identity;
         }

@@ -1,8 +1,6 @@
 using System;
-using GameData;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using LootSystem;
 
 public class ChestInLivingRoom : Chest
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LootSystem;
 
 public class HPPortion : BaseInteractiveObj
 {

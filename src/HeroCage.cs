@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System.Linq;
-using GameData;
 
 /// <summary>
 /// Cage holding another hero; when opened the player's hero fades out and the caged hero is spawned

@@ -10,7 +10,7 @@ public class LootItemConfig_Shadow : LootItemConfig
 		var player = GameStats.m_playerController;
 		player.m_trail.SetActive(false);
 		// 1.0 restores the neutral speed factor in the loot-items slot.
-		player.SpeedEffectorFlags[(int)SpeedEffectorIndex.LootItems] = 1.0f;
+		player.SpeedEffectorFlags[(int)SpeedEffectorType.ShadowLootItem] = 1.0f;
 		player.IsUnhurtable = false;
 	}
 
@@ -18,7 +18,7 @@ public class LootItemConfig_Shadow : LootItemConfig
 	{
 		var player = GameStats.m_playerController;
 		player.m_trail.SetActive(true);
-		player.SpeedEffectorFlags[(int)SpeedEffectorIndex.LootItems] = m_boostSpeed;
+		player.SpeedEffectorFlags[(int)SpeedEffectorType.ShadowLootItem] = m_boostSpeed;
 		player.IsUnhurtable = true;
 	}
 }

@@ -152,7 +152,7 @@ public class MainMenu : MonoBehaviour
 
     /// <summary>
     /// Fills the cloud panel, then the local panel, reusing one list. The default levels here (0
-    /// for IAP heroes, -1 otherwise) must match those used in upload and download, so missing keys
+    /// for free heroes, -1 otherwise) must match those used in upload and download, so missing keys
     /// read the same on both sides.
     /// </summary>
     private void UpdateSavePanels()
@@ -165,7 +165,7 @@ public class MainMenu : MonoBehaviour
             // Adds one slot per hero so the second loop can index into the list.
             heroLevels.Add(-1);
             HeroConfig heroCfg = m_heroesList.heroList[i];
-            int defaultLvl = (heroCfg.purchaseType == PurchaseTypes.eType.eIAP) ? 0 : -1;
+            int defaultLvl = (heroCfg.purchaseType == HeroPurchaseType.Free) ? 0 : -1;
             heroLevels[i] = CloudSave.Instance.GetInt(GameStorage.HeroLevelKey(i), defaultLvl);
         }
         m_cloudPanel.SetData(gems, heroLevels);
@@ -174,7 +174,7 @@ public class MainMenu : MonoBehaviour
         for (var i = 0; i < heroCount; i++)
         {
             HeroConfig heroCfg = m_heroesList.heroList[i];
-            int defaultLvl = (heroCfg.purchaseType == PurchaseTypes.eType.eIAP) ? 0 : -1;
+            int defaultLvl = (heroCfg.purchaseType == HeroPurchaseType.Free) ? 0 : -1;
             heroLevels[i] = PlayerPrefs.GetInt(GameStorage.HeroLevelKey(i), defaultLvl);
         }
         m_localPanel.SetData(gems, heroLevels);
@@ -320,7 +320,7 @@ public class MainMenu : MonoBehaviour
         for (int i = 0; i < heroCount; i++)
         {
             HeroConfig heroCfg = m_heroesList.heroList[i];
-            int defaultLvl = (heroCfg.purchaseType == PurchaseTypes.eType.eIAP) ? 0 : -1;
+            int defaultLvl = (heroCfg.purchaseType == HeroPurchaseType.Free) ? 0 : -1;
             GetSaveFromLocal(properties, GameStorage.HeroLevelKey(i), defaultLvl);
         }
 
@@ -365,7 +365,7 @@ public class MainMenu : MonoBehaviour
         for (int i = 0; i < heroCount; i++)
         {
             HeroConfig heroCfg = m_heroesList.heroList[i];
-            int defaultLvl = (heroCfg.purchaseType == PurchaseTypes.eType.eIAP) ? 0 : -1;
+            int defaultLvl = (heroCfg.purchaseType == HeroPurchaseType.Free) ? 0 : -1;
             GetSaveFromCloud(GameStorage.HeroLevelKey(i), defaultLvl);
         }
         GetSaveFromCloud(GameStorage.KEY_GEMS, 0);

@@ -68,7 +68,7 @@ public class ShopItem_ADS : ShopItem
                 PlayerPrefs.SetInt(GameStorage.KEY_REMAINED_WATCH_AD_IN_SHOP, remainedWatchAd);
 
                 UpdateUI();
-            });
+            }, null);
         }
     }
 
