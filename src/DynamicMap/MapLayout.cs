@@ -285,9 +285,8 @@ namespace DynamicMap
 		{
 			if (iW >= 0 && iW < Width && iH >= 0 && iH < Height)
 			{
-				// Only the lowest type bit is read, so the result is None or Normal; e.g. Boss (3)
-				// reads as Normal, Shop (4) as None.
-				return (RoomTypes)((m_data[iH, iW].roomType >> 16) & 1);
+				// The whole type digit above the gate bits is read, e.g. Boss (3) or Shop (4).
+				return (RoomTypes)((m_data[iH, iW].roomType >> 16) & 0xF);
 			}
 
 			// Out of range reports Normal, unlike HasRoom, which reports false.

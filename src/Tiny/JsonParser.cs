@@ -7,8 +7,8 @@ namespace Tiny
 {
     /// <summary>
     /// Recursive parser producing Dictionary&lt;string, object&gt; for objects and
-    /// List&lt;object&gt; for arrays. Every scalar comes back as text, so 12 becomes "12" and null
-    /// becomes "null", and typed conversion is left to JsonMapper.
+    /// List&lt;object&gt; for arrays. Every scalar comes back as text, so 12 becomes "12" (null stays
+    /// null), and typed conversion is left to JsonMapper.
     /// </summary>
     public class JsonParser
     {
@@ -38,9 +38,9 @@ namespace Tiny
             switch (tokenType)
             {
                 case TokenType.BraceOpen:
-                    return ParseObject(json, iStart);
+                    return ParseObject(json, iStart, out _);
                 case TokenType.SqureOpen:
-                    return ParseArray(json, iStart);
+                    return ParseArray(json, iStart, out _);
                 default:
                     int nLen;
                     string lit = JsonReader.ReadLiteral(json, iStart, tokenType, out nLen);
@@ -52,8 +52,9 @@ namespace Tiny
         /// iStart must point at '{'. A repeated key overwrites the earlier one, since values are
         /// stored through the indexer.
         /// </summary>
-        static Dictionary<string, object> ParseObject(string json, int iStart)
+        static Dictionary<string, object> ParseObject(string json, int iStart, out int nTotalLen)
         {
+            int iBegin = iStart;
             Dictionary<string, object> table = new Dictionary<string, object>();
 
             TokenType token;
@@ -65,6 +66,7 @@ namespace Tiny
             string propertyName;
             while (true)
             {
+                iStart = ReadSpace(json, iStart);
                 token = JsonReader.PeekTokenType(json, iStart);
                 // None means an unrecognized character. The error is logged and the members read
                 // so far are returned rather than throwing.
@@ -94,20 +96,20 @@ namespace Tiny
                 string propertyValue = JsonReader.ReadMapKey(json, iStart, out nLen);
                 propertyName = propertyValue.Substring(1, propertyValue.Length - 2);
                 iStart += nLen;     // read: property name
-                // Whitespace is skipped only after the key and after the colon. A space before a
-                // key, comma or closing brace is not skipped and ends the loop as incomplete.
+                // Whitespace is skipped before each member and around the colon.
                 iStart = ReadSpace(json, iStart);
                 token = JsonReader.ReadTokenType(json, iStart, out nLen);
                 iStart += nLen;  //read :
                 iStart = ReadSpace(json, iStart);
+                token = JsonReader.PeekTokenType(json, iStart);
                 switch (token)
                 {
                     case TokenType.BraceOpen:
-                        Dictionary<string, object> nestedObj = ParseObject(json, iStart);
+                        Dictionary<string, object> nestedObj = ParseObject(json, iStart, out nLen);
                         table[propertyName] = nestedObj;
                         break;
                     case TokenType.SqureOpen:
-                        List<object> arr = ParseArray(json, iStart);
+                        List<object> arr = ParseArray(json, iStart, out nLen);
                         table[propertyName] = arr;
                         break;
                     default:
@@ -118,6 +120,7 @@ namespace Tiny
 
                 iStart += nLen;     // read: property value
             }
+            nTotalLen = iStart - iBegin;
             return table;
         }
 
@@ -125,8 +128,9 @@ namespace Tiny
         /// iStart must point at '['. Elements are added in order, and nested objects and arrays
         /// recurse.
         /// </summary>
-        static List<object> ParseArray(string json, int iStart)
+        static List<object> ParseArray(string json, int iStart, out int nTotalLen)
         {
+            int iBegin = iStart;
             List<object> lst = new List<object>();
 
             TokenType tokenType;
@@ -137,6 +141,7 @@ namespace Tiny
 
             while (true)
             {
+                iStart = ReadSpace(json, iStart);
                 tokenType = JsonReader.PeekTokenType(json, iStart);
                 // As in objects, an unrecognized character logs an error and returns the elements
                 // read so far.
@@ -162,11 +167,11 @@ namespace Tiny
                 switch (tokenType)
                 {
                     case TokenType.BraceOpen:
-                        Dictionary<string, object> nestedObj = ParseObject(json, iStart);
+                        Dictionary<string, object> nestedObj = ParseObject(json, iStart, out nLen);
                         lst.Add(nestedObj);
                         break;
                     case TokenType.SqureOpen:
-                        List<object> nestedLst = ParseArray(json, iStart);
+                        List<object> nestedLst = ParseArray(json, iStart, out nLen);
                         lst.Add(nestedLst);
                         break;
                     default:
@@ -177,13 +182,13 @@ namespace Tiny
 
                 iStart += nLen;     // read: an array element
             }
+            nTotalLen = iStart - iBegin;
             return lst;
         }
     }
 
     /// <summary>
-    /// None marks a character the reader does not recognize, including '-', so a negative number
-    /// does not start a token.
+    /// None marks a character the reader does not recognize; '-' starts a number (Integer).
     /// </summary>
     public enum TokenType
     {
@@ -230,7 +235,7 @@ namespace Tiny
                 case ',': return TokenType.Comma;
                 case '"': return TokenType.String;
                 default:
-                    if (isDigit(c) || c == '0')
+                    if (isDigit(c) || c == '-')
                         return TokenType.Integer;
                     // Letters that do not begin null, true or false fall through to None.
                     if (isAlpha(c))
@@ -327,9 +332,9 @@ namespace Tiny
                             if (json[i] == '"' && !preIsSlash)
                                 break;
 
-                            preIsSlash = json[i] == '\\';   // \\, not \"
+                            preIsSlash = json[i] == '\\' && !preIsSlash;   // \\, not \"
                         }
-                        nLen = i - kStart + 1;     // include last '"'
+                        nLen = i - iStart + 1;     // include both '"'
 
                         // The quotes are not part of the result and escapes are not decoded: \n
                         // stays a backslash followed by 'n'.
@@ -339,11 +344,11 @@ namespace Tiny
                     {
                         ReadTokenType(json, iStart, out nLen);
                         int kStart = iStart;
-                        // Reads consecutive digits from iStart, so "42," gives "42" with nLen 2.
+                        // Reads the number's characters (sign, digits, dot, exponent), so "42," gives "42".
                         int k = iStart + 1;
                         for (; k < json.Length; ++k)
                         {
-                            if (!isDigit(json[k]))
+                            if (!isDigit(json[k]) && ".eE+-".IndexOf(json[k]) < 0)
                                 break;
                         }
                         nLen = k - kStart;
@@ -385,7 +390,7 @@ namespace Tiny
                     return "false";
                 case TokenType.Null:
                     nLen = 4;
-                    return "null";
+                    return null;
             }
 
             return null;

@@ -1,0 +1,189 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Small helpers the scene builders share: plain objects, UI pieces, animators, assets, blank art and
+/// prefabs. Builders usually make a root, SetActive(false) it, wire everything, then activate it, so
+/// Awake runs with the fields already set (as in a loaded scene).
+/// </summary>
+public static class SceneKit
+{
+    /// <summary>A GameObject under parent (local position kept at zero) with the given components.</summary>
+    public static GameObject Make(string name, Transform parent, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent, false);
+        }
+        foreach (Type t in components)
+        {
+            go.AddComponent(t);
+        }
+        return go;
+    }
+
+    /// <summary>Like Make, but the object starts inactive (its components wake when it is activated).</summary>
+    public static GameObject MakeOff(string name, Transform parent, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent, false);
+        }
+        foreach (Type t in components)
+        {
+            go.AddComponent(t);
+        }
+        return go;
+    }
+
+    /// <summary>A root prefab asset: inert, never found, kept across scene loads; Instantiate gives active copies.</summary>
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.isPrefabAsset = true;
+        foreach (Type t in components)
+        {
+            go.AddComponent(t);
+        }
+        return go;
+    }
+
+    /// <summary>A UI object: RectTransform plus the given components.</summary>
+    public static GameObject MakeUI(string name, Transform parent, params Type[] components)
+    {
+        GameObject go = Make(name, parent, typeof(RectTransform));
+        foreach (Type t in components)
+        {
+            go.AddComponent(t);
+        }
+        return go;
+    }
+
+    /// <summary>A button named NAME (RectTransform, Image, Button, child Text "Text" showing the name).</summary>
+    public static Button MakeButton(string name, Transform parent, UnityAction onClick)
+    {
+        GameObject go = MakeUI(name, parent, typeof(Image), typeof(Button));
+        Button btn = go.GetComponent<Button>();
+        btn.targetGraphic = go.GetComponent<Image>();
+        MakeText("Text", go.transform, name);
+        if (onClick != null)
+        {
+            btn.onClick.AddListener(onClick);
+        }
+        return btn;
+    }
+
+    public static Text MakeText(string name, Transform parent, string text)
+    {
+        Text t = MakeUI(name, parent, typeof(Text)).GetComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    public static Image MakeImage(string name, Transform parent, Sprite sprite = null)
+    {
+        Image img = MakeUI(name, parent, typeof(Image)).GetComponent<Image>();
+        img.sprite = sprite;
+        return img;
+    }
+
+    public static Slider MakeSlider(string name, Transform parent, float min = 0f, float max = 1f, float value = 1f)
+    {
+        Slider s = MakeUI(name, parent, typeof(Slider)).GetComponent<Slider>();
+        s.minValue = min;
+        s.maxValue = max;
+        s.SetValueWithoutNotify(value);
+        return s;
+    }
+
+    public static Dropdown MakeDropdown(string name, Transform parent, params string[] options)
+    {
+        Dropdown d = MakeUI(name, parent, typeof(Image), typeof(Dropdown)).GetComponent<Dropdown>();
+        d.captionText = MakeText("Label", d.transform, "");
+        d.AddOptions(new System.Collections.Generic.List<string>(options));
+        return d;
+    }
+
+    public static InputField MakeInput(string name, Transform parent)
+    {
+        InputField f = MakeUI(name, parent, typeof(Image), typeof(InputField)).GetComponent<InputField>();
+        f.textComponent = MakeText("Text", f.transform, "");
+        return f;
+    }
+
+    /// <summary>Adds (or reuses) an Animator on go and declares the given trigger parameters.</summary>
+    public static Animator MakeAnimator(GameObject go, params string[] triggers)
+    {
+        Animator a = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
+        return Params(a, AnimatorControllerParameterType.Trigger, triggers);
+    }
+
+    /// <summary>Declares parameters of one type (Bool, Float, Int, Trigger) on an animator.</summary>
+    public static Animator Params(Animator a, AnimatorControllerParameterType type, params string[] names)
+    {
+        foreach (string n in names)
+        {
+            a.AddParameter(n, type);
+        }
+        return a;
+    }
+
+    /// <summary>A config asset: CreateInstance and name.</summary>
+    public static T Asset<T>(string name) where T : ScriptableObject
+    {
+        T asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        return asset;
+    }
+
+    public static Texture2D Blank(int w, int h)
+    {
+        return new Texture2D(w, h);
+    }
+
+    public static Sprite BlankSprite()
+    {
+        return Sprite.Create(Blank(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+    }
+
+    /// <summary>A short silent audio clip.</summary>
+    public static AudioClip Clip(string name)
+    {
+        return AudioClip.Create(name, 4410, 1, 44100, false);
+    }
+
+    /// <summary>Sets a field by name (public, private or inherited), for serialized fields builders can't reach.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>Reads a field by name (public, private or inherited).</summary>
+    public static T Get<T>(object target, string field)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                return (T)f.GetValue(target);
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+}

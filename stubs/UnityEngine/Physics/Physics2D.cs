@@ -1,0 +1,446 @@
+// Stand-in for UnityEngine's Physics2D: a small world of axis-aligned boxes and circles. Simulate(step) moves the
+// rigidbodies (gravity, forces, drag; dynamic bodies stop at solid colliders, per axis), then tracks touching
+// collider pairs and sends OnTriggerEnter2D/Exit2D and OnCollisionEnter2D/Exit2D; Raycast, CircleCastAll and
+// OverlapCircleAll query the same shapes.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static partial class Physics2D
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+        /// <summary>Shapes closer than this count as touching (Unity's default contact offset).</summary>
+        const float ContactOffset = 0.01f;
+
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        public static bool queriesHitTriggers = true;
+
+        /// <summary>A world-space shape: a box (centre, half extents) or a circle (centre, radius in h.x).</summary>
+        internal struct Shape
+        {
+            public bool circle;
+            public Vector2 c, h;
+            public static Shape Box(Vector2 c, Vector2 h) => new Shape { c = c, h = h };
+            public static Shape Circle(Vector2 c, float r) => new Shape { circle = true, c = c, h = new Vector2(r, r) };
+            public Shape Moved(Vector2 d) { Shape s = this; s.c += d; return s; }
+        }
+
+        class Contact
+        {
+            public Collider2D a, b;
+            public Rigidbody2D rbA, rbB;
+            public bool trigger;
+        }
+
+        static readonly List<Collider2D> s_colliders = new List<Collider2D>();
+        static readonly List<Rigidbody2D> s_bodies = new List<Rigidbody2D>();
+        static readonly Dictionary<Collider2D, int> s_ids = new Dictionary<Collider2D, int>(ReferenceEqualityComparer.Instance);
+        static readonly List<Collider2D> s_active = new List<Collider2D>();
+        static readonly Dictionary<Collider2D, Rigidbody2D> s_rb = new Dictionary<Collider2D, Rigidbody2D>(ReferenceEqualityComparer.Instance);
+        static Dictionary<long, Contact> s_contacts = new Dictionary<long, Contact>();
+        static Dictionary<long, Contact> s_touching = new Dictionary<long, Contact>();
+        static readonly List<Shape> s_shapesA = new List<Shape>(), s_shapesB = new List<Shape>();
+        static int s_nextId;
+
+        static Physics2D() { EngineLoop.OnReset += ResetWorld; }
+
+        internal static void Register(Collider2D c) { s_colliders.Add(c); s_ids[c] = ++s_nextId; }
+        internal static void Register(Rigidbody2D b) { s_bodies.Add(b); }
+
+        /// <summary>Forgets every collider, body and contact (for a fresh world after everything is destroyed).</summary>
+        public static void ResetWorld()
+        {
+            s_colliders.Clear(); s_bodies.Clear(); s_ids.Clear(); s_active.Clear(); s_rb.Clear();
+            s_contacts.Clear(); s_touching.Clear();
+        }
+
+        static bool IsLive(Collider2D c)
+        {
+            if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) return false;
+            Rigidbody2D rb = c.attachedRigidbody;
+            return rb == null || rb.simulated;
+        }
+
+        public static bool Simulate(float step)
+        {
+            if (step <= 0f) return false;
+            s_colliders.RemoveAll(c => { if (c != null) return false; s_ids.Remove(c); return true; });
+            s_bodies.RemoveAll(b => b == null);
+            s_active.Clear();
+            s_rb.Clear();
+            foreach (Collider2D c in s_colliders)
+            {
+                if (!IsLive(c)) continue;
+                s_active.Add(c);
+                s_rb[c] = c.attachedRigidbody;
+            }
+            foreach (Rigidbody2D body in s_bodies)
+            {
+                if (body.simulated && body.gameObject.activeInHierarchy) Move(body, step);
+            }
+            UpdateContacts();
+            return true;
+        }
+
+        // ---- bodies ----
+
+        static void Move(Rigidbody2D body, float dt)
+        {
+            Vector2 delta;
+            if (body.bodyType == RigidbodyType2D.Static)
+            {
+                body.m_force = Vector2.zero;
+                body.m_movePosition = null;
+                return;
+            }
+            if (body.bodyType == RigidbodyType2D.Dynamic)
+            {
+                body.velocity += (gravity * body.gravityScale + body.m_force / body.mass) * dt;
+                body.velocity *= 1f / (1f + dt * body.drag);
+                body.angularVelocity *= 1f / (1f + dt * body.angularDrag);
+            }
+            body.m_force = Vector2.zero;
+            if (body.angularVelocity != 0f) body.rotation += body.angularVelocity * dt;
+
+            delta = body.velocity * dt;
+            if (body.m_movePosition.HasValue)
+            {
+                delta = body.m_movePosition.Value - body.position;
+                body.m_movePosition = null;
+            }
+            body.m_impactVelocity = body.velocity;
+            if (delta.x == 0f && delta.y == 0f) return;
+            if (body.bodyType == RigidbodyType2D.Kinematic)
+            {
+                body.position += delta;
+                return;
+            }
+            if (MoveAxis(body, new Vector2(delta.x, 0f))) body.velocity = new Vector2(0f, body.velocity.y);
+            if (MoveAxis(body, new Vector2(0f, delta.y))) body.velocity = new Vector2(body.velocity.x, 0f);
+        }
+
+        /// <summary>Moves a dynamic body by d, stopping where its solid shapes would enter another solid. True if stopped.</summary>
+        static bool MoveAxis(Rigidbody2D body, Vector2 d)
+        {
+            if (d.x == 0f && d.y == 0f) return false;
+            List<Shape> own = s_shapesA, obstacles = s_shapesB;
+            own.Clear();
+            obstacles.Clear();
+            foreach (Collider2D c in s_active)
+            {
+                if (!c.isTrigger && s_rb[c] == body) c.GetShapes(Vector2.zero, Vector2.zero, own);
+            }
+            if (own.Count == 0)
+            {
+                body.position += d;
+                return false;
+            }
+            Vector2 min = own[0].c - own[0].h, max = own[0].c + own[0].h;
+            foreach (Shape s in own)
+            {
+                min = Vector2.Min(min, s.c - s.h);
+                max = Vector2.Max(max, s.c + s.h);
+            }
+            Vector2 rmin = Vector2.Min(min, min + d), rmax = Vector2.Max(max, max + d);
+            foreach (Collider2D c in s_active)
+            {
+                if (c.isTrigger || s_rb[c] == body || !c.GetAabb(out Vector2 cmin, out Vector2 cmax)) continue;
+                if (!Intersects(rmin, rmax, cmin, cmax)) continue;
+                int start = obstacles.Count;
+                c.GetShapes(rmin, rmax, obstacles);
+                // Shapes already overlapped at the start don't block, so a body can leave them.
+                for (int i = obstacles.Count - 1; i >= start; i--)
+                {
+                    if (Blocks(own, Vector2.zero, obstacles[i])) obstacles.RemoveAt(i);
+                }
+            }
+            if (!AnyBlocks(own, d, obstacles))
+            {
+                body.position += d;
+                return false;
+            }
+            float lo = 0f, hi = 1f;
+            for (int i = 0; i < 14; i++)
+            {
+                float mid = (lo + hi) * 0.5f;
+                if (AnyBlocks(own, d * mid, obstacles)) hi = mid;
+                else lo = mid;
+            }
+            if (lo > 0f) body.position += d * lo;
+            return true;
+        }
+
+        static bool AnyBlocks(List<Shape> own, Vector2 d, List<Shape> obstacles)
+        {
+            foreach (Shape o in obstacles)
+            {
+                if (Blocks(own, d, o)) return true;
+            }
+            return false;
+        }
+
+        static bool Blocks(List<Shape> own, Vector2 d, Shape o)
+        {
+            foreach (Shape s in own)
+            {
+                if (Separation(s.Moved(d), o) < 0f) return true;
+            }
+            return false;
+        }
+
+        // ---- contacts and messages ----
+
+        static void UpdateContacts()
+        {
+            s_touching.Clear();
+            var events = new List<(Contact, bool enter, Vector2 point, Vector2 normal)>();
+            foreach (Collider2D a in s_active)
+            {
+                Rigidbody2D rbA = s_rb[a];
+                if (rbA == null || rbA.bodyType == RigidbodyType2D.Static || !a.GetAabb(out Vector2 amin, out Vector2 amax)) continue;
+                Vector2 pad = new Vector2(ContactOffset, ContactOffset);
+                amin -= pad;
+                amax += pad;
+                foreach (Collider2D b in s_active)
+                {
+                    if (ReferenceEquals(a, b)) continue;
+                    Rigidbody2D rbB = s_rb[b];
+                    bool bMoving = rbB != null && rbB.bodyType != RigidbodyType2D.Static;
+                    if (bMoving && s_ids[b] < s_ids[a]) continue;
+                    if (rbB == rbA) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!trigger && rbA.bodyType != RigidbodyType2D.Dynamic && (rbB == null || rbB.bodyType != RigidbodyType2D.Dynamic)) continue;
+                    if (!b.GetAabb(out Vector2 bmin, out Vector2 bmax) || !Intersects(amin, amax, bmin, bmax)) continue;
+                    if (!Touch(a, b, amin, amax, bmin, bmax, out Vector2 point, out Vector2 normal)) continue;
+                    long key = PairKey(a, b);
+                    var contact = new Contact { a = a, b = b, rbA = rbA, rbB = rbB, trigger = trigger };
+                    s_touching[key] = contact;
+                    if (!s_contacts.ContainsKey(key)) events.Add((contact, true, point, normal));
+                }
+            }
+            foreach (var pair in s_contacts)
+            {
+                // Pairs that stopped touching, incl. a collider disabled, deactivated or destroyed
+                // (Unity 2D's default callbacksOnDisable).
+                if (!s_touching.ContainsKey(pair.Key)) events.Add((pair.Value, false, Vector2.zero, Vector2.zero));
+            }
+            var old = s_contacts;
+            s_contacts = s_touching;
+            s_touching = old;
+            foreach (var e in events) Deliver(e.Item1, e.enter, e.point, e.normal);
+        }
+
+        static long PairKey(Collider2D a, Collider2D b)
+        {
+            long ia = s_ids[a], ib = s_ids[b];
+            return ia < ib ? (ia << 32) | ib : (ib << 32) | ia;
+        }
+
+        static bool Touch(Collider2D a, Collider2D b, Vector2 amin, Vector2 amax, Vector2 bmin, Vector2 bmax, out Vector2 point, out Vector2 normal)
+        {
+            List<Shape> sa = s_shapesA, sb = s_shapesB;
+            sa.Clear();
+            sb.Clear();
+            a.GetShapes(bmin, bmax, sa);
+            b.GetShapes(amin, amax, sb);
+            float best = float.MaxValue;
+            Shape bestA = default, bestB = default;
+            foreach (Shape x in sa)
+            {
+                foreach (Shape y in sb)
+                {
+                    float sep = Separation(x, y);
+                    if (sep < best) { best = sep; bestA = x; bestB = y; }
+                }
+            }
+            point = ClosestPoint(bestB, bestA.c);
+            normal = NormalFrom(bestB, bestA);
+            return best <= ContactOffset;
+        }
+
+        static void Deliver(Contact c, bool enter, Vector2 point, Vector2 normal)
+        {
+            if (c.trigger)
+            {
+                string msg = enter ? "OnTriggerEnter2D" : "OnTriggerExit2D";
+                Send(c.a, c.rbA, msg, c.b);
+                Send(c.b, c.rbB, msg, c.a);
+                return;
+            }
+            string name = enter ? "OnCollisionEnter2D" : "OnCollisionExit2D";
+            Vector2 va = c.rbA != null ? c.rbA.m_impactVelocity : Vector2.zero, vb = c.rbB != null ? c.rbB.m_impactVelocity : Vector2.zero;
+            Send(c.a, c.rbA, name, MakeCollision(c.a, c.b, vb - va, enter, point, normal));
+            Send(c.b, c.rbB, name, MakeCollision(c.b, c.a, va - vb, enter, point, -normal));
+        }
+
+        static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 relVel, bool withContact, Vector2 point, Vector2 normal)
+        {
+            var col = new Collision2D { collider = other, otherCollider = self, relativeVelocity = relVel };
+            if (withContact)
+            {
+                col.m_contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self, relativeVelocity = relVel } };
+            }
+            return col;
+        }
+
+        /// <summary>Sends to the collider's object and, for a child collider, to its rigidbody's object too.</summary>
+        static void Send(Collider2D self, Rigidbody2D rb, string message, object arg)
+        {
+            if (ReferenceEquals(self, null)) return;
+            GameObject go = self.gameObject;
+            if (go != null) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            if (rb != null && rb.gameObject != null && !ReferenceEquals(rb.gameObject, go))
+                rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+        }
+
+        // ---- queries ----
+
+        static bool Eligible(Collider2D c, int layerMask) =>
+            IsLive(c) && (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger);
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            List<RaycastHit2D> hits = Cast(origin, 0f, direction, distance, layerMask);
+            return hits.Count > 0 ? hits[0] : default;
+        }
+
+        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
+            Cast(origin, radius, direction, distance, layerMask).ToArray();
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        {
+            var result = new List<Collider2D>();
+            Shape circle = Shape.Circle(point, radius);
+            Vector2 min = point - new Vector2(radius, radius), max = point + new Vector2(radius, radius);
+            foreach (Collider2D c in s_colliders.ToArray())
+            {
+                if (!Eligible(c, layerMask) || !c.GetAabb(out Vector2 cmin, out Vector2 cmax) || !Intersects(min, max, cmin, cmax)) continue;
+                s_shapesA.Clear();
+                c.GetShapes(min, max, s_shapesA);
+                foreach (Shape s in s_shapesA)
+                {
+                    if (Separation(circle, s) <= 0f) { result.Add(c); break; }
+                }
+            }
+            return result.ToArray();
+        }
+
+        /// <summary>Sweeps a circle (radius 0: a ray); the nearest hit per collider, sorted by distance.</summary>
+        static List<RaycastHit2D> Cast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
+        {
+            var hits = new List<RaycastHit2D>();
+            Vector2 d = direction.normalized;
+            float maxD = float.IsPositiveInfinity(distance) ? 100000f : Mathf.Max(0f, distance);
+            Vector2 end = origin + d * maxD, pad = new Vector2(radius, radius);
+            Vector2 min = Vector2.Min(origin, end) - pad, max = Vector2.Max(origin, end) + pad;
+            foreach (Collider2D c in s_colliders.ToArray())
+            {
+                if (!Eligible(c, layerMask) || !c.GetAabb(out Vector2 cmin, out Vector2 cmax) || !Intersects(min, max, cmin, cmax)) continue;
+                s_shapesA.Clear();
+                c.GetShapes(Vector2.Max(min, cmin), Vector2.Min(max, cmax), s_shapesA);
+                float best = float.MaxValue;
+                Shape hitShape = default;
+                foreach (Shape s in s_shapesA)
+                {
+                    float t = SweepHit(origin, d, radius, s, maxD);
+                    if (t >= 0f && t < best) { best = t; hitShape = s; }
+                }
+                if (best == float.MaxValue) continue;
+                Vector2 centroid = origin + d * best;
+                Vector2 point = radius == 0f ? centroid : ClosestPoint(hitShape, centroid);
+                Vector2 normal = best == 0f ? -d : radius == 0f ? SurfaceNormal(hitShape, point) : (centroid - point).normalized;
+                hits.Add(new RaycastHit2D { collider = c, point = point, normal = normal, centroid = centroid, distance = best, fraction = maxD > 0f ? best / maxD : 0f });
+            }
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+            return hits;
+        }
+
+        // ---- geometry ----
+
+        static bool Intersects(Vector2 amin, Vector2 amax, Vector2 bmin, Vector2 bmax) =>
+            amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y;
+
+        /// <summary>Gap between two shapes (negative when they overlap).</summary>
+        static float Separation(Shape a, Shape b)
+        {
+            if (a.circle && b.circle) return (a.c - b.c).magnitude - a.h.x - b.h.x;
+            if (!a.circle && !b.circle)
+                return Mathf.Max(Mathf.Abs(a.c.x - b.c.x) - a.h.x - b.h.x, Mathf.Abs(a.c.y - b.c.y) - a.h.y - b.h.y);
+            Shape box = a.circle ? b : a, circle = a.circle ? a : b;
+            Vector2 p = circle.c - box.c;
+            float ox = Mathf.Abs(p.x) - box.h.x, oy = Mathf.Abs(p.y) - box.h.y;
+            if (ox <= 0f && oy <= 0f) return Mathf.Max(ox, oy) - circle.h.x;
+            return new Vector2(Mathf.Max(ox, 0f), Mathf.Max(oy, 0f)).magnitude - circle.h.x;
+        }
+
+        static Vector2 ClosestPoint(Shape s, Vector2 p)
+        {
+            if (s.circle)
+            {
+                Vector2 dir = p - s.c;
+                return dir.sqrMagnitude > 0f ? s.c + dir.normalized * s.h.x : s.c;
+            }
+            return new Vector2(Mathf.Clamp(p.x, s.c.x - s.h.x, s.c.x + s.h.x), Mathf.Clamp(p.y, s.c.y - s.h.y, s.c.y + s.h.y));
+        }
+
+        /// <summary>Outward normal of a shape at a point on (or near) its surface.</summary>
+        static Vector2 SurfaceNormal(Shape s, Vector2 p)
+        {
+            Vector2 r = p - s.c;
+            if (s.circle) return r.sqrMagnitude > 0f ? r.normalized : Vector2.up;
+            float nx = s.h.x > 0f ? r.x / s.h.x : 0f, ny = s.h.y > 0f ? r.y / s.h.y : 0f;
+            return Mathf.Abs(nx) >= Mathf.Abs(ny) ? new Vector2(Mathf.Sign(r.x), 0f) : new Vector2(0f, Mathf.Sign(r.y));
+        }
+
+        /// <summary>Contact normal pointing from shape b towards shape a.</summary>
+        static Vector2 NormalFrom(Shape b, Shape a)
+        {
+            if (!a.circle && !b.circle)
+            {
+                Vector2 r = a.c - b.c;
+                float sx = Mathf.Abs(r.x) - a.h.x - b.h.x, sy = Mathf.Abs(r.y) - a.h.y - b.h.y;
+                return sx > sy ? new Vector2(Mathf.Sign(r.x), 0f) : new Vector2(0f, Mathf.Sign(r.y));
+            }
+            Vector2 n = a.c - ClosestPoint(b, a.c);
+            if (n.sqrMagnitude < 1e-12f) n = a.c - b.c;
+            return n.sqrMagnitude > 0f ? n.normalized : Vector2.up;
+        }
+
+        /// <summary>Distance along unit d where a circle of radius r from o first touches s (0 if it starts inside), or -1.</summary>
+        static float SweepHit(Vector2 o, Vector2 d, float r, Shape s, float maxD)
+        {
+            if (s.circle)
+            {
+                float R = s.h.x + r;
+                Vector2 m = o - s.c;
+                float c = m.sqrMagnitude - R * R;
+                if (c <= 0f) return 0f;
+                float b = Vector2.Dot(m, d);
+                if (b > 0f) return -1f;
+                float disc = b * b - c;
+                if (disc < 0f) return -1f;
+                float t = -b - Mathf.Sqrt(disc);
+                return t <= maxD ? t : -1f;
+            }
+            Vector2 h = s.h + new Vector2(r, r);
+            float tmin = 0f, tmax = maxD;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                float oa = axis == 0 ? o.x - s.c.x : o.y - s.c.y, da = axis == 0 ? d.x : d.y, ha = axis == 0 ? h.x : h.y;
+                if (Mathf.Abs(da) < 1e-9f)
+                {
+                    if (Mathf.Abs(oa) > ha) return -1f;
+                    continue;
+                }
+                float t1 = (-ha - oa) / da, t2 = (ha - oa) / da;
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                tmin = Mathf.Max(tmin, t1);
+                tmax = Mathf.Min(tmax, t2);
+                if (tmin > tmax) return -1f;
+            }
+            return tmin;
+        }
+    }
+}
