@@ -70,7 +70,7 @@ public class BaseActorController : MonoBehaviour
     }
 
     private Vector2 m_moveDir;
-    private bool m_isDie;
+    [System.NonSerialized] private bool m_isDie;
     private bool m_isUnhurtable;
     private float m_unhurtableEndTime;
     private float m_knockBackEndTime;

@@ -207,6 +207,11 @@ public class ChooseHeroMenu : MonoBehaviour
 
         HeroesManager.s_heroId = m_chosenHeroId;
         PlayerPrefs.SetInt(GameStorage.HeroLivesSlotKey(0), HeroesManager.s_heroId);
+        // Loot taken in the living room (its chest) goes into the run, as between levels.
+        if (GameStats.m_playerController)
+        {
+            GameStats.m_playerController.SaveLootItems();
+        }
         SetPanelEnabled(GUIPanelType.TutOverlayPlayPress, false);
         StartCoroutine(WaitToLoadGameplay());
     }

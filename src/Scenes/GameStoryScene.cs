@@ -8,11 +8,10 @@ public static class GameStoryScene
 {
     public static void Build()
     {
-        MainMenuScene.EnsureManagers();
         GameObject root = SceneKit.MakeOff("GameStory", null, typeof(RectTransform), typeof(Canvas));
         GameStoryMenu menu = SceneKit.Make("GameStoryMenu", root.transform, typeof(GameStoryMenu)).GetComponent<GameStoryMenu>();
         SceneKit.MakeText("StoryText", root.transform, "Long ago, the dungeon swallowed the kingdom's heroes...");
-        SceneKit.MakeButton("EndStory", root.transform, menu.EndStory).gameObject.AddComponent<SoundClickButton>();
+        SceneKit.MakeButton("EndStory", root.transform, menu.EndStory).gameObject.AddComponent<SoundClickButton>().m_clickSound = SceneKit.Clip("Click");
         root.SetActive(true);
     }
 }

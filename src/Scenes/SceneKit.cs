@@ -105,7 +105,7 @@ public static class SceneKit
     public static Dropdown MakeDropdown(string name, Transform parent, params string[] options)
     {
         Dropdown d = MakeUI(name, parent, typeof(Image), typeof(Dropdown)).GetComponent<Dropdown>();
-        d.captionText = MakeText("Label", d.transform, "");
+        d.captionText = MakeText(name + "Label", d.transform, "");
         d.AddOptions(new System.Collections.Generic.List<string>(options));
         return d;
     }
@@ -113,7 +113,7 @@ public static class SceneKit
     public static InputField MakeInput(string name, Transform parent)
     {
         InputField f = MakeUI(name, parent, typeof(Image), typeof(InputField)).GetComponent<InputField>();
-        f.textComponent = MakeText("Text", f.transform, "");
+        f.textComponent = MakeText(name + "Text", f.transform, "");
         return f;
     }
 

@@ -1,7 +1,7 @@
-// Stand-in for Facebook.Unity (FB, AccessToken, IResult, ILoginResult and the delegates): Init succeeds at
-// once; logging in signs in a local user (FB.LocalUser* fields, stand-in only) with a fresh access token.
-// Its Graph URLs (https://graph.facebook.com/<id>/...) are answered through WWW handlers: the user's
-// first/last name as JSON, and a blank picture; a wrong token or user answers an error.
+// Stand-in for Facebook.Unity (FB, AccessToken, IResult, ILoginResult, the delegates): Init succeeds at once;
+// logging in signs in a local user (FB.LocalUser* fields, stand-in only) with a fresh access token. Its Graph
+// URLs (https://graph.facebook.com/<id>/...) are answered through a WWW handler: the user's first/last name as
+// JSON, and a blank 50x50 picture; a wrong user or token answers an error. EngineLoop.Reset logs out.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +27,6 @@ namespace Facebook.Unity
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-
         public string TokenString { get; private set; }
         public string UserId { get; private set; }
         public DateTime ExpirationTime { get; private set; }
@@ -35,14 +34,11 @@ namespace Facebook.Unity
 
         public AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
         {
-            TokenString = tokenString;
-            UserId = userId;
-            ExpirationTime = expirationTime;
-            Permissions = permissions;
+            TokenString = tokenString; UserId = userId; ExpirationTime = expirationTime; Permissions = permissions;
         }
     }
 
-    internal class LoginResult : ILoginResult
+    class LoginResult : ILoginResult
     {
         public string Error { get; set; }
         public bool Cancelled { get; set; }
@@ -52,18 +48,14 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public const string GraphUrl = "https://graph.facebook.com/";
+        const string GraphUrl = "https://graph.facebook.com/";
+        public static string LocalUserId = "10000001", LocalUserFirstName = "Local", LocalUserLastName = "Player";
+        static int s_tokens;
 
-        /// <summary>Stand-in only: the local user that logging in signs in.</summary>
-        public static string LocalUserId = "10000001";
-        public static string LocalUserFirstName = "Local";
-        public static string LocalUserLastName = "Player";
-
-        private static int s_tokenCount;
+        static FB() { EngineLoop.OnReset += () => { IsInitialized = false; AccessToken.CurrentAccessToken = null; }; }
 
         public static bool IsInitialized { get; private set; }
-
-        public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
@@ -72,25 +64,16 @@ namespace Facebook.Unity
             onInitComplete?.Invoke();
         }
 
-        public static void ActivateApp()
-        {
-            Debug.Log("[Facebook] ActivateApp");
-        }
+        public static void ActivateApp() => Debug.Log("[Facebook] ActivateApp");
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             var result = new LoginResult();
-            if (!IsInitialized)
-            {
-                result.Error = "FB.Init has not been called";
-            }
+            if (!IsInitialized) result.Error = "FB.Init has not been called";
             else
             {
-                s_tokenCount++;
-                var token = new AccessToken("local-token-" + s_tokenCount, LocalUserId, DateTime.Now.AddDays(60),
-                    new List<string>(permissions ?? new string[0]));
-                AccessToken.CurrentAccessToken = token;
-                result.AccessToken = token;
+                var token = new AccessToken("local-token-" + (++s_tokens), LocalUserId, DateTime.Now.AddDays(60), new List<string>(permissions ?? new string[0]));
+                AccessToken.CurrentAccessToken = result.AccessToken = token;
                 result.RawResult = "{\"user_id\":\"" + token.UserId + "\",\"access_token\":\"" + token.TokenString + "\"}";
                 Debug.Log("[Facebook] logged in " + token.UserId);
             }
@@ -104,22 +87,15 @@ namespace Facebook.Unity
         }
 
         /// <summary>Answers graph.facebook.com/&lt;id&gt;/?fields=... and graph.facebook.com/&lt;id&gt;/picture for the logged-in user.</summary>
-        private static object AnswerGraph(string url)
+        static object AnswerGraph(string url)
         {
             AccessToken token = AccessToken.CurrentAccessToken;
-            string rest = url.Substring(GraphUrl.Length);
-            int q = rest.IndexOf('?');
-            string path = (q >= 0 ? rest.Substring(0, q) : rest).TrimEnd('/');
-            string query = q >= 0 ? rest.Substring(q + 1) : "";
-            string[] parts = path.Split('/');
-            if (token == null || parts[0] != token.UserId || !("&" + query + "&").Contains("&access_token=" + token.TokenString + "&"))
-            {
+            string[] pathQuery = url.Substring(GraphUrl.Length).Split('?');
+            string[] parts = pathQuery[0].TrimEnd('/').Split('/');
+            string query = "&" + (pathQuery.Length > 1 ? pathQuery[1] : "") + "&";
+            if (token == null || parts[0] != token.UserId || !query.Contains("&access_token=" + token.TokenString + "&"))
                 throw new InvalidOperationException("400 Bad Request: invalid OAuth access token");
-            }
-            if (parts.Length > 1 && parts[1] == "picture")
-            {
-                return new Texture2D(50, 50);
-            }
+            if (parts.Length > 1 && parts[1] == "picture") return new Texture2D(50, 50);
             return "{\"first_name\":\"" + LocalUserFirstName + "\",\"last_name\":\"" + LocalUserLastName + "\",\"id\":\"" + token.UserId + "\"}";
         }
     }

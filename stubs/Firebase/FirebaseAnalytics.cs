@@ -1,5 +1,5 @@
 // Stand-in for Firebase.Analytics (FirebaseAnalytics.LogEvent, Parameter): each event is recorded in
-// FirebaseAnalytics.LoggedEvents (stand-in only) and printed as one line.
+// FirebaseAnalytics.LoggedEvents (stand-in only; cleared by EngineLoop.Reset) and printed as one line.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -10,35 +10,24 @@ namespace Firebase.Analytics
     {
         public string Name { get; private set; }
         public object Value { get; private set; }
-
         public Parameter(string parameterName, string parameterValue) { Name = parameterName; Value = parameterValue; }
         public Parameter(string parameterName, long parameterValue) { Name = parameterName; Value = parameterValue; }
         public Parameter(string parameterName, double parameterValue) { Name = parameterName; Value = parameterValue; }
-
-        public override string ToString() { return Name + "=" + Value; }
+        public override string ToString() => Name + "=" + Value;
     }
 
     public static class FirebaseAnalytics
     {
-        public class LoggedEvent
-        {
-            public string Name;
-            public Parameter[] Parameters;
-            public override string ToString() { return Name + " " + string.Join(", ", Parameters.Select(p => p.ToString())); }
-        }
+        /// <summary>"Name p1=v1, p2=v2" per event.</summary>
+        public static readonly List<string> LoggedEvents = new List<string>();
 
-        public static readonly List<LoggedEvent> LoggedEvents = new List<LoggedEvent>();
-        public static bool CollectionEnabled = true;
-
-        public static void SetAnalyticsCollectionEnabled(bool enabled) { CollectionEnabled = enabled; }
+        static FirebaseAnalytics() { EngineLoop.OnReset += LoggedEvents.Clear; }
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            if (!CollectionEnabled)
-                return;
-            var e = new LoggedEvent { Name = name, Parameters = parameters ?? new Parameter[0] };
-            LoggedEvents.Add(e);
-            Debug.Log("[Firebase] " + e);
+            string line = name + " " + string.Join(", ", (parameters ?? new Parameter[0]).Select(p => p.ToString()));
+            LoggedEvents.Add(line);
+            Debug.Log("[Firebase] " + line);
         }
     }
 }

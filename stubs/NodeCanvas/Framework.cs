@@ -1,5 +1,5 @@
 // Stand-in for NodeCanvas.Framework and ParadoxNotion.Design: Task, ActionTask(<T>), ConditionTask(<T>),
-// BBParameter<T>, Blackboard with named Variable<T>, and the Name/Category/Description attributes.
+// BBParameter<T>, Blackboard with named Variable<T>, and the Name/Category attributes.
 // The tasks are run by the stand-in FSM owner (NodeCanvas.StateMachines.FSMOwner, FSMOwner.cs).
 using System;
 using System.Collections;
@@ -22,13 +22,6 @@ namespace ParadoxNotion.Design
     {
         public readonly string category;
         public CategoryAttribute(string category) { this.category = category; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class DescriptionAttribute : Attribute
-    {
-        public readonly string description;
-        public DescriptionAttribute(string description) { this.description = description; }
     }
 }
 
@@ -128,7 +121,6 @@ namespace NodeCanvas.Framework
 
         public virtual Type agentType => typeof(Transform);
         public Component agent => m_agent;
-        public MonoBehaviour ownerSystem => m_owner;
         public Blackboard blackboard { get; private set; }
         public string name => GetType().Name;
 
@@ -161,7 +153,6 @@ namespace NodeCanvas.Framework
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => m_owner.StartCoroutine(routine);
-        public void StopCoroutine(Coroutine routine) => m_owner.StopCoroutine(routine);
         protected virtual void OnInit() { }
     }
 
@@ -199,7 +190,6 @@ namespace NodeCanvas.Framework
         protected virtual void OnExecute() { }
         protected virtual void OnUpdate() { }
         protected virtual void OnStop() { }
-        protected virtual void OnPause() { }
     }
 
     public abstract class ActionTask<T> : ActionTask where T : class

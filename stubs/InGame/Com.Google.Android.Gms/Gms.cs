@@ -1,48 +1,25 @@
 // Stand-in for the Google Play services Java bindings (Com.Google.Android.Gms) that src's interfaces name:
 // Status, PendingResult<R>, GoogleApiClient, PlayerStats, Stats_LoadPlayerStatsResultObject. Plain holders.
-using Com.Google.Android.Gms.Games.Stats;
+using Com.Google.Android.Gms.Common.Api;
 
 namespace Com.Google.Android.Gms.Common.Api
 {
     public class Status
     {
         public int StatusCode;
-        public string StatusMessage;
-        public Status(int statusCode, string statusMessage = null) { StatusCode = statusCode; StatusMessage = statusMessage; }
-        public bool isSuccess() { return StatusCode == 0; }
-        public int getStatusCode() { return StatusCode; }
+        public bool isSuccess() => StatusCode == 0;
     }
 
-    public class GoogleApiClient
-    {
-        public bool Connected;
-        public bool isConnected() { return Connected; }
-    }
+    public class GoogleApiClient { }
 
-    /// <summary>A result to come: setResultCallback gets it once it is set (at once when already set).</summary>
+    /// <summary>Hands the result to the callback once both are set.</summary>
     public class PendingResult<R> where R : Result
     {
-        private R m_result;
-        private bool m_done;
-        private ResultCallback<R> m_callback;
-
-        public void setResult(R result)
-        {
-            m_result = result;
-            m_done = true;
-            m_callback?.onResult(result);
-        }
-
-        public void setResultCallback(ResultCallback<R> callback)
-        {
-            m_callback = callback;
-            if (m_done)
-            {
-                callback.onResult(m_result);
-            }
-        }
-
-        public R await() { return m_result; }
+        R m_result;
+        bool m_done;
+        ResultCallback<R> m_callback;
+        public void setResult(R result) { m_result = result; m_done = true; m_callback?.onResult(result); }
+        public void setResultCallback(ResultCallback<R> callback) { m_callback = callback; if (m_done) callback.onResult(m_result); }
     }
 }
 
@@ -50,21 +27,15 @@ namespace Com.Google.Android.Gms.Games.Stats
 {
     public class PlayerStats
     {
-        public float AverageSessionLength;
-        public int DaysSinceLastPlayed;
-        public int NumberOfPurchases;
         public int NumberOfSessions;
-        public float getAverageSessionLength() { return AverageSessionLength; }
-        public int getDaysSinceLastPlayed() { return DaysSinceLastPlayed; }
-        public int getNumberOfPurchases() { return NumberOfPurchases; }
-        public int getNumberOfSessions() { return NumberOfSessions; }
+        public int getNumberOfSessions() => NumberOfSessions;
     }
 
     public class Stats_LoadPlayerStatsResultObject : Stats_LoadPlayerStatsResult
     {
-        public Common.Api.Status Status;
+        public Status Status;
         public PlayerStats PlayerStats;
-        public Common.Api.Status getStatus() { return Status; }
-        public PlayerStats getPlayerStats() { return PlayerStats; }
+        public Status getStatus() => Status;
+        public PlayerStats getPlayerStats() => PlayerStats;
     }
 }

@@ -212,7 +212,8 @@ namespace UnityEngine
             if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
             var comps = new List<Component>();
             GameObject go = o as GameObject;
-            if (go != null) CollectTree(go, comps);
+            bool isGameObject = !ReferenceEquals(go, null);
+            if (isGameObject) CollectTree(go, comps);
             else if (o is Component c) comps.Add(c);
             else if (o is ScriptableObject) { Messages.Call(o, "OnDisable"); Messages.Call(o, "OnDestroy"); }
             foreach (Component c in comps)
@@ -225,10 +226,10 @@ namespace UnityEngine
             foreach (Component c in comps)
             {
                 c.m_destroyed = true;
-                c.m_gameObject.m_destroyed |= go != null;
+                c.m_gameObject.m_destroyed |= isGameObject;
             }
             o.m_destroyed = true;
-            if (go != null) go.transform.m_parent?.m_children.Remove(go.transform);
+            if (isGameObject) go.transform.m_parent?.m_children.Remove(go.transform);
             else if (comps.Count > 0) comps[0].m_gameObject.m_components.Remove(comps[0]);
         }
 
