@@ -122,15 +122,7 @@ public static class Program
     static bool Click(string name)
     {
         GameObject go = Find(name);
-        if (go == null) return false;
-        var data = new PointerEventData(EventSystem.current) { clickCount = 1, pointerPress = go, pointerEnter = go };
-        var down = go.GetComponents<IPointerDownHandler>();
-        var up = go.GetComponents<IPointerUpHandler>();
-        var click = go.GetComponents<IPointerClickHandler>();
-        foreach (var h in down) h.OnPointerDown(data);
-        foreach (var h in up) h.OnPointerUp(data);
-        foreach (var h in click) h.OnPointerClick(data);
-        return down.Length + up.Length + click.Length > 0;
+        return go != null && EventSystem.Click(go) > 0;
     }
 
     /// <summary>A button's own label (a child "Text" showing its name) is left out of the listings.</summary>
@@ -151,6 +143,12 @@ public static class Program
         var pointers = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
             .Where(m => !(m is Selectable) && (m is IPointerClickHandler || m is IPointerDownHandler)).Select(m => m.name).Distinct();
         Console.WriteLine("touch targets: " + string.Join(" ", pointers));
+        if (GameStats.m_playerController)
+        {
+            Console.WriteLine("hero at " + GameStats.m_playerController.transform.position);
+        }
+        var objects = UnityEngine.Object.FindObjectsOfType<BaseInteractiveObj>().Select(o => o.name + " " + o.transform.position);
+        Console.WriteLine("objects: " + string.Join(", ", objects));
         foreach (Dropdown d in UnityEngine.Object.FindObjectsOfType<Dropdown>())
         {
             Console.WriteLine("dropdown " + d.name + ": " + d.value + " of [" + string.Join(", ", d.options.Select(o => o.text)) + "]");

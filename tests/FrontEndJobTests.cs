@@ -246,5 +246,7 @@ public class FrontEndJobTests : GameTest
         Assert.Equal((profile.name, profile.gems, profile.speed, profile.tutorialDone, profile.adsOff), (back.name, back.gems, back.speed, back.tutorialDone, back.adsOff));
         Assert.Equal(profile.levels, back.levels);
         Assert.Equal(profile.saves, back.saves);
+        Assert.Equal(profile.saves, Json.Decode<Profile>(Json.Encode(profile, false)).saves);
+        Assert.DoesNotContain("\n", Json.Encode(profile, false));
     }
 }

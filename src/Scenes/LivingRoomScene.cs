@@ -109,6 +109,8 @@ public static class LivingRoomScene
             hero.transform.position = new Vector3(i - (heroes.heroList.Length - 1) * 0.5f, -1, 0);
             PlayerController controller = hero.GetComponent<PlayerController>();
             controller.HeroId = i;
+            // The heroes only stand here; their weapons are equipped in the dungeon.
+            Object.DestroyImmediate(hero.GetComponentInChildren<WeaponManager>(true).gameObject);
             ChooseHeroBtn btn = hero.AddComponent<ChooseHeroBtn>();
             btn.m_id = i;
             btn.m_controller = controller;
