@@ -139,8 +139,8 @@ public static class GameplayScene
         // Virtual controls: joystick, attack and interact (swapped by MobileUserInput), loot item slots.
         MobileUserInput input = SceneKit.MakeUI("MobileUserInput", hud.transform, typeof(MobileUserInput)).GetComponent<MobileUserInput>();
         SceneKit.MakeImage("Joystick", input.transform);
-        input.m_attackButton = VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
-        input.m_interactButton = VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
+        input.m_attackButton = SceneKit.VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
+        input.m_interactButton = SceneKit.VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
         input.m_interactButton.SetActive(false);
         LootItemsUserInput items = SceneKit.MakeUI("LootItems", hud.transform, typeof(LootItemsUserInput)).GetComponent<LootItemsUserInput>();
         items.m_questionMarkIcon = SceneKit.BlankSprite();
@@ -149,7 +149,7 @@ public static class GameplayScene
         var itemImages = new List<LootItemsUserInput.GUIImage>();
         for (LootItemGroup g = LootItemGroup.Melee; g < LootItemGroup.NGroups; g++)
         {
-            GameObject slot = VirtualButton(PlayerController.K_USE_ITEM_BUTTON + g, items.transform);
+            GameObject slot = SceneKit.VirtualButton(PlayerController.K_USE_ITEM_BUTTON + g, items.transform);
             itemImages.Add(new LootItemsUserInput.GUIImage { type = g, go = slot.GetComponent<Image>() });
             GameObject badge = SceneKit.MakeUI("Count" + g, slot.transform, typeof(Image));
             itemTexts.Add(new LootItemsUserInput.GUIText { type = g, go = SceneKit.MakeText("CountText" + g, badge.transform, "") });
@@ -274,19 +274,6 @@ public static class GameplayScene
         GameObject go = SceneKit.MakeUI(type + "Panel", canvas, typeof(Image));
         go.SetActive(false);
         panels.Add(new InGameMenu.GUIPanel { type = type, go = go });
-        return go;
-    }
-
-    /// <summary>An on-screen virtual button: pressed and released by its name through CrossPlatformInputManager.</summary>
-    static GameObject VirtualButton(string name, Transform parent)
-    {
-        GameObject go = SceneKit.MakeUI(name, parent, typeof(Image), typeof(ButtonHandler), typeof(UserInputButton));
-        go.GetComponent<ButtonHandler>().Name = name;
-        SceneKit.MakeAnimator(go, "Disappear");
-        if (!CrossPlatformInputManager.ButtonExists(name))
-        {
-            CrossPlatformInputManager.SetButtonUp(name);
-        }
         return go;
     }
 

@@ -86,8 +86,8 @@ public static class LivingRoomScene
         // Virtual controls: joystick, attack and interact (swapped by MobileUserInput).
         MobileUserInput input = SceneKit.MakeUI("MobileUserInput", c, typeof(MobileUserInput)).GetComponent<MobileUserInput>();
         SceneKit.MakeImage("Joystick", input.transform);
-        input.m_attackButton = VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
-        input.m_interactButton = VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
+        input.m_attackButton = SceneKit.VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
+        input.m_interactButton = SceneKit.VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
         input.m_interactButton.SetActive(false);
 
         GameObject cam = SceneKit.Make("Main Camera", r, typeof(Camera), typeof(CameraController));
@@ -154,18 +154,5 @@ public static class LivingRoomScene
         T obj = go.GetComponent<T>();
         obj.m_name = label;
         return obj;
-    }
-
-    /// <summary>An on-screen virtual button: pressed and released by its name through CrossPlatformInputManager.</summary>
-    static GameObject VirtualButton(string name, Transform parent)
-    {
-        GameObject go = SceneKit.MakeUI(name, parent, typeof(Image), typeof(ButtonHandler), typeof(UserInputButton));
-        go.GetComponent<ButtonHandler>().Name = name;
-        SceneKit.MakeAnimator(go, "Disappear");
-        if (!CrossPlatformInputManager.ButtonExists(name))
-        {
-            CrossPlatformInputManager.SetButtonUp(name);
-        }
-        return go;
     }
 }

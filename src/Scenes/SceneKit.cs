@@ -3,6 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// Small helpers the scene builders share: plain objects, UI pieces, animators, assets, blank art and
@@ -185,5 +186,18 @@ public static class SceneKit
             }
         }
         throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>An on-screen virtual button: pressed and released by its name through CrossPlatformInputManager.</summary>
+    public static GameObject VirtualButton(string name, Transform parent)
+    {
+        GameObject go = MakeUI(name, parent, typeof(Image), typeof(ButtonHandler), typeof(UserInputButton));
+        go.GetComponent<ButtonHandler>().Name = name;
+        MakeAnimator(go, "Disappear");
+        if (!CrossPlatformInputManager.ButtonExists(name))
+        {
+            CrossPlatformInputManager.SetButtonUp(name);
+        }
+        return go;
     }
 }
