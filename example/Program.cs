@@ -149,6 +149,9 @@ public static class Program
         }
         var objects = UnityEngine.Object.FindObjectsOfType<BaseInteractiveObj>().Select(o => o.name + " " + o.transform.position);
         Console.WriteLine("objects: " + string.Join(", ", objects));
+        var rooms = UnityEngine.Object.FindObjectsOfType<RoomController>().Select(r => r.RoomType + " " + r.CentrePosition()
+            + (r.IsCleared ? " cleared" : "") + (r.NEnemies > 0 ? " enemies " + r.NEnemies : ""));
+        Console.WriteLine("rooms: " + string.Join(", ", rooms));
         foreach (Dropdown d in UnityEngine.Object.FindObjectsOfType<Dropdown>())
         {
             Console.WriteLine("dropdown " + d.name + ": " + d.value + " of [" + string.Join(", ", d.options.Select(o => o.text)) + "]");
