@@ -4,6 +4,7 @@
 //   wait SECONDS | show | quit        (an optional first argument seeds Random)
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -76,17 +77,23 @@ public static class Program
                 return Click(arg);
             case "select":
                 Dropdown dropdown = Find(args[0])?.GetComponent<Dropdown>();
-                if (dropdown == null) return false;
+                if (dropdown == null)
+                {
+                    return false;
+                }
                 dropdown.value = int.Parse(args[1]);
                 return true;
             case "type":
                 InputField field = Find(args[0])?.GetComponent<InputField>();
-                if (field == null) return false;
+                if (field == null)
+                {
+                    return false;
+                }
                 field.SubmitText(args.Length > 1 ? args[1] : "");
                 return true;
             case "axis":
-                CrossPlatformInputManager.SetAxis("Horizontal", float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture));
-                CrossPlatformInputManager.SetAxis("Vertical", float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture));
+                CrossPlatformInputManager.SetAxis("Horizontal", float.Parse(args[0], CultureInfo.InvariantCulture));
+                CrossPlatformInputManager.SetAxis("Vertical", float.Parse(args[1], CultureInfo.InvariantCulture));
                 return true;
             case "press":
                 CrossPlatformInputManager.SetButtonDown(arg);
@@ -101,7 +108,7 @@ public static class Program
                 Input.SetKey(key, false);
                 return true;
             case "wait":
-                EngineLoop.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                EngineLoop.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
                 return true;
             case "show":
                 Show();
@@ -114,8 +121,8 @@ public static class Program
     static GameObject Find(string name)
     {
         GameObject[] all = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray();
-        return all.FirstOrDefault(g => g.GetComponent<Button>() != null || g.GetComponent<IPointerClickHandler>() != null
-            || g.GetComponent<IPointerDownHandler>() != null) ?? all.FirstOrDefault();
+        return all.FirstOrDefault(g => g.GetComponent<IPointerClickHandler>() != null || g.GetComponent<IPointerDownHandler>() != null)
+            ?? all.FirstOrDefault();
     }
 
     /// <summary>A tap: pointer down, up, then click on every handler of the object.</summary>
@@ -184,15 +191,24 @@ public static class Program
         }
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (IsLabel(t) || (s_texts.TryGetValue(t, out string old) && old == t.text)) continue;
+            if (IsLabel(t) || (s_texts.TryGetValue(t, out string old) && old == t.text))
+            {
+                continue;
+            }
             s_texts[t] = t.text;
-            if (t.text.Length > 0) Console.WriteLine("text " + t.name + ": \"" + t.text + "\"");
+            if (t.text.Length > 0)
+            {
+                Console.WriteLine("text " + t.name + ": \"" + t.text + "\"");
+            }
         }
         foreach (string key in PrefKeys())
         {
             string value = Pref(key);
             s_prefs.TryGetValue(key, out string old);
-            if (value == (old ?? "-")) continue;
+            if (value == (old ?? "-"))
+            {
+                continue;
+            }
             s_prefs[key] = value;
             Console.WriteLine("pref " + key + ": " + (old ?? "-") + " -> " + value);
         }
@@ -208,8 +224,17 @@ public static class Program
     {
         foreach (FieldInfo f in typeof(GameStorage).GetFields(BindingFlags.Public | BindingFlags.Static))
         {
-            if (f.GetValue(null) is string key && f.Name.StartsWith("KEY_")) yield return key;
-            if (f.GetValue(null) is string[] keys) foreach (string k in keys) yield return k;
+            if (f.GetValue(null) is string key && f.Name.StartsWith("KEY_"))
+            {
+                yield return key;
+            }
+            if (f.GetValue(null) is string[] keys)
+            {
+                foreach (string k in keys)
+                {
+                    yield return k;
+                }
+            }
         }
         for (int i = 0; i < 8; i++)
         {
@@ -223,9 +248,15 @@ public static class Program
 
     static string Pref(string key)
     {
-        if (!PlayerPrefs.HasKey(key)) return "-";
-        if (PlayerPrefs.GetInt(key, int.MinValue) != int.MinValue) return PlayerPrefs.GetInt(key).ToString();
+        if (!PlayerPrefs.HasKey(key))
+        {
+            return "-";
+        }
+        if (PlayerPrefs.GetInt(key, int.MinValue) != int.MinValue)
+        {
+            return PlayerPrefs.GetInt(key).ToString();
+        }
         float f = PlayerPrefs.GetFloat(key, float.NaN);
-        return float.IsNaN(f) ? "\"" + PlayerPrefs.GetString(key) + "\"" : f.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        return float.IsNaN(f) ? "\"" + PlayerPrefs.GetString(key) + "\"" : f.ToString(CultureInfo.InvariantCulture);
     }
 }

@@ -56,7 +56,7 @@ public class BaseActorController : MonoBehaviour
         set { m_isUnhurtable = value; }
     }
 
-    public float SpeedFactor
+    private float SpeedFactor
     {
         get
         {
@@ -161,7 +161,7 @@ public class BaseActorController : MonoBehaviour
         }
     }
 
-    protected void SetSpeedEffector(SpeedEffectorType type, float time, float amount)
+    void SetSpeedEffector(SpeedEffectorType type, float time, float amount)
     {
         int i = (int)type;
         SpeedEffectorFlags[i] = Mathf.Min(SpeedEffectorFlags[i], amount);
@@ -288,7 +288,7 @@ public class BaseActorController : MonoBehaviour
     /// Pushes the body; the config's knockbackAffect is a percentage (100 = as given, 0 = immune).
     /// Velocity is not applied until the time is over.
     /// </summary>
-    public void KnockBack(Vector3 force, float time)
+    public void KnockBack(Vector2 force, float time)
     {
         if (!m_rigidbody || IsDie())
         {
@@ -300,13 +300,8 @@ public class BaseActorController : MonoBehaviour
             return;
         }
         m_rigidbody.velocity = Vector2.zero;
-        m_rigidbody.AddForce((Vector2)force * affect, ForceMode2D.Impulse);
+        m_rigidbody.AddForce(force * affect, ForceMode2D.Impulse);
         m_knockBackEndTime = Mathf.Max(m_knockBackEndTime, Time.time + time * affect);
-    }
-
-    public void KnockBack(Vector2 force, float time)
-    {
-        KnockBack((Vector3)force, time);
     }
 
     /// <summary>

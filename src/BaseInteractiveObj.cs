@@ -32,13 +32,6 @@ public class BaseInteractiveObj : MonoBehaviour
 
     protected virtual void Start()
     {
-        // Objects built without a trigger area get a small one, so the hero can still reach them.
-        if (!GetComponent<Collider2D>())
-        {
-            CircleCollider2D area = gameObject.AddComponent<CircleCollider2D>();
-            area.isTrigger = true;
-            area.radius = 1f;
-        }
     }
 
     protected virtual void Update()

@@ -186,10 +186,6 @@ public class HeroesManager : MonoBehaviour
         {
             hero.BelongingRoom = oldHero.BelongingRoom;
         }
-        if (!hero.BelongingRoom && map)
-        {
-            hero.BelongingRoom = map.FindRoom(position);
-        }
 
         if (isPlayEffect && map && map._ArtConfig)
         {

@@ -22,14 +22,6 @@ public class LaserBeam : MonoBehaviour
     private float m_lifeTime;
     private bool m_isEnded;
 
-    void Awake()
-    {
-        if (m_line == null)
-        {
-            m_line = GetComponent<LineRenderer>();
-        }
-    }
-
     void Update()
     {
         m_lifeTime += Time.deltaTime;

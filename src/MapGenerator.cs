@@ -24,18 +24,13 @@ public class MapGenerator : MonoBehaviour
     [Range(0, 100)] public int m_heroCageChance = 50;
     public Vector2Int m_defaultRoomSize = new Vector2Int(11, 9);
 
-    public Tilemap m_floorTilemap;
-    public Tilemap m_wallHeadTilemap;
-    public Tilemap m_wallFootTilemap;
-    public Tilemap m_wallShadowTilemap;
-    public Tilemap m_innerWallFootTilemap;
-
     public MapConfig_Art _ArtConfig { get; private set; }
     public float StartLevelTime { get; private set; }
     public MapLayoutStruct Layout { get; private set; }
     public List<RoomController> Rooms { get; private set; } = new List<RoomController>();
 
     private Transform m_tilemapsRoot;
+    private Tilemap m_floorTilemap, m_wallHeadTilemap, m_wallFootTilemap, m_wallShadowTilemap, m_innerWallFootTilemap;
     private List<WallTile> m_wallTiles = new List<WallTile>();
     private int m_usedWallTiles;
     private Vector2Int m_mapMin, m_mapMax;
@@ -43,11 +38,13 @@ public class MapGenerator : MonoBehaviour
     void Awake()
     {
         GameStats.m_mapGenerator = this;
-        m_floorTilemap = m_floorTilemap ? m_floorTilemap : CreateTilemap("Floor", null);
-        m_wallShadowTilemap = m_wallShadowTilemap ? m_wallShadowTilemap : CreateTilemap("WallShadow", null);
-        m_wallFootTilemap = m_wallFootTilemap ? m_wallFootTilemap : CreateTilemap("WallFoot", "Wall");
-        m_innerWallFootTilemap = m_innerWallFootTilemap ? m_innerWallFootTilemap : CreateTilemap("InnerWallFoot", "InnerWall");
-        m_wallHeadTilemap = m_wallHeadTilemap ? m_wallHeadTilemap : CreateTilemap("WallHead", null);
+        m_tilemapsRoot = new GameObject("Tilemaps").transform;
+        m_tilemapsRoot.SetParent(transform, false);
+        m_floorTilemap = CreateTilemap("Floor", null);
+        m_wallShadowTilemap = CreateTilemap("WallShadow", null);
+        m_wallFootTilemap = CreateTilemap("WallFoot", "Wall");
+        m_innerWallFootTilemap = CreateTilemap("InnerWallFoot", "InnerWall");
+        m_wallHeadTilemap = CreateTilemap("WallHead", null);
     }
 
     void Start()
@@ -57,11 +54,6 @@ public class MapGenerator : MonoBehaviour
 
     private Tilemap CreateTilemap(string name, string colliderTag)
     {
-        if (!m_tilemapsRoot)
-        {
-            m_tilemapsRoot = new GameObject("Tilemaps").transform;
-            m_tilemapsRoot.SetParent(transform, false);
-        }
         GameObject go = new GameObject(name);
         go.transform.SetParent(m_tilemapsRoot, false);
         Tilemap tilemap = go.AddComponent<Tilemap>();
@@ -117,15 +109,13 @@ public class MapGenerator : MonoBehaviour
 
         // Background decorations around the whole map.
         Vector3 min = new Vector3(m_mapMin.x, m_mapMin.y, 0), max = new Vector3(m_mapMax.x + 1, m_mapMax.y + 1, 0);
-        if (GameStats.m_cloudsManager)
+        foreach (BackgroundDecoSpawner decos in new BackgroundDecoSpawner[] { GameStats.m_cloudsManager, GameStats.m_islandsManager })
         {
-            GameStats.m_cloudsManager.Clear();
-            GameStats.m_cloudsManager.Spawn((min + max) / 2, max - min);
-        }
-        if (GameStats.m_islandsManager)
-        {
-            GameStats.m_islandsManager.Clear();
-            GameStats.m_islandsManager.Spawn((min + max) / 2, max - min);
+            if (decos)
+            {
+                decos.Clear();
+                decos.Spawn((min + max) / 2, max - min);
+            }
         }
 
         if (GameStats.m_musicManager && _ArtConfig.themeMusic)
@@ -208,19 +198,9 @@ public class MapGenerator : MonoBehaviour
     public void RevivePlayer()
     {
         PlayerController hero = GameStats.m_playerController;
-        RoomController room = hero ? hero.BelongingRoom : null;
-        Vector3 pos = room ? room.CentrePosition() : (hero ? hero.transform.position : transform.position);
-        int weaponLevel = hero && hero.m_currentWeapon ? hero.m_currentWeapon.GetComponent<BaseWeapon>().WeaponLevel : PlayerPrefs.GetInt(GameStorage.KEY_WEAPON_LEVEL, 0);
-        PlayerController newHero = GameStats.m_heroManager.SpawnAHero(pos, true, true, weaponLevel, true);
-        newHero.BelongingRoom = room;
-    }
-
-    /// <summary>
-    /// The room whose floor holds the world position, or null.
-    /// </summary>
-    public RoomController FindRoom(Vector3 position)
-    {
-        return Rooms.Find(room => room && room.IsInRoom(position, false));
+        Vector3 pos = hero.BelongingRoom ? hero.BelongingRoom.CentrePosition() : hero.transform.position;
+        int weaponLevel = hero.m_currentWeapon ? hero.m_currentWeapon.GetComponent<BaseWeapon>().WeaponLevel : PlayerPrefs.GetInt(GameStorage.KEY_WEAPON_LEVEL, 0);
+        GameStats.m_heroManager.SpawnAHero(pos, true, true, weaponLevel, true);
     }
     #endregion
 
@@ -241,7 +221,6 @@ public class MapGenerator : MonoBehaviour
 
         int pathLength = fightRooms.Count + (bossRoomConfig != null ? 1 : 0) + 2;
         List<Vector2Int> positions = RandomPath(pathLength);
-        HashSet<Vector2Int> used = new HashSet<Vector2Int>(positions);
         List<int> branchFrom = new List<int>();
         Vector2Int[] dirs = { Vector2Int.left, Vector2Int.right, Vector2Int.up, Vector2Int.down };
         foreach (int cfg in sideRooms)
@@ -249,11 +228,10 @@ public class MapGenerator : MonoBehaviour
             // Hang it on a random room of the path that still has a free side (not the portal room).
             for (int tries = 0; tries < 100; tries++)
             {
-                int from = Random.Range(0, Mathf.Max(1, pathLength - 1));
+                int from = Random.Range(0, pathLength - 1);
                 Vector2Int pos = positions[from] + dirs[Random.Range(0, 4)];
-                if (!used.Contains(pos))
+                if (!positions.Contains(pos))
                 {
-                    used.Add(pos);
                     positions.Add(pos);
                     branchFrom.Add(from);
                     break;
@@ -376,25 +354,16 @@ public class MapGenerator : MonoBehaviour
 
     private static void Connect(MapLayoutStruct layout, Vector2Int a, Vector2Int b)
     {
-        if (b.x > a.x)
+        Vector2Int low = (a.x < b.x || a.y < b.y) ? a : b, high = low == a ? b : a;
+        if (a.x != b.x)
         {
-            layout.SetRightGate(a.x, a.y);
-            layout.SetLeftGate(b.x, b.y);
-        }
-        else if (b.x < a.x)
-        {
-            layout.SetLeftGate(a.x, a.y);
-            layout.SetRightGate(b.x, b.y);
-        }
-        else if (b.y > a.y)
-        {
-            layout.SetTopGate(a.x, a.y);
-            layout.SetBottomGate(b.x, b.y);
+            layout.SetRightGate(low.x, low.y);
+            layout.SetLeftGate(high.x, high.y);
         }
         else
         {
-            layout.SetBottomGate(a.x, a.y);
-            layout.SetTopGate(b.x, b.y);
+            layout.SetTopGate(low.x, low.y);
+            layout.SetBottomGate(high.x, high.y);
         }
     }
     #endregion
@@ -406,22 +375,8 @@ public class MapGenerator : MonoBehaviour
     private struct CellRect
     {
         public int x, y, width, height;
-
-        public CellRect(int x, int y, int width, int height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
-
-        public int xMin { get { return x; } }
-        public int yMin { get { return y; } }
         public int xMax { get { return x + width; } }
         public int yMax { get { return y + height; } }
-        public Vector2Int min { get { return new Vector2Int(x, y); } }
-        public Vector2Int max { get { return new Vector2Int(xMax, yMax); } }
-        public Vector2Int size { get { return new Vector2Int(width, height); } }
     }
 
     /// <summary>
@@ -448,9 +403,9 @@ public class MapGenerator : MonoBehaviour
         for (int id = 0; id < nRooms; id++)
         {
             Vector2Int centre = Layout.generatedPositions[id] * spacing;
-            rects[id] = new CellRect(centre.x - sizes[id].x / 2, centre.y - sizes[id].y / 2, sizes[id].x, sizes[id].y);
-            m_mapMin = Vector2Int.Min(m_mapMin, rects[id].min - Vector2Int.one);
-            m_mapMax = Vector2Int.Max(m_mapMax, rects[id].max);
+            rects[id] = new CellRect { x = centre.x - sizes[id].x / 2, y = centre.y - sizes[id].y / 2, width = sizes[id].x, height = sizes[id].y };
+            m_mapMin = Vector2Int.Min(m_mapMin, new Vector2Int(rects[id].x - 1, rects[id].y - 1));
+            m_mapMax = Vector2Int.Max(m_mapMax, new Vector2Int(rects[id].xMax, rects[id].yMax));
             Rooms.Add(BuildRoom(id, centre, rects[id], corridorWidth, roomsConfig, bossRoomConfig));
         }
 
@@ -504,7 +459,7 @@ public class MapGenerator : MonoBehaviour
         RoomController room = roomObj.AddComponent<RoomController>();
         room.RoomID = id;
         room.GridPosition = grid;
-        room.Size = rect.size;
+        room.Size = new Vector2Int(rect.width, rect.height);
         room.RoomType = type;
         room.LayoutID = layoutRoom.GetLayout() ? layoutRoom.LayoutName : type.ToString();
         if (type == MapLayoutStruct.RoomTypes.Boss)
@@ -529,9 +484,7 @@ public class MapGenerator : MonoBehaviour
                 if (objType == MapObjectType.Wall1 || objType == MapObjectType.Wall2)
                 {
                     MapConfig_Art.MapTile[] walls = _ArtConfig.wallTiles;
-                    MapConfig_Art.MapTile wall = (walls != null && walls.Length > 0) ?
-                        walls[(objType == MapObjectType.Wall1 ? 0 : 1) % walls.Length] : null;
-                    SetWall(cell, wall, m_innerWallFootTilemap);
+                    SetWall(cell, walls[(objType == MapObjectType.Wall1 ? 0 : 1) % walls.Length], m_innerWallFootTilemap);
                     continue;
                 }
                 MapConfig_Art.MapObstacle obstacle = (objType == MapObjectType.None || _ArtConfig.obstacleTiles == null) ?
@@ -541,14 +494,7 @@ public class MapGenerator : MonoBehaviour
                     room.FreePositions.Add(local);
                     continue;
                 }
-                GameObject obstacleObj = Instantiate(obstacle.prefab, room.transform);
-                obstacleObj.transform.localPosition = new Vector3(local.x, local.y, 0);
-                obstacleObj.SetActive(true);
-                BaseActorController actor = obstacleObj.GetComponent<BaseActorController>();
-                if (actor)
-                {
-                    actor.BelongingRoom = room;
-                }
+                room.Spawn(obstacle.prefab, room.transform.position + new Vector3(local.x, local.y, 0));
             }
         }
 
@@ -558,12 +504,12 @@ public class MapGenerator : MonoBehaviour
             Layout.HasLeftGate(grid), Layout.HasRightGate(grid), Layout.HasTopGate(grid), Layout.HasBottomGate(grid)
         };
         int openStartX = centre.x - corridorWidth / 2, openStartY = centre.y - corridorWidth / 2;
-        for (int x = rect.xMin - 1; x <= rect.xMax; x++)
+        for (int x = rect.x - 1; x <= rect.xMax; x++)
         {
-            for (int y = rect.yMin - 1; y <= rect.yMax; y++)
+            for (int y = rect.y - 1; y <= rect.yMax; y++)
             {
-                bool isLeft = x == rect.xMin - 1, isRight = x == rect.xMax;
-                bool isBottom = y == rect.yMin - 1, isTop = y == rect.yMax;
+                bool isLeft = x == rect.x - 1, isRight = x == rect.xMax;
+                bool isBottom = y == rect.y - 1, isTop = y == rect.yMax;
                 if (!isLeft && !isRight && !isBottom && !isTop)
                 {
                     continue;
@@ -580,10 +526,10 @@ public class MapGenerator : MonoBehaviour
             }
         }
         float openMidX = openStartX + corridorWidth / 2f, openMidY = openStartY + corridorWidth / 2f;
-        if (gates[0]) room.m_gates.Add(CreateGate(room, new Vector3(rect.xMin - 0.5f, openMidY, 0), corridorWidth, true));
+        if (gates[0]) room.m_gates.Add(CreateGate(room, new Vector3(rect.x - 0.5f, openMidY, 0), corridorWidth, true));
         if (gates[1]) room.m_gates.Add(CreateGate(room, new Vector3(rect.xMax + 0.5f, openMidY, 0), corridorWidth, true));
         if (gates[2]) room.m_gates.Add(CreateGate(room, new Vector3(openMidX, rect.yMax + 0.5f, 0), corridorWidth, false));
-        if (gates[3]) room.m_gates.Add(CreateGate(room, new Vector3(openMidX, rect.yMin - 0.5f, 0), corridorWidth, false));
+        if (gates[3]) room.m_gates.Add(CreateGate(room, new Vector3(openMidX, rect.y - 0.5f, 0), corridorWidth, false));
 
         FillRoom(room, type);
         return room;
@@ -617,7 +563,7 @@ public class MapGenerator : MonoBehaviour
         CellRect first = (isHorizontal ? a.x < b.x : a.y < b.y) ? a : b;
         CellRect second = (first.Equals(a)) ? b : a;
         int from = isHorizontal ? first.xMax + 1 : first.yMax + 1;
-        int to = isHorizontal ? second.xMin - 2 : second.yMin - 2;
+        int to = isHorizontal ? second.x - 2 : second.y - 2;
         // The same opening cells as BuildRoom cuts: centre - width / 2 upwards.
         int crossStart = (isHorizontal ? first.y + first.height / 2 : first.x + first.width / 2) - width / 2;
         for (int along = from; along <= to; along++)
@@ -639,10 +585,6 @@ public class MapGenerator : MonoBehaviour
 
     private void SetWall(Vector2Int cell, MapConfig_Art.MapTile tile, Tilemap footTilemap)
     {
-        if (tile == null)
-        {
-            tile = PickTile(null, true);
-        }
         CacheTiles(tile, true);
         if (m_usedWallTiles == m_wallTiles.Count)
         {
@@ -654,62 +596,57 @@ public class MapGenerator : MonoBehaviour
         wall.Set();
     }
 
-    private static MapConfig_Art.MapTile s_blankFloor, s_blankWall;
-
     /// <summary>
-    /// A tile picked by weight, its tiles made from the prefab's sprites on first use; a blank
-    /// tile stands in when the theme has none.
+    /// A tile picked by weight, its tiles made from the prefab's sprites on first use.
     /// </summary>
     private static MapConfig_Art.MapTile PickTile(MapConfig_Art.MapTile[] tiles, bool isWall)
     {
-        MapConfig_Art.MapTile picked = null;
-        if (tiles != null && tiles.Length > 0)
-        {
-            int total = 0;
-            foreach (var tile in tiles)
-            {
-                total += tile.weight;
-            }
-            picked = tiles[Random.Range(0, tiles.Length)];
-            int roll = Random.Range(0, total);
-            foreach (var tile in tiles)
-            {
-                if (roll < tile.weight)
-                {
-                    picked = tile;
-                    break;
-                }
-                roll -= tile.weight;
-            }
-        }
-        else if (isWall)
-        {
-            picked = s_blankWall = s_blankWall ?? new MapConfig_Art.MapTile();
-        }
-        else
-        {
-            picked = s_blankFloor = s_blankFloor ?? new MapConfig_Art.MapTile();
-        }
-        CacheTiles(picked, isWall);
-        return picked;
+        MapConfig_Art.MapTile tile = PickByWeight(tiles, t => t.weight);
+        CacheTiles(tile, isWall);
+        return tile;
     }
 
+    /// <summary>
+    /// A wall's head and foot come from its first sprite, its shadow from the second one if any.
+    /// </summary>
     private static void CacheTiles(MapConfig_Art.MapTile tile, bool isWall)
     {
-        if (tile.tileCache && (!isWall || tile.tileFootCache))
+        if (tile.tileCache)
         {
             return;
         }
-        SpriteRenderer[] renderers = tile.prefab ? tile.prefab.GetComponentsInChildren<SpriteRenderer>(true) : new SpriteRenderer[0];
-        Sprite sprite = renderers.Length > 0 ? renderers[0].sprite : null;
+        SpriteRenderer[] renderers = tile.prefab.GetComponentsInChildren<SpriteRenderer>(true);
+        Sprite sprite = renderers[0].sprite;
         if (!isWall)
         {
-            tile.tileCache = sprite ? WallTile.CreateTile(sprite) : new Tile { colliderType = Tile.ColliderType.None };
+            tile.tileCache = WallTile.CreateTile(sprite);
             return;
         }
-        tile.tileCache = sprite ? WallTile.CreateHeadTile(sprite) : new Tile { colliderType = Tile.ColliderType.None };
-        tile.tileFootCache = sprite ? WallTile.CreateFootTile(sprite) : new Tile { colliderType = Tile.ColliderType.Grid };
-        tile.tileShadowCache = (renderers.Length > 1 && renderers[1].sprite) ? WallTile.CreateTile(renderers[1].sprite) : null;
+        tile.tileCache = WallTile.CreateHeadTile(sprite);
+        tile.tileFootCache = WallTile.CreateFootTile(sprite);
+        tile.tileShadowCache = renderers.Length > 1 ? WallTile.CreateTile(renderers[1].sprite) : null;
+    }
+
+    /// <summary>
+    /// An item picked with a chance proportional to its weight, or the default when none weighs anything.
+    /// </summary>
+    public static T PickByWeight<T>(IList<T> items, System.Func<T, int> weight)
+    {
+        int total = 0;
+        foreach (T item in items)
+        {
+            total += weight(item);
+        }
+        int roll = Random.Range(0, total);
+        foreach (T item in items)
+        {
+            roll -= weight(item);
+            if (roll < 0)
+            {
+                return item;
+            }
+        }
+        return default(T);
     }
     #endregion
 
@@ -718,15 +655,8 @@ public class MapGenerator : MonoBehaviour
     {
         if (type == MapLayoutStruct.RoomTypes.Portal)
         {
-            Vector3 pos = room.CentrePosition();
-            if (m_portalPrefab)
-            {
-                Instantiate(m_portalPrefab, pos, Quaternion.identity, room.transform).SetActive(true);
-            }
-            if (_ArtConfig.portalEffect)
-            {
-                Instantiate(_ArtConfig.portalEffect, pos, Quaternion.identity, room.transform);
-            }
+            room.Spawn(m_portalPrefab, room.CentrePosition());
+            room.Spawn(_ArtConfig.portalEffect, room.CentrePosition());
         }
         else if (type == MapLayoutStruct.RoomTypes.Loot)
         {
@@ -734,21 +664,16 @@ public class MapGenerator : MonoBehaviour
         }
         else if (type == MapLayoutStruct.RoomTypes.Shop)
         {
-            if (_ArtConfig.shopPrefab)
-            {
-                Instantiate(_ArtConfig.shopPrefab, room.transform.position + Vector3.up * 2, Quaternion.identity, room.transform).SetActive(true);
-            }
+            room.Spawn(_ArtConfig.shopPrefab, room.transform.position + Vector3.up * 2);
             ShopTableConfig[] tables = GameConstantsConfig.Instance ? GameConstantsConfig.Instance.ingameShopTables : null;
             for (int i = 0; tables != null && i < tables.Length; i++)
             {
-                ShopTableItemConfig item = PickShopItem(tables[i]);
+                ShopTableItemConfig item = PickByWeight(tables[i].itemConfigs, t => t.weight);
                 if (item == null || !item.prefab)
                 {
                     continue;
                 }
-                Vector3 pos = room.transform.position + new Vector3((i - (tables.Length - 1) / 2f) * 2, -1, 0);
-                GameObject itemObj = Instantiate(item.prefab, pos, Quaternion.identity, room.transform);
-                itemObj.SetActive(true);
+                GameObject itemObj = room.Spawn(item.prefab, room.transform.position + new Vector3((i - (tables.Length - 1) / 2f) * 2, -1, 0));
                 BaseInteractiveObj interactive = itemObj.GetComponent<BaseInteractiveObj>();
                 if (interactive)
                 {
@@ -763,48 +688,18 @@ public class MapGenerator : MonoBehaviour
         }
     }
 
-    private static ShopTableItemConfig PickShopItem(ShopTableConfig table)
-    {
-        if (table.itemConfigs == null || table.itemConfigs.Length == 0)
-        {
-            return null;
-        }
-        int total = 0;
-        foreach (var item in table.itemConfigs)
-        {
-            total += item.weight;
-        }
-        int roll = Random.Range(0, total);
-        foreach (var item in table.itemConfigs)
-        {
-            if (roll < item.weight)
-            {
-                return item;
-            }
-            roll -= item.weight;
-        }
-        return table.itemConfigs[0];
-    }
-
-    private Chest SpawnChest(GameObject prefab, RoomController room, LootItemSource source)
+    private void SpawnChest(GameObject prefab, RoomController room, LootItemSource source)
     {
         if (!prefab)
         {
-            return null;
+            return;
         }
-        Vector3 pos = room.CentrePosition();
-        if (_ArtConfig.chestSpawnEffect)
-        {
-            Instantiate(_ArtConfig.chestSpawnEffect, pos, Quaternion.identity, room.transform);
-        }
-        GameObject chestObj = Instantiate(prefab, pos, Quaternion.identity, room.transform);
-        chestObj.SetActive(true);
-        Chest chest = chestObj.GetComponent<Chest>();
+        room.Spawn(_ArtConfig.chestSpawnEffect, room.CentrePosition());
+        Chest chest = room.Spawn(prefab, room.CentrePosition()).GetComponent<Chest>();
         if (chest)
         {
             chest.LootSource = source;
         }
-        return chest;
     }
 
     /// <summary>
@@ -833,10 +728,7 @@ public class MapGenerator : MonoBehaviour
 
         int heroId = heroIds[Random.Range(0, heroIds.Count)];
         RoomController room = fightRooms[Random.Range(0, fightRooms.Count)];
-        GameObject cageObj = Instantiate(_ArtConfig.heroCagePrefab, room.transform);
-        cageObj.transform.localPosition = room.RandomPositionInRoom(2, 2);
-        cageObj.SetActive(true);
-        HeroCage cage = cageObj.GetComponent<HeroCage>();
+        HeroCage cage = room.Spawn(_ArtConfig.heroCagePrefab, room.transform.position + room.RandomPositionInRoom(2, 2)).GetComponent<HeroCage>();
         if (cage)
         {
             cage.HeroId = heroId;
@@ -853,18 +745,7 @@ public class MapGenerator : MonoBehaviour
         RoomController room = Rooms.Count > 2 ? Rooms[1] : Rooms[0];
         foreach (TutRoomObstacle obstacle in m_tutRoomObstacles)
         {
-            if (!obstacle.prefab)
-            {
-                continue;
-            }
-            GameObject obj = Instantiate(obstacle.prefab, room.transform);
-            obj.transform.localPosition = obstacle.position;
-            obj.SetActive(true);
-            BaseActorController actor = obj.GetComponent<BaseActorController>();
-            if (actor)
-            {
-                actor.BelongingRoom = room;
-            }
+            room.Spawn(obstacle.prefab, room.transform.position + obstacle.position);
         }
     }
     #endregion

@@ -6,34 +6,18 @@ using UnityEngine;
 /// </summary>
 public class MusicManager : MonoBehaviour
 {
-    [SerializeField]
     private AudioSource m_audioSource;
-    /// <summary>
-    /// Music started on Start, if set; a menu may start its own theme with PlayOneShot instead.
-    /// </summary>
-    public AudioClip m_music;
 
     void Awake()
     {
         GameStats.m_musicManager = this;
-        if (m_audioSource == null)
-        {
-            m_audioSource = GetComponent<AudioSource>();
-        }
+        m_audioSource = GetComponent<AudioSource>();
         if (m_audioSource == null)
         {
             m_audioSource = gameObject.AddComponent<AudioSource>();
         }
         m_audioSource.loop = true;
         SetMute(PlayerPrefs.GetInt(GameStorage.KEY_DISABLED_MUSIC) == 1);
-    }
-
-    void Start()
-    {
-        if (m_music != null && m_audioSource.clip == null)
-        {
-            PlayOneShot(m_music);
-        }
     }
 
     /// <summary>

@@ -135,20 +135,6 @@ public static class ObjectPoolsManager
 
     private static GameObject TakeFree(GameObject prefab)
     {
-        // Pools of prefabs that were themselves destroyed are dropped as well.
-        List<GameObject> deadKeys = null;
-        foreach (KeyValuePair<GameObject, Pool> pair in s_pools)
-        {
-            if (pair.Key == null)
-            {
-                (deadKeys ??= new List<GameObject>()).Add(pair.Key);
-            }
-        }
-        if (deadKeys != null)
-        {
-            deadKeys.ForEach(k => s_pools.Remove(k));
-        }
-
         Pool pool = GetPool(prefab);
         pool.DropDestroyed();
         if (pool.m_free.Count == 0)

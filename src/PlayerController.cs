@@ -124,16 +124,10 @@ public class PlayerController : BaseActorController
 
         // A hero replacing another one (hero cage, a lost life) takes over the run's gold, mana
         // and items, and gets full health and armor in Start.
-        // The weapon equipped in WeaponManager.Start starts one level above s_weaponLevel.
-        BaseWeapon.s_weaponLevel = PlayerPrefs.GetInt(GameStorage.KEY_WEAPON_LEVEL, 0) - 1;
         PlayerController previous = GameStats.m_playerController;
         if (previous && previous != this && previous.LootItemId != null)
         {
             m_isReplacingHero = true;
-            if (previous.m_currentWeapon)
-            {
-                BaseWeapon.s_weaponLevel = previous.m_currentWeapon.GetComponent<BaseWeapon>().WeaponLevel - 1;
-            }
             m_replacedMana = previous.CurrentMana;
             Golds = previous.Golds;
             for (int i = 0; i < nGroups; i++)
@@ -565,7 +559,7 @@ public class PlayerController : BaseActorController
     /// Uses the item of a group: UseItem now, UnuseItem after its useTime; waits useRate (or the
     /// use time) before the next use. A finite item leaves the slot when its quantity runs out.
     /// </summary>
-    public void UseLootItem(int group)
+    void UseLootItem(int group)
     {
         LootItemConfig config = GetLootItemConfig(LootItemId[group]);
         if (config == null || IsDie() || Time.time < m_nextUseTime[group])

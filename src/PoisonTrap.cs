@@ -10,14 +10,8 @@ public class PoisonTrap : MonoBehaviour
 {
     public GameObject m_poisonDebuff;
     public float m_lifetime = 3f;
-    [SerializeField]
-    private List<string> m_enemyTags = new List<string> { "Player" };
 
-    public List<string> EnemyTags
-    {
-        get { return m_enemyTags; }
-        set { m_enemyTags = value; }
-    }
+    public List<string> EnemyTags { get; set; } = new List<string> { "Player" };
 
     // Actors inside the area and the debuff last given to each.
     private Dictionary<BaseActorController, GameObject> m_victims = new Dictionary<BaseActorController, GameObject>();
@@ -45,7 +39,7 @@ public class PoisonTrap : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if (m_enemyTags == null || !m_enemyTags.Contains(collider.tag))
+        if (EnemyTags == null || !EnemyTags.Contains(collider.tag))
         {
             return;
         }

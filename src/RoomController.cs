@@ -123,28 +123,8 @@ public class RoomController : MonoBehaviour
     /// </summary>
     private static GameObject RandomEnemy(MapConfig_GameDesigner.WaveConfig wave)
     {
-        if (wave.enemiesConfig == null)
-        {
-            return null;
-        }
-
-        int total = 0;
-        foreach (var enemy in wave.enemiesConfig)
-        {
-            total += enemy.prefab ? enemy.weight : 0;
-        }
-
-        int roll = Random.Range(0, total);
-        foreach (var enemy in wave.enemiesConfig)
-        {
-            int weight = enemy.prefab ? enemy.weight : 0;
-            if (roll < weight)
-            {
-                return enemy.prefab;
-            }
-            roll -= weight;
-        }
-        return null;
+        MapConfig_GameDesigner.EnemyConfig enemy = MapGenerator.PickByWeight(wave.enemiesConfig, e => e.prefab ? e.weight : 0);
+        return enemy != null ? enemy.prefab : null;
     }
 
     /// <summary>
@@ -157,21 +137,33 @@ public class RoomController : MonoBehaviour
             GameStats.m_mapGenerator._ArtConfig.enemySpawnEffect : null;
         foreach (GameObject prefab in prefabs)
         {
-            GameObject enemy = Instantiate(prefab, transform);
-            enemy.transform.localPosition = RandomPositionInRoom(1, 1, 3f);
-            enemy.SetActive(true);
-            BaseActorController actor = enemy.GetComponent<BaseActorController>();
-            if (actor)
-            {
-                actor.BelongingRoom = this;
-            }
+            GameObject enemy = Spawn(prefab, transform.position + RandomPositionInRoom(1, 1, 3f));
             AddEnemy(enemy);
-
-            if (!isSummoned && spawnEffect)
+            if (!isSummoned)
             {
-                Instantiate(spawnEffect, enemy.transform.position, Quaternion.identity, transform);
+                Spawn(spawnEffect, enemy.transform.position);
             }
         }
+    }
+
+    /// <summary>
+    /// A copy of prefab at a world position, as a child of the room; an actor belongs to the room.
+    /// A null prefab spawns nothing.
+    /// </summary>
+    public GameObject Spawn(GameObject prefab, Vector3 position)
+    {
+        if (!prefab)
+        {
+            return null;
+        }
+        GameObject obj = Instantiate(prefab, position, Quaternion.identity, transform);
+        obj.SetActive(true);
+        BaseActorController actor = obj.GetComponent<BaseActorController>();
+        if (actor)
+        {
+            actor.BelongingRoom = this;
+        }
+        return obj;
     }
 
     public void AddEnemy(GameObject enemy)
@@ -206,7 +198,7 @@ public class RoomController : MonoBehaviour
         }
     }
 
-    public void SetGatesClosed(bool isClosed)
+    private void SetGatesClosed(bool isClosed)
     {
         foreach (GameObject gate in m_gates)
         {
@@ -218,14 +210,9 @@ public class RoomController : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether pos (local to the room when isLocal) lies on the room's floor.
+    /// Whether pos (local to the room when isLocal) lies on the room's floor, at least margin from its walls.
     /// </summary>
-    public bool IsInRoom(Vector3 pos, bool isLocal)
-    {
-        return IsInRoom(pos, isLocal, 0);
-    }
-
-    private bool IsInRoom(Vector3 pos, bool isLocal, float margin)
+    public bool IsInRoom(Vector3 pos, bool isLocal, float margin = 0)
     {
         Vector3 local = isLocal ? pos : pos - transform.position;
         float minX = -(Size.x / 2) - 0.5f + margin;
@@ -236,23 +223,19 @@ public class RoomController : MonoBehaviour
     }
 
     /// <summary>
-    /// A random free local position at least marginX / marginY cells from the walls.
+    /// A random free local position at least marginX / marginY cells from the walls, and
+    /// heroDistance from the hero when the room has such a spot.
     /// </summary>
-    public Vector3 RandomPositionInRoom(int marginX, int marginY)
-    {
-        return RandomPositionInRoom(marginX, marginY, 0);
-    }
-
-    private Vector3 RandomPositionInRoom(int marginX, int marginY, float heroDistance)
+    public Vector3 RandomPositionInRoom(int marginX, int marginY, float heroDistance = 0)
     {
         int minX = -(Size.x / 2) + marginX, maxX = Size.x - 1 - Size.x / 2 - marginX;
         int minY = -(Size.y / 2) + marginY, maxY = Size.y - 1 - Size.y / 2 - marginY;
         Vector2 heroPos = GameStats.m_playerController ? (Vector2)(GameStats.m_playerController.transform.position - transform.position) : Vector2.one * 1e6f;
-        List<Vector2Int> candidates = FreePositions.FindAll(p => p.x >= minX && p.x <= maxX && p.y >= minY && p.y <= maxY
-            && (p - heroPos).sqrMagnitude >= heroDistance * heroDistance);
-        if (candidates.Count == 0)
+        List<Vector2Int> candidates = FreePositions.FindAll(p => p.x >= minX && p.x <= maxX && p.y >= minY && p.y <= maxY);
+        List<Vector2Int> awayFromHero = candidates.FindAll(p => (p - heroPos).sqrMagnitude >= heroDistance * heroDistance);
+        if (awayFromHero.Count > 0)
         {
-            candidates = FreePositions.FindAll(p => p.x >= minX && p.x <= maxX && p.y >= minY && p.y <= maxY);
+            candidates = awayFromHero;
         }
         if (candidates.Count == 0)
         {
@@ -320,7 +303,7 @@ public class RoomController : MonoBehaviour
     /// </summary>
     public Transform GetNearestEnemyFrom(GameObject from)
     {
-        return Nearest(LiveEnemies(from, false), from.transform.position);
+        return GetNearestEnemy(from.transform, false);
     }
 
     public Transform GetNearestEnemy(Transform from, bool includeInvisible)

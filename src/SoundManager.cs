@@ -6,16 +6,12 @@ using UnityEngine;
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
-    [SerializeField]
     private AudioSource m_audioSource;
 
     void Awake()
     {
         GameStats.m_soundManager = this;
-        if (m_audioSource == null)
-        {
-            m_audioSource = GetComponent<AudioSource>();
-        }
+        m_audioSource = GetComponent<AudioSource>();
         if (m_audioSource == null)
         {
             m_audioSource = gameObject.AddComponent<AudioSource>();

@@ -2,24 +2,6 @@ using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-/// <summary>
-/// The gameplay scene with the tutorial done, two frames in: the first level is built and the hero
-/// stands in its start room.
-/// </summary>
-internal static class Gameplay
-{
-    public static PlayerController Start()
-    {
-        PlayerPrefs.SetInt(GameStorage.KEY_IS_COMPLETE_TUTORIAL, 1);
-        HeroesManager.s_heroId = 0;
-        GameScenes.RegisterAll();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(SceneIDsDefine.SCENE_ID_GAMEPLAY);
-        EngineLoop.Frame();
-        EngineLoop.Frame();
-        return GameStats.m_playerController;
-    }
-}
-
 public class ActorTests : GameTest
 {
     class Dummy : BaseActorController
@@ -91,7 +73,7 @@ public class ActorTests : GameTest
     public void CoinsConvertToGoldAndBarsStayWithinTheHeroLevel()
     {
         PlayerPrefs.SetInt(GameStorage.HeroLevelKey(0), 1);
-        PlayerController hero = Gameplay.Start();
+        PlayerController hero = StartGameplay();
         HeroLevelConfig level = GameContent.HeroesList.heroList[0].levelsConfig[1];
         Assert.Equal((level.health, level.armor, level.mana), (hero.CurrentHealth, hero.CurrentArmor, hero.CurrentMana));
 
@@ -119,7 +101,7 @@ public class ActorTests : GameTest
     [Fact]
     public void AnEquippedItemIsUsedWithItsButtonAndWearsOff()
     {
-        PlayerController hero = Gameplay.Start();
+        PlayerController hero = StartGameplay();
         int buff = (int)LootItemGroup.Buff;
         LootItemConfig shadow = GameContent.ItemsWeight.lootItems[(int)LootItemType.Shadow].item;
         hero.EquipLootItem((int)LootItemType.Shadow, 2, LootItemGroup.Buff);
@@ -147,7 +129,7 @@ public class ActorTests : GameTest
     [Fact]
     public void TheInteractButtonUsesTheObjectTheHeroStandsAt()
     {
-        PlayerController hero = Gameplay.Start();
+        PlayerController hero = StartGameplay();
         int buff = (int)LootItemGroup.Buff;
         Vector3 position = hero.transform.position + new Vector3(4, 0, 0);
         LootItem item = Object.Instantiate(GameContent.LootItemPrefab, position, Quaternion.identity).GetComponent<LootItem>();

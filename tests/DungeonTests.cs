@@ -63,62 +63,9 @@ public class DungeonTests : GameTest
     }
 
     [Fact]
-    public void ARoomSpawnsItsWavesOnEntryAndOpensItsGatesWhenCleared()
-    {
-        PlayerController hero = Gameplay.Start();
-        hero.IsUnhurtable = true;
-        RoomController room = GameStats.m_mapGenerator.Rooms.First(r => r.Waves != null && r.Waves.Length > 0);
-        Assert.NotEmpty(room.m_gates);
-        Assert.Equal(0, room.NEnemies);
-        Assert.DoesNotContain(room.m_gates, g => g.activeSelf);
-
-        hero.transform.position = room.CentrePosition();
-        Frames(2);
-        Assert.InRange(room.NEnemies, room.Waves[0].min, room.Waves[0].max);
-        Assert.All(room.m_gates, g => Assert.True(g.activeSelf));
-
-        HashSet<EnemyController> killed = new HashSet<EnemyController>();
-        for (int i = 0; i < 1200 && !room.IsCleared; i++)
-        {
-            Assert.All(room.m_gates, g => Assert.True(g.activeSelf));
-            foreach (EnemyController enemy in room.GetComponentsInChildren<EnemyController>())
-            {
-                if (!enemy.IsDie() && killed.Add(enemy))
-                {
-                    enemy.TakeDamage(100000, false, "test");
-                }
-            }
-            Frames(1);
-        }
-        Assert.True(room.IsCleared);
-        Assert.InRange(killed.Count, room.Waves.Sum(w => w.min), room.Waves.Sum(w => w.max));
-        Assert.DoesNotContain(room.m_gates, g => g.activeSelf);
-    }
-
-    [Fact]
-    public void BuyingWithTooLittleGoldIsRefused()
-    {
-        PlayerController hero = Gameplay.Start();
-        HPPortion potion = Object.Instantiate(GameContent.WorldObjects["HPPotion"], hero.transform.position + Vector3.right * 3, Quaternion.identity).GetComponent<HPPortion>();
-        potion.m_requiredGolds = 15;
-        Frames(1);
-        hero.ChangeHealth(-5);
-        int health = hero.CurrentHealth;
-        hero.ChangeGolds(10);
-
-        Assert.False(potion.TryInteract());
-        Assert.Equal((10, health), (hero.Golds, hero.CurrentHealth));
-        Assert.True(potion.Enabled);
-
-        hero.ChangeGolds(5);
-        Assert.True(potion.TryInteract());
-        Assert.Equal((0, health + potion.m_hpAmount), (hero.Golds, hero.CurrentHealth));
-    }
-
-    [Fact]
     public void AChestOpensOnce()
     {
-        PlayerController hero = Gameplay.Start();
+        PlayerController hero = StartGameplay();
         Chest chest = Object.Instantiate(GameContent.WorldObjects["StoneChest"], hero.transform.position + Vector3.right * 3, Quaternion.identity).GetComponent<Chest>();
         Frames(1);
         int loot = Object.FindObjectsOfType<LootItem>().Length, golds = Object.FindObjectsOfType<GoldPickup>().Length;

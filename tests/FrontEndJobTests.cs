@@ -135,7 +135,7 @@ public class FrontEndJobTests : GameTest
         ResourceModel.Instance.AddGem("spent", -40);
         PlayerPrefs.SetInt(GameStorage.HeroLevelKey(1), 0);
         string printed = Printed(() => Click("CloudDownload"));
-        Assert.Equal((42, 3), (ResourceModel.Instance.GetGem(), PlayerPrefs.GetInt(GameStorage.HeroLevelKey(1))));
+        Assert.Equal((42, 3), (Gems(), PlayerPrefs.GetInt(GameStorage.HeroLevelKey(1))));
         Assert.Equal(("42", "3"), (TextOf("LocalGems"), TextOf("LocalHero1Level")));
         Assert.Contains("ResourceModel restore finished: True", printed);
         Assert.Equal(0, PlayerPrefs.GetInt(GameStorage.KEY_UNLOCKED_REVIVAL_DOLL));
@@ -208,7 +208,7 @@ public class FrontEndJobTests : GameTest
         Frames(3);
         int reward = ResourceModel.Instance.GetAdProduct(GameContent.ADS_GEMS_FIRST).RewardGem;
         Click("BuyAds");
-        Assert.Equal(reward, ResourceModel.Instance.GetGem());
+        Assert.Equal(reward, Gems());
         Assert.True(GameStats.m_adsManager.IsAdsAvailable(AdsType.Rewarded)); // the next one was loaded on close
         Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.StartsWith("GemsInput Amount=" + reward + ","));
         Assert.Contains(GameAnalyticsSDK.GameAnalytics.LoggedEvents, e => e.StartsWith("Resource Source Gems " + reward + " "));

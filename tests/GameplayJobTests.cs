@@ -68,7 +68,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J16_TheLevelIsBuiltWithWalledRoomsObstaclesAPortalAndTheHeroInTheStartRoomAndTheMinimapReveals()
     {
-        Gameplay.Start();
+        StartGameplay();
         Frames(3);
         Assert.Equal(Map.Layout.generatedPositions.Count, Map.Rooms.Count);
         RoomController start = Map.Rooms[0];
@@ -98,7 +98,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J17_TheJoystickMovesTheHeroTheCameraFollowsAndAttackShootsTheNearestEnemy()
     {
-        Gameplay.Start();
+        StartGameplay();
         Hero.IsUnhurtable = true;
         Transform camera = Camera.main.transform;
         Vector3 start = Hero.transform.position;
@@ -127,7 +127,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J18_EveryWeaponKindFiresAndHurtsAndTheHeroSwitchesToMeleeUpClose()
     {
-        Gameplay.Start();
+        StartGameplay();
         EnemyController near = Spawn("Melee", new Vector3(1, 0, 0));
         Frames(2);
         Assert.NotNull(Hero.m_currentWeapon.GetComponent<MeleeWeapon>());
@@ -175,7 +175,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J19_WalkingIntoARoomSpawnsItsWavesAndShutsItsGatesUntilTheAttackClearsIt()
     {
-        Gameplay.Start();
+        StartGameplay();
         Hero.IsUnhurtable = true;
         RoomController room = FightRoom();
         GameObject gate = room.m_gates[0];
@@ -186,7 +186,7 @@ public class GameplayJobTests : GameTest
         Assert.Equal(0, room.NEnemies);
         Walk(inward.x, inward.y, 1f);
         Assert.True(room.IsFighting);
-        Assert.True(room.NEnemies > 0);
+        Assert.InRange(room.NEnemies, room.Waves[0].min, room.Waves[0].max);
         Assert.All(room.m_gates, g => Assert.True(g.activeSelf));
         Walk(-inward.x, -inward.y, 1.5f);
         Assert.True(room.IsInRoom(Hero.transform.position, false), "the shut gate lets the hero out");
@@ -211,7 +211,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J20_AnEnemyGoesFromIdleToTraceAndAttackThenDiesAndTheBossFightShowsItsIntro()
     {
-        Gameplay.Start();
+        StartGameplay();
         Hero.IsUnhurtable = true;
         EnemyController enemy = Spawn("Melee", new Vector3(5, 0, 0));
         FSMOwner fsm = enemy.GetComponent<FSMOwner>();
@@ -233,7 +233,7 @@ public class GameplayJobTests : GameTest
 
         // The last level of a map ends in the boss room.
         PlayerPrefs.SetInt(GameStorage.KEY_CURRENT_LEVEL, 2);
-        Gameplay.Start();
+        StartGameplay();
         Hero.IsUnhurtable = true;
         RoomController bossRoom = Map.Rooms.Single(r => r.RoomType == RoomTypes.Boss);
         Hero.transform.position = bossRoom.CentrePosition();
@@ -257,7 +257,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J21_HitsBuildTheComboWhichMultipliesTheDropsAndThePickupsFlyToTheHero()
     {
-        Gameplay.Start();
+        StartGameplay();
         Hero.IsUnhurtable = true;
         ComboAttackConfig.ComboLevel top = GameContent.Combo.levels[2];
         EnemyController tough = Spawn("Golem", new Vector3(2, 2, 0)), victim = Spawn("Golem", new Vector3(-2, -2, 0));
@@ -286,7 +286,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J22_PotionsHealTheStoneUpgradesTheWeaponABarrelBlowsUpAndTheCagedHeroJoins()
     {
-        Gameplay.Start();
+        StartGameplay();
         Vector3 spot = Hero.transform.position + new Vector3(3, 0, 0);
         GameObject Put(string name) => Object.Instantiate(GameContent.WorldObjects[name], spot, Quaternion.identity, Hero.BelongingRoom.transform);
 
@@ -330,7 +330,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J23_ALootItemIsBoughtAndUsedAndTheCompanionFightsBesideTheHero()
     {
-        Gameplay.Start();
+        StartGameplay();
         Hero.IsUnhurtable = true;
         LootItemGroup group = GameContent.ItemsWeight.lootItems[(int)LootItemType.Robot].item.group;
         LootItem item = Object.Instantiate(GameContent.LootItemPrefab, Hero.transform.position + new Vector3(3, 0, 0), Quaternion.identity).GetComponent<LootItem>();
@@ -358,7 +358,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J24_TheHUDFollowsTheHeroAndTheTutorialHintsChain()
     {
-        Gameplay.Start();
+        StartGameplay();
         Frames(2);
         Assert.Equal(("1-1", "1", "1", "0"), (TextOf("MapLevelIDText"), TextOf("LivesText"), TextOf("WeaponLevelText"), TextOf("GoldsText")));
         Hero.ChangeGolds(7);
@@ -388,7 +388,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J25_PauseStopsTheGameSettingsOpenResumeGoesOnAndMenuQuits()
     {
-        Gameplay.Start();
+        StartGameplay();
         Click("Pause");
         Assert.True(Active("PausePanel"));
         Vector3 position = Hero.transform.position;
@@ -415,7 +415,7 @@ public class GameplayJobTests : GameTest
     [Fact]
     public void J26_ThePortalEndsTheLevelAndTheNextOneKeepsTheHeroAndTheLastOneIsWon()
     {
-        Gameplay.Start();
+        StartGameplay();
         Hero.ChangeGolds(7);
         Hero.ChangeHealth(-4);
         int health = Hero.CurrentHealth;
@@ -432,7 +432,7 @@ public class GameplayJobTests : GameTest
 
         PlayerPrefs.SetInt(GameStorage.KEY_CURRENT_MAP, 1);
         PlayerPrefs.SetInt(GameStorage.KEY_CURRENT_LEVEL, 2);
-        Gameplay.Start();
+        StartGameplay();
         InteractAt(Object.FindObjectOfType<Portal>().transform.position);
         Assert.True(Active("GameOverPanel"));
         Assert.Equal("VICTORY", TextOf("GameOverTitle"));
@@ -459,7 +459,7 @@ public class GameplayJobTests : GameTest
         }
 
         PlayerPrefs.SetInt(GameStorage.KEY_GEMS, cost);
-        Gameplay.Start();
+        StartGameplay();
         Die();
         Assert.Equal(cost.ToString(), TextOf("GemsText"));
         Assert.False(Active("UseCardToRevive"));
@@ -487,7 +487,7 @@ public class GameplayJobTests : GameTest
         // With a spare life the next hero takes over without the panel.
         PlayerPrefs.SetInt(GameStorage.KEY_HERO_LIVES_AMOUNT, 2);
         PlayerPrefs.SetInt(GameStorage.HeroLivesSlotKey(1), 1);
-        Gameplay.Start();
+        StartGameplay();
         Frames(2);
         Assert.Equal("2", TextOf("LivesText"));
         Hero.TakeDamage(100000, false, "test");

@@ -58,11 +58,6 @@ public class LivingRoomJobTests : GameTest
         return UnityEngine.Object.FindObjectsOfType<Text>().Any(t => t.text == text);
     }
 
-    static int Gems()
-    {
-        return ResourceModel.Instance.GetGem();
-    }
-
     static void OpenShop()
     {
         WalkTo("ShopKeeper");
@@ -194,7 +189,7 @@ public class LivingRoomJobTests : GameTest
         Assert.Null(Find("RemainedWatchAd"));
         Assert.False(Find("BuyAds").GetComponent<Button>().interactable);
 
-        StorageAndPoolTests.SetTimeKeyMinutesAgo(GameStorage.PART_KEY_WATCH_AD_IN_SHOP, constants.watchAdInShopCooldownMinutes + 1);
+        SetTimeKeyMinutesAgo(GameStorage.PART_KEY_WATCH_AD_IN_SHOP, constants.watchAdInShopCooldownMinutes + 1);
         Click("Back");
         Interact();
         Assert.Equal(constants.numberWatchAdInShop.ToString(), TextOf("Count"));
@@ -224,5 +219,37 @@ public class LivingRoomJobTests : GameTest
         Click("ClaimDailyReward");
         Click("ClaimDailyReward");
         Assert.Equal(gems + GameContent.GameConstants.dailyRewardValue, Gems());
+    }
+
+    /// <summary>The shop scene loaded anew (as when the shop is reopened), two frames in.</summary>
+    static void ReopenShop()
+    {
+        GameScenes.RegisterAll();
+        SceneManager.UnloadSceneAsync(SceneIDsDefine.SCENE_ID_SHOP);
+        SceneManager.LoadScene(SceneIDsDefine.SCENE_ID_SHOP, LoadSceneMode.Additive);
+        Frames(2);
+    }
+
+    [Fact]
+    public void TheDailyRewardIsClaimedOncePerPeriod()
+    {
+        ReopenShop();
+        int reward = GameContent.GameConstants.dailyRewardValue;
+        Assert.False(GameObject.Find("ClaimDailyReward")); // locked until bought
+        CodelessIAPStoreListener.CompletePurchaseForTest(GameContent.IAP_DAILY_REWARD);
+        Frames(1);
+
+        Click("ClaimDailyReward");
+        Click("ClaimDailyReward");
+        Assert.Equal(reward, Gems());
+
+        // Reopened within the period: nothing to claim; after it: claimable again.
+        ReopenShop();
+        Click("ClaimDailyReward");
+        Assert.Equal(reward, Gems());
+        SetTimeKeyMinutesAgo(GameStorage.PART_KEY_SHOP_DAILY_REWARD, GameContent.GameConstants.dailyRewardCooldownMinutes + 1);
+        ReopenShop();
+        Click("ClaimDailyReward");
+        Assert.Equal(2 * reward, Gems());
     }
 }

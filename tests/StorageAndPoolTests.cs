@@ -3,15 +3,6 @@ using Xunit;
 
 public class StorageAndPoolTests : GameTest
 {
-    /// <summary>
-    /// Dates a timed key back as if SetTimeKey had run that many minutes ago (GameStorage keeps UTC
-    /// ticks under KEY_TIME_PREFIX + partKey).
-    /// </summary>
-    internal static void SetTimeKeyMinutesAgo(string partKey, int minutes)
-    {
-        PlayerPrefs.SetString(GameStorage.KEY_TIME_PREFIX + partKey, System.DateTime.UtcNow.AddMinutes(-minutes).Ticks.ToString());
-    }
-
     [Fact]
     public void ATimedKeyIsOverOnlyOnceItsTimeHasPassed()
     {

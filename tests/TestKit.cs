@@ -66,4 +66,29 @@ public abstract class GameTest : IDisposable
     {
         return Find(name).GetComponent<Text>().text;
     }
+
+    /// <summary>The gameplay scene with the tutorial done, two frames in: the first level is built and the hero stands in its start room.</summary>
+    protected static PlayerController StartGameplay()
+    {
+        PlayerPrefs.SetInt(GameStorage.KEY_IS_COMPLETE_TUTORIAL, 1);
+        HeroesManager.s_heroId = 0;
+        GameScenes.RegisterAll();
+        SceneManager.LoadScene(SceneIDsDefine.SCENE_ID_GAMEPLAY);
+        Frames(2);
+        return GameStats.m_playerController;
+    }
+
+    protected static int Gems()
+    {
+        return ResourceModel.Instance.GetGem();
+    }
+
+    /// <summary>
+    /// Dates a timed key back as if SetTimeKey had run that many minutes ago (GameStorage keeps UTC
+    /// ticks under KEY_TIME_PREFIX + partKey).
+    /// </summary>
+    protected static void SetTimeKeyMinutesAgo(string partKey, int minutes)
+    {
+        PlayerPrefs.SetString(GameStorage.KEY_TIME_PREFIX + partKey, DateTime.UtcNow.AddMinutes(-minutes).Ticks.ToString());
+    }
 }

@@ -31,17 +31,6 @@ public static partial class GameContent
     }
 
     /// <summary>
-    /// Bullet prefabs: Bullet, Homing, BreakableHoming, Cluster, Group, Arrow, PoisonArrow,
-    /// ExplosionArrow, Freeze, Rocket, Bomb, IceBomb, Trail, Asteroid, Slash, IceSlash, PoisonSlash,
-    /// FlameSlash, Shield, Bolt (lightning), Beam (laser).
-    /// </summary>
-    public static GameObject Bullet(string kind)
-    {
-        EnsureHeroes();
-        return s_bullets[kind];
-    }
-
-    /// <summary>
     /// Weapon prefabs: Pistol, Bow, Sword, Fist, Staff, Plasma, Launcher, ShieldThrow, Wand (the
     /// heroes'), PetGun, IllusionGun, RobotGun (companions'), GoblinPriest, TowerLine, TowerCircle
     /// (a boss's).
@@ -60,11 +49,6 @@ public static partial class GameContent
     {
         EnsureHeroes();
         return s_effects[kind];
-    }
-
-    public static IEnumerable<string> BulletKinds
-    {
-        get { EnsureHeroes(); return s_bullets.Keys; }
     }
 
     public static IEnumerable<string> WeaponKinds
@@ -138,8 +122,7 @@ public static partial class GameContent
         Boom("Explosion", 2f);
         Boom("BigExplosion", 3f);
         GameObject cloud = Fx("PoisonCloud", 0, typeof(CircleCollider2D), typeof(PoisonTrap));
-        cloud.GetComponent<CircleCollider2D>().isTrigger = true;
-        cloud.GetComponent<CircleCollider2D>().radius = 1.5f;
+        Trigger(cloud, 1.5f);
         cloud.GetComponent<PoisonTrap>().m_poisonDebuff = poison.gameObject;
         cloud.GetComponent<PoisonTrap>().m_lifetime = 4f;
 
@@ -148,8 +131,7 @@ public static partial class GameContent
         // The shield item: bullets meeting it bounce back along the hero's aim (BaseBullet).
         GameObject bubble = Fx("ShieldBubble", 0, typeof(SpriteRenderer), typeof(CircleCollider2D));
         bubble.tag = "BulletBouncer";
-        bubble.GetComponent<CircleCollider2D>().isTrigger = true;
-        bubble.GetComponent<CircleCollider2D>().radius = 1.3f;
+        Trigger(bubble, 1.3f);
     }
 
     /// <summary>
@@ -166,9 +148,8 @@ public static partial class GameContent
         T bullet = go.GetComponent<T>();
         if (radius > 0)
         {
-            CircleCollider2D col = go.AddComponent<CircleCollider2D>();
-            col.isTrigger = true;
-            col.radius = radius;
+            go.AddComponent<CircleCollider2D>();
+            Trigger(go, radius);
             bullet.m_sprite = SceneKit.Make("Sprite", go.transform, typeof(SpriteRenderer)).transform;
         }
         s_bullets[name] = go;

@@ -28,13 +28,6 @@ public static partial class GameContent
     /// A LootItem with no fixed type (it rolls one in Start); set its Source for shop/loot rooms.
     /// </summary>
     public static GameObject LootItemPrefab { get { EnsureHeroes(); return s_lootItemPrefab; } }
-    public static GameObject GoldPickupPrefab { get { EnsureHeroes(); return s_goldPickup; } }
-    public static GameObject SilverPickupPrefab { get { EnsureHeroes(); return s_silverPickup; } }
-    public static GameObject CopperPickupPrefab { get { EnsureHeroes(); return s_copperPickup; } }
-    public static GameObject ManaPickupPrefab { get { EnsureHeroes(); return s_manaPickup; } }
-    public static GameObject PetPrefab { get { EnsureHeroes(); return s_petPrefab; } }
-    public static GameObject RobotPrefab { get { EnsureHeroes(); return s_robotPrefab; } }
-    public static GameObject IllusionPrefab { get { EnsureHeroes(); return s_illusionPrefab; } }
     public static BuffsConfig Buffs { get { EnsureHeroes(); return s_buffs; } }
 
     /// <summary>
@@ -188,8 +181,7 @@ public static partial class GameContent
 
         s_lootItemPrefab = SceneKit.Prefab("LootItem", typeof(CircleCollider2D), typeof(LootItem));
         s_lootItemPrefab.layer = LayerMask.NameToLayer("Interactive");
-        s_lootItemPrefab.GetComponent<CircleCollider2D>().isTrigger = true;
-        s_lootItemPrefab.GetComponent<CircleCollider2D>().radius = 0.8f;
+        Trigger(s_lootItemPrefab, 0.8f);
         LootItem loot = s_lootItemPrefab.GetComponent<LootItem>();
         loot.m_sprite = SceneKit.Make("Sprite", s_lootItemPrefab.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
         loot.m_name = "Loot item";

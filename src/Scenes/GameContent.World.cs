@@ -37,8 +37,6 @@ public static partial class GameContent
 
     /// <summary>Maps (Desert, Forest), each with three levels and a boss room on the last.</summary>
     public static MapConfig_GameDesigner MapDesigner { get { EnsureWorld(); return s_mapDesigner; } }
-    /// <summary>The art themes, one per map.</summary>
-    public static MapConfig_Art[] MapArt { get { EnsureWorld(); return s_mapArt; } }
     public static MapObjectTypeToColorMaping ColorMapping { get { EnsureWorld(); return s_colorMapping; } }
     public static GameObject PortalPrefab { get { EnsureWorld(); return s_portalPrefab; } }
     public static List<TutRoomObstacle> TutRoomObstacles { get { EnsureWorld(); return s_tutRoomObstacles; } }
@@ -271,7 +269,7 @@ public static partial class GameContent
         art.copperPickup = s_copperPickup;
         art.hpPortionPickup = s_worldObjects["HPPotion"];
         art.mpPortionPickup = s_worldObjects["MPPotion"];
-        art.themeMusic = AudioClip.Create(name + "Theme", 44100, 1, 44100, false);
+        art.themeMusic = SceneKit.Clip(name + "Theme");
         return art;
     }
 

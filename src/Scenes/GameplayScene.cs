@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// The gameplay scene: the map generator with the heroes manager, the camera rig, the background
@@ -16,12 +15,6 @@ public static class GameplayScene
     {
         // Sound, music, ads and the resource model live across scenes; a scene loaded directly makes them.
         MainMenuScene.EnsureManagers();
-
-        // Joystick axes and virtual buttons, as the on-screen controls register them.
-        foreach (string axis in new[] { "Horizontal", "Vertical" })
-        {
-            CrossPlatformInputManager.SetAxisZero(axis);
-        }
 
         // Awake order matters: the menu publishes the game constants before the heroes manager reads them.
         InGameMenu menu = BuildMenu(out Minimap minimap);
@@ -107,7 +100,7 @@ public static class GameplayScene
         menu.m_buttons = new[] { new InGameMenu.GUIButton { type = InGameMenu.GUIButtonType.EarnGolds, go = earnGolds } };
 
         LiveHeads heads = SceneKit.MakeUI("LiveHeads", hud.transform, typeof(LiveHeads)).GetComponent<LiveHeads>();
-        heads.m_headPrefab = UIPrefabs()[0];
+        heads.m_headPrefab = HeadPrefab();
         heads.m_headsDistance = 40;
 
         minimap = SceneKit.MakeUI("Minimap", hud.transform, typeof(Minimap)).GetComponent<Minimap>();
@@ -119,29 +112,11 @@ public static class GameplayScene
         ((RectTransform)minimap.transform.Find("Room")).sizeDelta = new Vector2(20, 20);
         ((RectTransform)minimap.transform.Find("Way")).sizeDelta = new Vector2(6, 6);
 
-        InfoPanel weaponInfo = SceneKit.MakeUI("WeaponInfo", hud.transform, typeof(InfoPanel_Weapon)).GetComponent<InfoPanel>();
-        InfoPanel heroInfo = SceneKit.MakeUI("HeroInfo", hud.transform, typeof(InfoPanel_Hero)).GetComponent<InfoPanel>();
-        foreach (InfoPanel info in new[] { weaponInfo, heroInfo })
-        {
-            info.m_object = (RectTransform)info.transform;
-            info.m_top = 0;
-            info.m_down = -200;
-            info.m_speed = 800;
-            info.m_object.anchoredPosition = new Vector2(0, info.m_down);
-            int n = info == weaponInfo ? 4 : 2;
-            info.m_texts = new Text[n];
-            for (int i = 0; i < n; i++)
-            {
-                info.m_texts[i] = SceneKit.MakeText(info.name + "Text" + i, info.transform, "");
-            }
-        }
+        SceneKit.InfoPanel<InfoPanel_Weapon>("WeaponInfo", hud.transform, 4);
+        SceneKit.InfoPanel<InfoPanel_Hero>("HeroInfo", hud.transform, 2);
 
-        // Virtual controls: joystick, attack and interact (swapped by MobileUserInput), loot item slots.
-        MobileUserInput input = SceneKit.MakeUI("MobileUserInput", hud.transform, typeof(MobileUserInput)).GetComponent<MobileUserInput>();
-        SceneKit.MakeImage("Joystick", input.transform);
-        input.m_attackButton = SceneKit.VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
-        input.m_interactButton = SceneKit.VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
-        input.m_interactButton.SetActive(false);
+        // Virtual controls: joystick, attack and interact, loot item slots.
+        SceneKit.MobileInput(hud.transform);
         LootItemsUserInput items = SceneKit.MakeUI("LootItems", hud.transform, typeof(LootItemsUserInput)).GetComponent<LootItemsUserInput>();
         items.m_questionMarkIcon = SceneKit.BlankSprite();
         items.m_itemsWeight = GameContent.ItemsWeight;
@@ -158,10 +133,7 @@ public static class GameplayScene
         items.m_texts = itemTexts.ToArray();
         items.m_images = itemImages.ToArray();
 
-        MessageNotifier notifier = SceneKit.MakeUI("MessageNotifier", canvas, typeof(MessageNotifier)).GetComponent<MessageNotifier>();
-        notifier.m_messagePrefab = new[] { UIPrefabs()[1], UIPrefabs()[2] };
-        notifier.m_fixedMessage = SceneKit.MakeText("FixedMessage", notifier.transform, "").gameObject;
-        notifier.m_fixedMessage.SetActive(false);
+        SceneKit.Notifier(canvas);
 
         // Popups: plain objects shown and hidden by SetActive (no Animator).
         var panels = new List<InGameMenu.GUIPanel>();
@@ -217,12 +189,11 @@ public static class GameplayScene
         SoundMusicMenu soundMusic = settings.GetComponent<SoundMusicMenu>();
         soundMusic.m_toggleButtons = new[]
         {
-            new SoundMusicMenu.GUIToggleButton { type = SoundMusicMenu.GUIToggleButtonType.Sound, go = Toggle("Sound", settings.transform, soundMusic.OnBtnSound_Clicked) },
-            new SoundMusicMenu.GUIToggleButton { type = SoundMusicMenu.GUIToggleButtonType.Music, go = Toggle("Music", settings.transform, soundMusic.OnBtnMusic_Clicked) },
+            new SoundMusicMenu.GUIToggleButton { type = SoundMusicMenu.GUIToggleButtonType.Sound, go = SceneKit.Toggle(SceneKit.MakeButton("Sound", settings.transform, null), soundMusic.OnBtnSound_Clicked) },
+            new SoundMusicMenu.GUIToggleButton { type = SoundMusicMenu.GUIToggleButtonType.Music, go = SceneKit.Toggle(SceneKit.MakeButton("Music", settings.transform, null), soundMusic.OnBtnMusic_Clicked) },
         };
 
-        Panel(panels, InGameMenu.GUIPanelType.ClearedRoom, canvas);
-        SceneKit.MakeText("ClearedText", panels[panels.Count - 1].go.transform, "Room cleared");
+        SceneKit.MakeText("ClearedText", Panel(panels, InGameMenu.GUIPanelType.ClearedRoom, canvas).transform, "Room cleared");
         GameObject intro = Panel(panels, InGameMenu.GUIPanelType.IntroBoss, canvas);
         foreach (InGameMenu.GUIImageType type in new[] { InGameMenu.GUIImageType.BossIntroBanner, InGameMenu.GUIImageType.BossIntroName, InGameMenu.GUIImageType.BossIntroAvatar })
         {
@@ -249,24 +220,17 @@ public static class GameplayScene
         return menu;
     }
 
-    static GameObject[] s_uiPrefabs;
+    static GameObject s_headPrefab;
 
-    /// <summary>The HUD's prefabs, made once (again after EngineLoop.Reset): a live head, a message and a quote (text first child, gone after 1.5 s).</summary>
-    static GameObject[] UIPrefabs()
+    /// <summary>The live head prefab of the HUD, made once (again after EngineLoop.Reset).</summary>
+    static GameObject HeadPrefab()
     {
-        if (s_uiPrefabs == null || !s_uiPrefabs[0])
+        if (!s_headPrefab)
         {
-            GameObject head = SceneKit.Prefab("Head", typeof(RectTransform), typeof(Image));
-            head.GetComponent<Image>().sprite = SceneKit.BlankSprite();
-            s_uiPrefabs = new[] { head, SceneKit.Prefab("Message", typeof(RectTransform)), SceneKit.Prefab("Quote", typeof(RectTransform)) };
-            for (int i = 1; i < 3; i++)
-            {
-                SceneKit.MakeText("Text", s_uiPrefabs[i].transform, "");
-                // The fade-out clip's end event removes the message.
-                ClipEvents.Add(s_uiPrefabs[i], null, 1.5f, null);
-            }
+            s_headPrefab = SceneKit.Prefab("Head", typeof(RectTransform), typeof(Image));
+            s_headPrefab.GetComponent<Image>().sprite = SceneKit.BlankSprite();
         }
-        return s_uiPrefabs;
+        return s_headPrefab;
     }
 
     static GameObject Panel(List<InGameMenu.GUIPanel> panels, InGameMenu.GUIPanelType type, Transform canvas)
@@ -275,18 +239,5 @@ public static class GameplayScene
         go.SetActive(false);
         panels.Add(new InGameMenu.GUIPanel { type = type, go = go });
         return go;
-    }
-
-    static ToggleButton Toggle(string name, Transform parent, UnityEngine.Events.UnityAction<bool> onClick)
-    {
-        Button btn = SceneKit.MakeButton(name, parent, null);
-        ToggleButton toggle = btn.gameObject.AddComponent<ToggleButton>();
-        toggle.m_button = btn;
-        toggle.m_image = btn.GetComponent<Image>();
-        toggle.m_onSprite = SceneKit.BlankSprite();
-        toggle.m_offSprite = SceneKit.BlankSprite();
-        toggle.m_onClick = new ToggleButtonClickedEvent();
-        toggle.m_onClick.AddListener(onClick);
-        return toggle;
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// The living room: every hero of the list standing in the room ("Hero0".."HeroN", chosen by a
@@ -17,10 +16,6 @@ public static class LivingRoomScene
         MainMenuScene.EnsureManagers();
         HeroesListConfig heroes = GameContent.HeroesList;
         GameConstantsConfig constants = GameContent.GameConstants;
-        foreach (string axis in new[] { "Horizontal", "Vertical" })
-        {
-            CrossPlatformInputManager.SetAxisZero(axis);
-        }
 
         GameObject root = SceneKit.MakeOff("LivingRoom", null);
         Transform r = root.transform;
@@ -63,32 +58,9 @@ public static class LivingRoomScene
             new ChooseHeroMenu.GUIPanel { type = ChooseHeroMenu.GUIPanelType.TutOverlayPlayPress, go = tutPlay },
         };
 
-        InfoPanel heroInfo = SceneKit.MakeUI("HeroInfo", c, typeof(InfoPanel_Hero)).GetComponent<InfoPanel>();
-        heroInfo.m_object = (RectTransform)heroInfo.transform;
-        heroInfo.m_top = 0;
-        heroInfo.m_down = -200;
-        heroInfo.m_speed = 800;
-        heroInfo.m_object.anchoredPosition = new Vector2(0, heroInfo.m_down);
-        heroInfo.m_texts = new[] { SceneKit.MakeText("HeroName", heroInfo.transform, ""), SceneKit.MakeText("HeroStatus", heroInfo.transform, "") };
-
-        // Messages: floating ones (plain and quote) that end by themselves, and the fixed label.
-        MessageNotifier notifier = SceneKit.MakeUI("MessageNotifier", c, typeof(MessageNotifier)).GetComponent<MessageNotifier>();
-        notifier.m_messagePrefab = new GameObject[2];
-        for (int i = 0; i < 2; i++)
-        {
-            notifier.m_messagePrefab[i] = SceneKit.Prefab(i == 0 ? "Message" : "Quote", typeof(RectTransform));
-            SceneKit.MakeText("Text", notifier.m_messagePrefab[i].transform, "");
-            ClipEvents.Add(notifier.m_messagePrefab[i], null, 1.5f, null);
-        }
-        notifier.m_fixedMessage = SceneKit.MakeText("FixedMessage", notifier.transform, "").gameObject;
-        notifier.m_fixedMessage.SetActive(false);
-
-        // Virtual controls: joystick, attack and interact (swapped by MobileUserInput).
-        MobileUserInput input = SceneKit.MakeUI("MobileUserInput", c, typeof(MobileUserInput)).GetComponent<MobileUserInput>();
-        SceneKit.MakeImage("Joystick", input.transform);
-        input.m_attackButton = SceneKit.VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
-        input.m_interactButton = SceneKit.VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
-        input.m_interactButton.SetActive(false);
+        SceneKit.InfoPanel<InfoPanel_Hero>("HeroInfo", c, 2);
+        SceneKit.Notifier(c);
+        SceneKit.MobileInput(c);
 
         GameObject cam = SceneKit.Make("Main Camera", r, typeof(Camera), typeof(CameraController));
         cam.tag = "MainCamera";

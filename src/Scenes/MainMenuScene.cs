@@ -59,8 +59,8 @@ public static class MainMenuScene
         menu.m_settingButtonsParent = settings;
         menu.m_settingButtonsDistance = 100;
         menu.m_settingButtons = new MainMenu.SettingButtons { cloudButton = Btn("CloudSave", settings, menu.OnBtnOpenCloudSave_Clicked, click) };
-        ToggleButton music = Toggle("Music", settings, soundMenu.OnBtnMusic_Clicked, click);
-        ToggleButton sound = Toggle("Sound", settings, soundMenu.OnBtnSound_Clicked, click);
+        ToggleButton music = SceneKit.Toggle(Btn("Music", settings, null, click), soundMenu.OnBtnMusic_Clicked);
+        ToggleButton sound = SceneKit.Toggle(Btn("Sound", settings, null, click), soundMenu.OnBtnSound_Clicked);
         Btn("Facebook", settings, menu.OnBtnOpenFacebookPage_Clicked, click);
         Btn("Twitter", settings, menu.OnBtnOpenTwitterPage_Clicked, click);
         Btn("SkipTut", settings, menu.OnBtnSkipTut_Clicked, click);
@@ -123,21 +123,6 @@ public static class MainMenuScene
         Button btn = SceneKit.MakeButton(name, parent, onClick);
         btn.gameObject.AddComponent<SoundClickButton>().m_clickSound = click;
         return btn;
-    }
-
-    static ToggleButton Toggle(string name, Transform parent, UnityAction<bool> onToggle, AudioClip click)
-    {
-        Button btn = Btn(name, parent, null, click);
-        ToggleButton toggle = btn.gameObject.AddComponent<ToggleButton>();
-        toggle.m_button = btn;
-        toggle.m_image = btn.GetComponent<Image>();
-        toggle.m_onSprite = SceneKit.BlankSprite();
-        toggle.m_onSprite.name = name + "On";
-        toggle.m_offSprite = SceneKit.BlankSprite();
-        toggle.m_offSprite.name = name + "Off";
-        toggle.m_onClick = new ToggleButtonClickedEvent();
-        toggle.m_onClick.AddListener(onToggle);
-        return toggle;
     }
 
     /// <summary>A save panel: gems text and one head per hero, each with a level label child.</summary>

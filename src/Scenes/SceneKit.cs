@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -15,16 +14,7 @@ public static class SceneKit
     /// <summary>A GameObject under parent (local position kept at zero) with the given components.</summary>
     public static GameObject Make(string name, Transform parent, params Type[] components)
     {
-        GameObject go = new GameObject(name);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        foreach (Type t in components)
-        {
-            go.AddComponent(t);
-        }
-        return go;
+        return Add(new GameObject(name), parent, components);
     }
 
     /// <summary>Like Make, but the object starts inactive (its components wake when it is activated).</summary>
@@ -32,15 +22,7 @@ public static class SceneKit
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        foreach (Type t in components)
-        {
-            go.AddComponent(t);
-        }
-        return go;
+        return Add(go, parent, components);
     }
 
     /// <summary>A root prefab asset: inert, never found, kept across scene loads; Instantiate gives active copies.</summary>
@@ -48,17 +30,21 @@ public static class SceneKit
     {
         GameObject go = new GameObject(name);
         go.isPrefabAsset = true;
-        foreach (Type t in components)
-        {
-            go.AddComponent(t);
-        }
-        return go;
+        return Add(go, null, components);
     }
 
     /// <summary>A UI object: RectTransform plus the given components.</summary>
     public static GameObject MakeUI(string name, Transform parent, params Type[] components)
     {
-        GameObject go = Make(name, parent, typeof(RectTransform));
+        return Add(Make(name, parent, typeof(RectTransform)), null, components);
+    }
+
+    static GameObject Add(GameObject go, Transform parent, Type[] components)
+    {
+        if (parent != null)
+        {
+            go.transform.SetParent(parent, false);
+        }
         foreach (Type t in components)
         {
             go.AddComponent(t);
@@ -159,35 +145,6 @@ public static class SceneKit
         return AudioClip.Create(name, 4410, 1, 44100, false);
     }
 
-    /// <summary>Sets a field by name (public, private or inherited), for serialized fields builders can't reach.</summary>
-    public static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary>Reads a field by name (public, private or inherited).</summary>
-    public static T Get<T>(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return (T)f.GetValue(target);
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
     /// <summary>An on-screen virtual button: pressed and released by its name through CrossPlatformInputManager.</summary>
     public static GameObject VirtualButton(string name, Transform parent)
     {
@@ -199,5 +156,72 @@ public static class SceneKit
             CrossPlatformInputManager.SetButtonUp(name);
         }
         return go;
+    }
+
+    /// <summary>Makes btn a toggle button whose on/off sprites are named NAMEOn and NAMEOff.</summary>
+    public static ToggleButton Toggle(Button btn, UnityAction<bool> onToggle)
+    {
+        ToggleButton toggle = btn.gameObject.AddComponent<ToggleButton>();
+        toggle.m_button = btn;
+        toggle.m_image = btn.GetComponent<Image>();
+        toggle.m_onSprite = BlankSprite();
+        toggle.m_onSprite.name = btn.name + "On";
+        toggle.m_offSprite = BlankSprite();
+        toggle.m_offSprite.name = btn.name + "Off";
+        toggle.m_onClick = new ToggleButtonClickedEvent();
+        toggle.m_onClick.AddListener(onToggle);
+        return toggle;
+    }
+
+    /// <summary>An info panel that slides up from below, with texts NAMEText0..</summary>
+    public static InfoPanel InfoPanel<T>(string name, Transform parent, int texts) where T : InfoPanel
+    {
+        InfoPanel info = MakeUI(name, parent, typeof(T)).GetComponent<InfoPanel>();
+        info.m_object = (RectTransform)info.transform;
+        info.m_top = 0;
+        info.m_down = -200;
+        info.m_speed = 800;
+        info.m_object.anchoredPosition = new Vector2(0, info.m_down);
+        info.m_texts = new Text[texts];
+        for (int i = 0; i < texts; i++)
+        {
+            info.m_texts[i] = MakeText(name + "Text" + i, info.transform, "");
+        }
+        return info;
+    }
+
+    static GameObject[] s_messages;
+
+    /// <summary>The MessageNotifier: floating messages (plain, quote) gone after 1.5 s, and the fixed label.</summary>
+    public static MessageNotifier Notifier(Transform parent)
+    {
+        if (s_messages == null || !s_messages[0])
+        {
+            s_messages = new[] { Prefab("Message", typeof(RectTransform)), Prefab("Quote", typeof(RectTransform)) };
+            foreach (GameObject message in s_messages)
+            {
+                MakeText("Text", message.transform, "");
+                // The fade-out clip's end event removes the message.
+                ClipEvents.Add(message, null, 1.5f, null);
+            }
+        }
+        MessageNotifier notifier = MakeUI("MessageNotifier", parent, typeof(MessageNotifier)).GetComponent<MessageNotifier>();
+        notifier.m_messagePrefab = s_messages;
+        notifier.m_fixedMessage = MakeText("FixedMessage", notifier.transform, "").gameObject;
+        notifier.m_fixedMessage.SetActive(false);
+        return notifier;
+    }
+
+    /// <summary>The on-screen controls: the joystick's axes, "Attack" and "Interact" (swapped by MobileUserInput).</summary>
+    public static MobileUserInput MobileInput(Transform parent)
+    {
+        CrossPlatformInputManager.SetAxisZero("Horizontal");
+        CrossPlatformInputManager.SetAxisZero("Vertical");
+        MobileUserInput input = MakeUI("MobileUserInput", parent, typeof(MobileUserInput)).GetComponent<MobileUserInput>();
+        MakeImage("Joystick", input.transform);
+        input.m_attackButton = VirtualButton(PlayerController.K_ATTACK_BUTTON, input.transform);
+        input.m_interactButton = VirtualButton(BaseInteractiveObj.INTERACT_BUTTON, input.transform);
+        input.m_interactButton.SetActive(false);
+        return input;
     }
 }

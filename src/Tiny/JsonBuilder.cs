@@ -22,13 +22,8 @@ namespace Tiny
             m_pretty = pretty;
         }
 
-        public void AppendNull()
-        {
-            AppendLiteral("null");
-        }
-
         /// <summary>
-        /// A value written as it is: a number or true/false.
+        /// A value written as it is: a number, true/false or null.
         /// </summary>
         public void AppendLiteral(string literal)
         {

@@ -3,15 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Tiny
 {
     /// <summary>
     /// Turns the parser's tree (Dictionary&lt;string, object&gt;, List&lt;object&gt;, scalar text,
-    /// null) into typed values, and writes values into a JsonBuilder. Dictionaries, lists and
-    /// arrays map to JSON objects and arrays; other classes and structs map to objects of their
-    /// public fields and read-write properties.
+    /// null) into typed values, and writes values into a JsonBuilder. Dictionaries map to JSON
+    /// objects, lists and arrays to JSON arrays, enums to their numbers, and other classes and
+    /// structs to objects of their public fields.
     /// </summary>
     public static class JsonMapper
     {
@@ -24,30 +24,24 @@ namespace Tiny
         {
             if (value == null)
             {
-                builder.AppendNull();
-                return;
+                builder.AppendLiteral("null");
             }
-
-            Type type = value.GetType();
-            if (value is string || value is char)
+            else if (value is string)
             {
-                builder.AppendString(value.ToString());
+                builder.AppendString((string)value);
             }
             else if (value is bool)
             {
                 builder.AppendLiteral((bool)value ? "true" : "false");
             }
-            else if (type.IsEnum)
+            else if (value is Enum)
             {
-                builder.AppendLiteral(Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture));
+                builder.AppendLiteral(((Enum)value).ToString("D"));
             }
-            else if (type.IsNumeric())
+            else if (value.GetType().IsNumeric())
             {
                 // "R" keeps every digit of a float or double, so decoding gives the same value back.
-                string text = value is float ? ((float)value).ToString("R", CultureInfo.InvariantCulture)
-                    : value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture)
-                    : Convert.ToString(value, CultureInfo.InvariantCulture);
-                builder.AppendLiteral(text);
+                builder.AppendLiteral(((IFormattable)value).ToString(value is float || value is double ? "R" : null, CultureInfo.InvariantCulture));
             }
             else if (value is IDictionary)
             {
@@ -71,18 +65,10 @@ namespace Tiny
             else
             {
                 builder.BeginObject();
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
                     builder.AppendName(field.Name);
                     EncodeValue(field.GetValue(value), builder);
-                }
-                foreach (PropertyInfo prop in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-                {
-                    if (IsMappedProperty(prop))
-                    {
-                        builder.AppendName(prop.Name);
-                        EncodeValue(prop.GetValue(value, null), builder);
-                    }
                 }
                 builder.EndObject();
             }
@@ -90,14 +76,9 @@ namespace Tiny
 
         private static object DecodeValue(object value, Type type)
         {
-            Type underlying = Nullable.GetUnderlyingType(type);
             if (value == null)
             {
-                return type.IsValueType && underlying == null ? Activator.CreateInstance(type) : null;
-            }
-            if (underlying != null)
-            {
-                type = underlying;
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
             }
 
             string text = value as string;
@@ -115,101 +96,73 @@ namespace Tiny
             return DecodeList((List<object>)value, type);
         }
 
+        /// <summary>
+        /// The parser leaves string text with its escapes (\" \\ \/ \b \f \n \r \t \uXXXX), which
+        /// Regex.Unescape decodes.
+        /// </summary>
         private static object DecodeScalar(string text, Type type)
         {
-            if (type == typeof(string) || type == typeof(object))
+            if (type == typeof(string))
             {
-                return Unescape(text);
+                return Regex.Unescape(text);
             }
             if (type == typeof(bool))
             {
                 return text == "true";
             }
-            if (type == typeof(char))
-            {
-                return Unescape(text)[0];
-            }
             if (type.IsEnum)
             {
-                return Enum.Parse(type, Unescape(text));
+                return Enum.Parse(type, text);
             }
-            if (type.IsNumeric())
-            {
-                return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-            }
-            return Convert.ChangeType(Unescape(text), type, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
         private static object DecodeObject(Dictionary<string, object> table, Type type)
         {
-            if (type == typeof(object))
-            {
-                type = typeof(Dictionary<string, object>);
-            }
-
-            if (typeof(IDictionary).IsAssignableFrom(type) || type.HasGenericInterface(typeof(IDictionary<,>)))
-            {
-                Type[] args = GetGenericArguments(type, typeof(IDictionary<,>)) ?? new[] { typeof(object), typeof(object) };
-                IDictionary dict = (IDictionary)Activator.CreateInstance(type.IsInterface
-                    ? typeof(Dictionary<,>).MakeGenericType(args) : type);
-                foreach (KeyValuePair<string, object> pair in table)
-                {
-                    dict[DecodeScalar(pair.Key, args[0])] = DecodeValue(pair.Value, args[1]);
-                }
-                return dict;
-            }
-
             object obj = Activator.CreateInstance(type);
+            Type[] args = GetGenericArguments(type, typeof(IDictionary<,>));
             foreach (KeyValuePair<string, object> pair in table)
             {
-                string name = Unescape(pair.Key);
-                FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
+                if (args != null)
+                {
+                    ((IDictionary)obj)[DecodeScalar(pair.Key, args[0])] = DecodeValue(pair.Value, args[1]);
+                    continue;
+                }
+                FieldInfo field = type.GetField(Regex.Unescape(pair.Key), BindingFlags.Public | BindingFlags.Instance);
                 if (field != null)
                 {
                     field.SetValue(obj, DecodeValue(pair.Value, field.FieldType));
-                    continue;
-                }
-                PropertyInfo prop = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-                if (prop != null && IsMappedProperty(prop))
-                {
-                    prop.SetValue(obj, DecodeValue(pair.Value, prop.PropertyType), null);
                 }
             }
             return obj;
         }
 
+        /// <summary>
+        /// Fills a list of the type (or, for an array, a list of its elements copied into the array).
+        /// </summary>
         private static object DecodeList(List<object> list, Type type)
         {
-            if (type.IsArray)
-            {
-                Type elementType = type.GetElementType();
-                Array array = Array.CreateInstance(elementType, list.Count);
-                for (int i = 0; i < list.Count; i++)
-                {
-                    array.SetValue(DecodeValue(list[i], elementType), i);
-                }
-                return array;
-            }
-
-            Type[] args = GetGenericArguments(type, typeof(IEnumerable<>)) ?? new[] { typeof(object) };
-            IList result = (IList)Activator.CreateInstance(type.IsInterface || type == typeof(object)
-                ? typeof(List<>).MakeGenericType(args) : type);
+            Type elementType = type.IsArray ? type.GetElementType() : GetGenericArguments(type, typeof(IEnumerable<>))[0];
+            IList result = (IList)Activator.CreateInstance(type.IsArray ? typeof(List<>).MakeGenericType(elementType) : type);
             foreach (object item in list)
             {
-                result.Add(DecodeValue(item, args[0]));
+                result.Add(DecodeValue(item, elementType));
             }
-            return result;
+            if (!type.IsArray)
+            {
+                return result;
+            }
+
+            Array array = Array.CreateInstance(elementType, result.Count);
+            result.CopyTo(array, 0);
+            return array;
         }
 
         /// <summary>
-        /// The type arguments of the generic interface that the type is or implements, or null.
+        /// The type arguments of the generic interface that the type implements, or null.
         /// </summary>
         private static Type[] GetGenericArguments(Type type, Type genericInterface)
         {
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == genericInterface)
-            {
-                return type.GetGenericArguments();
-            }
             foreach (Type i in type.GetInterfaces())
             {
                 if (i.IsGenericType && i.GetGenericTypeDefinition() == genericInterface)
@@ -218,49 +171,6 @@ namespace Tiny
                 }
             }
             return null;
-        }
-
-        private static bool IsMappedProperty(PropertyInfo prop)
-        {
-            return prop.CanRead && prop.CanWrite && prop.GetIndexParameters().Length == 0;
-        }
-
-        /// <summary>
-        /// Decodes the escapes the parser leaves in string text (\" \\ \/ \b \f \n \r \t \uXXXX).
-        /// </summary>
-        private static string Unescape(string text)
-        {
-            if (text.IndexOf('\\') < 0)
-            {
-                return text;
-            }
-
-            StringBuilder sb = new StringBuilder(text.Length);
-            for (int i = 0; i < text.Length; i++)
-            {
-                char c = text[i];
-                if (c != '\\' || i + 1 >= text.Length)
-                {
-                    sb.Append(c);
-                    continue;
-                }
-
-                c = text[++i];
-                switch (c)
-                {
-                    case 'b': sb.Append('\b'); break;
-                    case 'f': sb.Append('\f'); break;
-                    case 'n': sb.Append('\n'); break;
-                    case 'r': sb.Append('\r'); break;
-                    case 't': sb.Append('\t'); break;
-                    case 'u':
-                        sb.Append((char)int.Parse(text.Substring(i + 1, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
-                        i += 4;
-                        break;
-                    default: sb.Append(c); break;
-                }
-            }
-            return sb.ToString();
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityStandardAssets.CrossPlatformInput: CrossPlatformInputManager's virtual axes and buttons
-// (set by on-screen controls, the example's commands or tests; cleared by EngineLoop.Reset) and ButtonHandler.
-// A button reads "down" (and "up") only in the frame after the one it was pressed (released) in: pressed
-// between frames, that is the next frame run. Names never set read 0 / not pressed.
+// (set by the example's commands or tests; cleared by EngineLoop.Reset) and ButtonHandler.
+// A button reads "down" only in the frame after the one it was pressed in: pressed between frames, that is
+// the next frame run. Names never set read 0 / not pressed.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +12,7 @@ namespace UnityStandardAssets.CrossPlatformInput
         class VirtualButton
         {
             public bool pressed;
-            public int pressedFrame = -5, releasedFrame = -5;
+            public int pressedFrame = -5;
         }
 
         static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
@@ -26,13 +26,11 @@ namespace UnityStandardAssets.CrossPlatformInput
             return b;
         }
 
-        public static bool AxisExists(string name) => s_axes.ContainsKey(name);
         public static bool ButtonExists(string name) => s_buttons.ContainsKey(name);
         public static float GetAxis(string name) => s_axes.TryGetValue(name, out float v) ? v : 0f;
         public static float GetAxisRaw(string name) => GetAxis(name);
         public static bool GetButton(string name) => s_buttons.TryGetValue(name, out var b) && b.pressed;
         public static bool GetButtonDown(string name) => s_buttons.TryGetValue(name, out var b) && b.pressedFrame + 1 == Time.frameCount;
-        public static bool GetButtonUp(string name) => s_buttons.TryGetValue(name, out var b) && b.releasedFrame + 1 == Time.frameCount;
 
         public static void SetButtonDown(string name)
         {
@@ -40,26 +38,15 @@ namespace UnityStandardAssets.CrossPlatformInput
             if (!b.pressed) { b.pressed = true; b.pressedFrame = Time.frameCount; }
         }
 
-        public static void SetButtonUp(string name)
-        {
-            var b = Button(name);
-            if (b.pressed) { b.pressed = false; b.releasedFrame = Time.frameCount; }
-        }
-
+        public static void SetButtonUp(string name) => Button(name).pressed = false;
         public static void SetAxis(string name, float value) => s_axes[name] = value;
-        public static void SetAxisPositive(string name) => SetAxis(name, 1f);
-        public static void SetAxisNegative(string name) => SetAxis(name, -1f);
         public static void SetAxisZero(string name) => SetAxis(name, 0f);
     }
 
-    /// <summary>On-screen button: Name is the virtual button (or axis) it drives.</summary>
+    /// <summary>On-screen button: Name is the virtual button it drives.</summary>
     public class ButtonHandler : MonoBehaviour
     {
         public string Name;
-        public void SetDownState() => CrossPlatformInputManager.SetButtonDown(Name);
         public void SetUpState() => CrossPlatformInputManager.SetButtonUp(Name);
-        public void SetAxisPositiveState() => CrossPlatformInputManager.SetAxisPositive(Name);
-        public void SetAxisNeutralState() => CrossPlatformInputManager.SetAxisZero(Name);
-        public void SetAxisNegativeState() => CrossPlatformInputManager.SetAxisNegative(Name);
     }
 }

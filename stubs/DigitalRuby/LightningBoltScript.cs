@@ -11,10 +11,6 @@ namespace DigitalRuby.LightningBolt
         public Vector3 StartPosition;
         public GameObject EndObject;
         public Vector3 EndPosition;
-        public int Generations = 6;
-        public float Duration = 0.05f;
-        public float ChaosFactor = 0.15f;
-        public bool ManualMode;
 
         public int StrikeCount { get; private set; }
         public Vector3 LastStrikeStart { get; private set; }

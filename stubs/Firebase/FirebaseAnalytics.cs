@@ -1,19 +1,16 @@
 // Stand-in for Firebase.Analytics (FirebaseAnalytics.LogEvent, Parameter): each event is recorded in
 // FirebaseAnalytics.LoggedEvents (stand-in only; cleared by EngineLoop.Reset) and printed as one line.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Firebase.Analytics
 {
+    /// <summary>A named event value (the game passes strings, longs and doubles).</summary>
     public class Parameter
     {
-        public string Name { get; private set; }
-        public object Value { get; private set; }
-        public Parameter(string parameterName, string parameterValue) { Name = parameterName; Value = parameterValue; }
-        public Parameter(string parameterName, long parameterValue) { Name = parameterName; Value = parameterValue; }
-        public Parameter(string parameterName, double parameterValue) { Name = parameterName; Value = parameterValue; }
-        public override string ToString() => Name + "=" + Value;
+        readonly string m_text;
+        public Parameter(string parameterName, object parameterValue) { m_text = parameterName + "=" + parameterValue; }
+        public override string ToString() => m_text;
     }
 
     public static class FirebaseAnalytics
@@ -25,7 +22,7 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            string line = name + " " + string.Join(", ", (parameters ?? new Parameter[0]).Select(p => p.ToString()));
+            string line = name + " " + string.Join(", ", (object[])parameters);
             LoggedEvents.Add(line);
             Debug.Log("[Firebase] " + line);
         }

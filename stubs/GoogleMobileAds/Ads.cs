@@ -1,6 +1,6 @@
 // Stand-in for GoogleMobileAds.Api (Google Mobile Ads): MobileAds, AdRequest(.Builder), RewardBasedVideoAd,
-// InterstitialAd and event args. No network: an ad loads at once (OnAdLoaded) unless MobileAds.NoFill (stand-in
-// only) is set; Show() raises opening, started, rewarded (Reward "reward" x1) and closed in that order.
+// InterstitialAd and event args. No network: an ad loads at once (OnAdLoaded); Show() raises opening, started,
+// rewarded and closed in that order. No load fails here, so OnAdFailedToLoad and OnAdLeavingApplication never fire.
 using System;
 using UnityEngine;
 
@@ -8,10 +8,7 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static string AppId { get; private set; }
-        /// <summary>Stand-in only: when true every load fails with "No fill".</summary>
-        public static bool NoFill;
-        public static void Initialize(string appId) => AppId = appId;
+        public static void Initialize(string appId) => Debug.Log("[Ads] initialized " + appId);
     }
 
     public class AdRequest
@@ -22,16 +19,12 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     /// <summary>Named by src's IAdLoaderClient; no custom native ad loads here.</summary>
     public class CustomNativeEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     /// <summary>Shared load/show logic of the two ad kinds.</summary>
     public abstract class StandInAd
@@ -43,9 +36,8 @@ namespace GoogleMobileAds.Api
 
         protected void Load()
         {
-            m_loaded = !MobileAds.NoFill;
-            if (m_loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            m_loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() => m_loaded;
@@ -74,19 +66,18 @@ namespace GoogleMobileAds.Api
     {
         public InterstitialAd(string adUnitId) { m_adUnitId = adUnitId; }
         public void LoadAd(AdRequest request) => Load();
-        public void Destroy() => m_loaded = false;
     }
 
     /// <summary>The one rewarded video, watched to the end (events cleared by EngineLoop.Reset).</summary>
     public class RewardBasedVideoAd : StandInAd
     {
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
-        public event EventHandler<EventArgs> OnAdStarted, OnAdCompleted;
+        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
         RewardBasedVideoAd()
         {
-            EngineLoop.OnReset += () => { Clear(); OnAdStarted = OnAdCompleted = null; OnAdRewarded = null; MobileAds.NoFill = false; };
+            EngineLoop.OnReset += () => { Clear(); OnAdStarted = null; OnAdRewarded = null; };
         }
 
         public void LoadAd(AdRequest request, string adUnitId)
@@ -98,8 +89,7 @@ namespace GoogleMobileAds.Api
         protected override void Played()
         {
             OnAdStarted?.Invoke(this, EventArgs.Empty);
-            OnAdCompleted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for GooglePlayGames (PlayGamesPlatform, PlayGamesClientConfiguration), GooglePlayGames.BasicApi
 // (DataSource) and GooglePlayGames.BasicApi.SavedGame (ISavedGameClient, ISavedGameMetadata, statuses,
 // SavedGameMetadataUpdate). Sign-in succeeds at once for a local player; a saved game is the file
-// <PlayGamesPlatform.SavedGamesFolder>/<name>.bin (default folder: Application.persistentDataPath/SavedGames).
+// <PlayGamesPlatform.SavedGamesFolder>/<name>.bin, its description <name>.txt (default folder:
+// Application.persistentDataPath/SavedGames).
 using System;
 using System.IO;
 using UnityEngine;
@@ -11,21 +12,19 @@ using GooglePlayGames.BasicApi.SavedGame;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    public enum DataSource { ReadCacheOrNetwork }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+    public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3, BadInputError = -4 }
 
-    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged, UseManual, UseLastKnownGood, UseMostRecentlySaved }
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
     public interface ISavedGameMetadata
     {
         bool IsOpen { get; }
         string Filename { get; }
-        string Description { get; }
-        DateTime LastModifiedTimestamp { get; }
     }
 
     public struct SavedGameMetadataUpdate
@@ -54,7 +53,6 @@ namespace GooglePlayGames
 {
     public class PlayGamesClientConfiguration
     {
-        public static readonly PlayGamesClientConfiguration DefaultConfiguration = new PlayGamesClientConfiguration();
         public bool SavedGamesEnabled { get; private set; }
 
         public class Builder
@@ -67,10 +65,13 @@ namespace GooglePlayGames
 
     public class PlayGamesLocalUser : ILocalUser
     {
-        public string userName => "Local Player";
-        public string id => "local_player";
-        public bool authenticated { get; internal set; }
-        public void Authenticate(Action<bool> callback) => PlayGamesPlatform.Instance.Authenticate(this, callback);
+        public bool authenticated { get; private set; }
+
+        public void Authenticate(Action<bool> callback)
+        {
+            authenticated = true;
+            callback?.Invoke(true);
+        }
     }
 
     /// <summary>Signed out again, and reconfigured, by EngineLoop.Reset; the folder and its files stay.</summary>
@@ -79,7 +80,7 @@ namespace GooglePlayGames
         static PlayGamesPlatform s_instance;
         static string s_folder;
         readonly PlayGamesLocalUser m_localUser = new PlayGamesLocalUser();
-        PlayGamesClientConfiguration m_config = PlayGamesClientConfiguration.DefaultConfiguration;
+        PlayGamesClientConfiguration m_config;
 
         static PlayGamesPlatform() { EngineLoop.OnReset += () => { s_instance = null; Social.Active = null; }; }
 
@@ -100,31 +101,20 @@ namespace GooglePlayGames
         }
 
         public ILocalUser localUser => m_localUser;
-        public bool IsAuthenticated() => m_localUser.authenticated;
-
-        public void Authenticate(ILocalUser user, Action<bool> callback)
-        {
-            m_localUser.authenticated = true;
-            callback?.Invoke(true);
-        }
-
-        public void SignOut() => m_localUser.authenticated = false;
 
         /// <summary>Null unless saved games were enabled in the configuration.</summary>
-        public ISavedGameClient SavedGame => m_config.SavedGamesEnabled ? new FileClient(this) : null;
+        public ISavedGameClient SavedGame => m_config != null && m_config.SavedGamesEnabled ? new FileClient(m_localUser) : null;
 
         class Metadata : ISavedGameMetadata
         {
             public bool IsOpen { get; set; }
             public string Filename { get; set; }
-            public string Description { get; set; }
-            public DateTime LastModifiedTimestamp { get; set; }
         }
 
         class FileClient : ISavedGameClient
         {
-            readonly PlayGamesPlatform m_platform;
-            public FileClient(PlayGamesPlatform platform) { m_platform = platform; }
+            readonly ILocalUser m_user;
+            public FileClient(ILocalUser user) { m_user = user; }
 
             static string DataPath(string filename) => Path.Combine(SavedGamesFolder, filename + ".bin");
             static bool Valid(ISavedGameMetadata meta) => meta is Metadata && meta.IsOpen;
@@ -132,17 +122,13 @@ namespace GooglePlayGames
             public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
                 Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
             {
-                if (!m_platform.IsAuthenticated()) { completedCallback(SavedGameRequestStatus.AuthenticationError, null); return; }
+                if (!m_user.authenticated) { completedCallback(SavedGameRequestStatus.AuthenticationError, null); return; }
                 if (string.IsNullOrEmpty(filename) || filename.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                 {
                     completedCallback(SavedGameRequestStatus.BadInputError, null);
                     return;
                 }
-                var meta = new Metadata { IsOpen = true, Filename = filename };
-                string data = DataPath(filename), desc = Path.ChangeExtension(data, ".txt");
-                if (File.Exists(data)) meta.LastModifiedTimestamp = File.GetLastWriteTime(data);
-                if (File.Exists(desc)) meta.Description = File.ReadAllText(desc);
-                completedCallback(SavedGameRequestStatus.Success, meta);
+                completedCallback(SavedGameRequestStatus.Success, new Metadata { IsOpen = true, Filename = filename });
             }
 
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
@@ -163,9 +149,7 @@ namespace GooglePlayGames
                 if (updateForMetadata.UpdatedDescription != null)
                 {
                     File.WriteAllText(Path.ChangeExtension(data, ".txt"), updateForMetadata.UpdatedDescription);
-                    meta.Description = updateForMetadata.UpdatedDescription;
                 }
-                meta.LastModifiedTimestamp = File.GetLastWriteTime(data);
                 meta.IsOpen = false;
                 Debug.Log("[PlayGames] saved game " + meta.Filename + " written (" + updatedBinaryData.Length + " bytes)");
                 callback(SavedGameRequestStatus.Success, meta);

@@ -2,7 +2,7 @@
 // component built in code: states hold action tasks; a transition goes from a state (or from any state: from
 // null) to a state when its condition task passes (condition null: when the state's actions have all ended).
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
+using System;
 using NodeCanvas.Framework;
 using UnityEngine;
 
@@ -48,12 +48,9 @@ namespace NodeCanvas.StateMachines
             public Dictionary<string, RunState> states = new Dictionary<string, RunState>();
             public List<FSMTransition> anyState = new List<FSMTransition>();
             public RunState current;
-            public string previous;
         }
 
-        static readonly ConditionalWeakTable<FSMOwner, Runtime> s_runtimes = new ConditionalWeakTable<FSMOwner, Runtime>();
-
-        Runtime RT => s_runtimes.TryGetValue(this, out var rt) ? rt : null;
+        [NonSerialized] Runtime m_runtime; // each owner's own, not copied by Instantiate
 
         public FSMState AddState(string stateName, params ActionTask[] actions)
         {
@@ -72,12 +69,10 @@ namespace NodeCanvas.StateMachines
             return t;
         }
 
-        public bool isRunning => RT?.current != null;
-        public string currentStateName => RT?.current?.name;
-        public string previousStateName => RT?.previous;
+        public string currentStateName => m_runtime?.current?.name;
 
         /// <summary>Makes this owner's task copies and enters the start state.</summary>
-        public void StartBehaviour()
+        void StartBehaviour()
         {
             StopBehaviour();
             var rt = new Runtime();
@@ -93,24 +88,17 @@ namespace NodeCanvas.StateMachines
                 if (copy.from == null) rt.anyState.Add(copy);
                 else if (rt.states.TryGetValue(copy.from, out var src)) src.outgoing.Add(copy);
             }
-            s_runtimes.AddOrUpdate(this, rt);
+            m_runtime = rt;
             if (startState != null && rt.states.TryGetValue(startState, out var first)) Enter(rt, first);
         }
 
-        public void StopBehaviour()
+        void StopBehaviour()
         {
-            Runtime rt = RT;
+            Runtime rt = m_runtime;
             if (rt == null) return;
             Exit(rt);
             foreach (FSMTransition t in rt.anyState) t.condition?.Disable();
-            s_runtimes.Remove(this);
-        }
-
-        /// <summary>Switches to the named state now.</summary>
-        public void TriggerState(string stateName)
-        {
-            Runtime rt = RT;
-            if (rt != null && rt.states.TryGetValue(stateName, out var target)) { Exit(rt); Enter(rt, target); }
+            m_runtime = null;
         }
 
         void Enter(Runtime rt, RunState state)
@@ -125,9 +113,8 @@ namespace NodeCanvas.StateMachines
         {
             RunState state = rt.current;
             if (state == null) return;
-            foreach (ActionTask a in state.actions) a.StopAction();
+            foreach (ActionTask a in state.actions) a.EndAction();
             foreach (FSMTransition t in state.outgoing) t.condition?.Disable();
-            rt.previous = state.name;
             rt.current = null;
         }
 
@@ -152,8 +139,8 @@ namespace NodeCanvas.StateMachines
 
         protected virtual void Update()
         {
-            if (RT == null) StartBehaviour();
-            Runtime rt = RT;
+            if (m_runtime == null) StartBehaviour();
+            Runtime rt = m_runtime;
             if (rt?.current == null) return;
             bool finished = Finished(rt.current);
             if (!Switch(rt, rt.anyState, finished)) Switch(rt, rt.current.outgoing, finished);

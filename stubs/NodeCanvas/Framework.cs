@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace ParadoxNotion.Design
@@ -13,15 +12,13 @@ namespace ParadoxNotion.Design
     [AttributeUsage(AttributeTargets.Class)]
     public class NameAttribute : Attribute
     {
-        public readonly string name; public readonly int priority;
-        public NameAttribute(string name, int priority = 0) { this.name = name; this.priority = priority; }
+        public NameAttribute(string name, int priority = 0) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class CategoryAttribute : Attribute
     {
-        public readonly string category;
-        public CategoryAttribute(string category) { this.category = category; }
+        public CategoryAttribute(string category) { }
     }
 }
 
@@ -30,32 +27,30 @@ namespace NodeCanvas.Framework
     public abstract class Variable
     {
         public string name;
-        public abstract object objectValue { get; set; }
         public Variable Clone() => (Variable)MemberwiseClone();
     }
 
     public class Variable<T> : Variable
     {
         public T value;
-        public override object objectValue { get => value; set => this.value = (T)value; }
     }
 
     /// <summary>Named variables. Each Blackboard owns its own: an Instantiate copy takes copies of the original's current values on first use.</summary>
     public class Blackboard : MonoBehaviour
     {
-        static readonly ConditionalWeakTable<Blackboard, Dictionary<string, Variable>> s_owned = new ConditionalWeakTable<Blackboard, Dictionary<string, Variable>>();
         Dictionary<string, Variable> m_variables = new Dictionary<string, Variable>();
+        [NonSerialized] bool m_own; // false in an Instantiate copy, whose m_variables is still the original's
 
         public Dictionary<string, Variable> variables
         {
             get
             {
-                if (!s_owned.TryGetValue(this, out var mine) || mine != m_variables)
+                if (!m_own)
                 {
-                    mine = new Dictionary<string, Variable>();
+                    var mine = new Dictionary<string, Variable>();
                     foreach (var pair in m_variables) mine[pair.Key] = pair.Value.Clone();
                     m_variables = mine;
-                    s_owned.AddOrUpdate(this, mine);
+                    m_own = true;
                 }
                 return m_variables;
             }
@@ -68,21 +63,7 @@ namespace NodeCanvas.Framework
             return v;
         }
 
-        public Variable GetVariable(string varName) => variables.TryGetValue(varName, out var v) ? v : null;
-        public Variable<T> GetVariable<T>(string varName) => GetVariable(varName) as Variable<T>;
-        public T GetValue<T>(string varName) => GetVariable(varName) is Variable v ? (T)v.objectValue : default(T);
-
-        public void SetValue(string varName, object value)
-        {
-            Variable v = GetVariable(varName);
-            if (v == null)
-            {
-                v = (Variable)Activator.CreateInstance(typeof(Variable<>).MakeGenericType(value != null ? value.GetType() : typeof(object)));
-                v.name = varName;
-                variables[varName] = v;
-            }
-            v.objectValue = value;
-        }
+        public Variable<T> GetVariable<T>(string varName) => variables.TryGetValue(varName, out var v) ? v as Variable<T> : null;
     }
 
     public abstract class BBParameter
@@ -109,7 +90,6 @@ namespace NodeCanvas.Framework
         }
 
         public static implicit operator BBParameter<T>(T value) => new BBParameter<T>(value);
-        public override string ToString() => useBlackboard ? "$" + name : _value?.ToString() ?? "null";
     }
 
     /// <summary>Base of the tasks: the agent (the owner object's component of the task's agent type) and the owner's blackboard.</summary>
@@ -117,7 +97,6 @@ namespace NodeCanvas.Framework
     {
         Component m_agent;
         MonoBehaviour m_owner;
-        bool m_initialized;
 
         public virtual Type agentType => typeof(Transform);
         public Component agent => m_agent;
@@ -130,7 +109,6 @@ namespace NodeCanvas.Framework
             Task copy = (Task)MemberwiseClone();
             copy.m_owner = owner;
             copy.blackboard = owner.GetComponent<Blackboard>();
-            copy.m_initialized = false;
             Component found = agentType == typeof(Transform) ? owner.transform : owner.GetComponent(agentType);
             copy.m_agent = found ? found : null;
             for (Type t = GetType(); t != typeof(Task); t = t.BaseType)
@@ -144,27 +122,23 @@ namespace NodeCanvas.Framework
             return copy;
         }
 
-        /// <summary>Runs OnInit once; false (and an error) when the owner lacks the agent.</summary>
+        /// <summary>False (and an error) when the owner lacks the agent.</summary>
         protected bool Ready()
         {
             if (m_agent == null) { Debug.LogError(name + ": the owner has no " + agentType.Name); return false; }
-            if (!m_initialized) { m_initialized = true; OnInit(); }
             return true;
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => m_owner.StartCoroutine(routine);
-        protected virtual void OnInit() { }
     }
 
     /// <summary>OnExecute when started, OnUpdate each frame until EndAction; OnStop when it ends or is interrupted.</summary>
     public abstract class ActionTask : Task
     {
         public bool isRunning { get; private set; }
-        public float elapsedTime { get; private set; }
 
         public void ExecuteAction()
         {
-            elapsedTime = 0f;
             if (!Ready()) return;
             isRunning = true;
             OnExecute();
@@ -173,14 +147,11 @@ namespace NodeCanvas.Framework
         public void UpdateAction()
         {
             if (!isRunning) return;
-            elapsedTime += Time.deltaTime;
             OnUpdate();
         }
 
-        public void StopAction() => EndAction(false);
-        public void EndAction() => EndAction(true);
-
-        public void EndAction(bool success)
+        /// <summary>Ends the action (from itself, or interrupted by the FSM).</summary>
+        public void EndAction()
         {
             if (!isRunning) return;
             isRunning = false;
@@ -198,10 +169,9 @@ namespace NodeCanvas.Framework
         public new T agent => base.agent as T;
     }
 
-    /// <summary>OnEnable when its transition becomes active, OnCheck when checked, OnDisable when it stops being active.</summary>
+    /// <summary>OnEnable when its transition becomes active (again after Disable), OnCheck when checked.</summary>
     public abstract class ConditionTask : Task
     {
-        public bool invert;
         bool m_enabled;
 
         public void Enable()
@@ -209,20 +179,16 @@ namespace NodeCanvas.Framework
             if (!m_enabled && Ready()) { m_enabled = true; OnEnable(); }
         }
 
-        public void Disable()
-        {
-            if (m_enabled) { m_enabled = false; OnDisable(); }
-        }
+        public void Disable() => m_enabled = false;
 
         public bool CheckCondition()
         {
             if (!Ready()) return false;
             Enable();
-            return OnCheck() != invert;
+            return OnCheck();
         }
 
         protected virtual void OnEnable() { }
-        protected virtual void OnDisable() { }
         protected virtual bool OnCheck() => true;
     }
 

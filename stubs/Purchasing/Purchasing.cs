@@ -2,7 +2,8 @@
 // ProductType, PurchaseFailureReason, IAPButton and CodelessIAPStoreListener holding a small store.
 // The store answers every purchase unpaid (purchase failed, PaymentDeclined); only a test's own call,
 // CodelessIAPStoreListener.CompletePurchaseForTest(productId), delivers a paid purchase. Restoring finds nothing.
-// Products enter the catalog through CodelessIAPStoreListener.Instance.AddProduct (stand-in only).
+// Products enter the catalog through CodelessIAPStoreListener.Instance.AddProduct (stand-in only; nothing is
+// restored, so the product type is not kept).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,39 +12,24 @@ using UnityEngine.UI;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     public class ProductDefinition
     {
-        public string id { get; private set; }
-        public string storeSpecificId => id;
-        public ProductType type { get; private set; }
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public string id { get; internal set; }
     }
 
     public class ProductMetadata
     {
         public string localizedPriceString { get; internal set; }
-        public string localizedTitle { get; internal set; }
-        public string localizedDescription { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
-        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product
     {
         public ProductDefinition definition { get; internal set; }
         public ProductMetadata metadata { get; internal set; }
-        public bool availableToPurchase { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
-        /// <summary>Null until paid; then JSON {"Store","TransactionID","Payload"} with Payload JSON {"json","signature"}.</summary>
-        public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
     }
 
@@ -58,21 +44,13 @@ namespace UnityEngine.Purchasing
         readonly List<IAPButton> m_buttons = new List<IAPButton>();
         int m_transactions;
 
-        public Product AddProduct(string productId, ProductType type, decimal price, string title = null)
+        public void AddProduct(string productId, ProductType type, decimal price)
         {
-            var product = new Product
+            m_catalog[productId] = new Product
             {
-                definition = new ProductDefinition(productId, type),
-                metadata = new ProductMetadata
-                {
-                    localizedPrice = price, isoCurrencyCode = "USD",
-                    localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture),
-                    localizedTitle = title ?? productId, localizedDescription = title ?? productId
-                },
-                availableToPurchase = true
+                definition = new ProductDefinition { id = productId },
+                metadata = new ProductMetadata { localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture) }
             };
-            m_catalog[productId] = product;
-            return product;
         }
 
         public bool HasProductInCatalog(string productId) => productId != null && m_catalog.ContainsKey(productId);
@@ -85,7 +63,7 @@ namespace UnityEngine.Purchasing
         {
             Product product = GetProduct(productId);
             var reason = product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined;
-            product ??= new Product { definition = new ProductDefinition(productId, ProductType.Consumable), metadata = new ProductMetadata() };
+            product ??= new Product { definition = new ProductDefinition { id = productId }, metadata = new ProductMetadata() };
             Debug.Log("[IAP] purchase of " + productId + " failed: " + reason);
             Deliver(productId, b => b.onPurchaseFailed.Invoke(product, reason));
         }
@@ -103,28 +81,22 @@ namespace UnityEngine.Purchasing
             CodelessIAPStoreListener store = Instance;
             Product product = store.GetProduct(productId) ?? throw new ArgumentException("not in the catalog: " + productId);
             product.transactionID = "test-" + (++store.m_transactions);
-            string payload = "{\"json\":\"{\\\"productId\\\":\\\"" + productId + "\\\"}\",\"signature\":\"\"}";
-            product.receipt = "{\"Store\":\"StandInStore\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\""
-                + payload.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
             Debug.Log("[IAP] purchase of " + productId + " completed (" + product.transactionID + ")");
             store.Deliver(productId, b => b.onPurchaseComplete.Invoke(product));
             return product;
         }
 
         void Deliver(string productId, Action<IAPButton> toButton)
-            => m_buttons.FindAll(b => b && b.isActiveAndEnabled && b.buttonType == IAPButton.ButtonType.Purchase && b.productId == productId).ForEach(toButton);
+            => m_buttons.FindAll(b => b && b.isActiveAndEnabled && b.productId == productId).ForEach(toButton);
     }
 
-    /// <summary>Buy (or restore) button: a click on its Button starts the purchase; results come through its events.</summary>
+    /// <summary>Buy button: a click on its Button starts the purchase; results come through its events.</summary>
     public class IAPButton : MonoBehaviour
     {
-        public enum ButtonType { Purchase, Restore }
         [Serializable] public class OnPurchaseCompletedEvent : UnityEvent<Product> { }
         [Serializable] public class OnPurchaseFailedEvent : UnityEvent<Product, PurchaseFailureReason> { }
 
         public string productId;
-        public ButtonType buttonType = ButtonType.Purchase;
-        public bool consumePurchase = true;
         public OnPurchaseCompletedEvent onPurchaseComplete = new OnPurchaseCompletedEvent();
         public OnPurchaseFailedEvent onPurchaseFailed = new OnPurchaseFailedEvent();
         public Text priceText;
@@ -132,18 +104,12 @@ namespace UnityEngine.Purchasing
         void Start()
         {
             Button button = GetComponent<Button>();
-            if (button) button.onClick.AddListener(PurchaseProduct);
+            if (button) button.onClick.AddListener(() => CodelessIAPStoreListener.Instance.InitiatePurchase(productId));
             Product product = CodelessIAPStoreListener.Instance.GetProduct(productId);
             if (priceText && product != null) priceText.text = product.metadata.localizedPriceString;
         }
 
         void OnEnable() => CodelessIAPStoreListener.Instance.Register(this, true);
         void OnDisable() => CodelessIAPStoreListener.Instance.Register(this, false);
-
-        public void PurchaseProduct()
-        {
-            if (buttonType == ButtonType.Purchase) CodelessIAPStoreListener.Instance.InitiatePurchase(productId);
-            else CodelessIAPStoreListener.Instance.RestoreTransactions(null);
-        }
     }
 }

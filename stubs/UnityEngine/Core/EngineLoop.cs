@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (not Unity API): EngineLoop.Frame() runs one frame - Start, FixedUpdate,
-// Physics2D.Simulate, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines, then the destroy
+// Physics2D.Simulate, Update, coroutines, LateUpdate, end-of-frame coroutines, then the destroy
 // queue and pending scene loads. It keeps the registry of live objects. Messages finds and calls the life-cycle
 // and SendMessage methods by reflection (private and inherited ones too), cached per type.
 using System;
@@ -14,18 +14,9 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60f;
 
-        internal sealed class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public double at;
-            public float rate;
-        }
-
         internal static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         internal static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<(Object obj, double at)> s_delayed = new List<(Object, double)>();
         static readonly Stack<List<Behaviour>> s_defer = new Stack<List<Behaviour>>();
@@ -53,7 +44,6 @@ namespace UnityEngine
                 }
                 CallAll("Update");
                 RunCoroutines(false);
-                RunInvokes();
                 CallAll("LateUpdate");
                 RunCoroutines(true);
                 Input.EndFrame();
@@ -75,7 +65,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in s_gameObjects.ToArray())
                 if (!go.m_destroyed && ReferenceEquals(go.transform.m_parent, null)) DestroyNow(go);
-            s_gameObjects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear();
+            s_gameObjects.Clear(); s_behaviours.Clear(); s_coroutines.Clear();
             s_destroyQueue.Clear(); s_delayed.Clear(); s_defer.Clear();
             s_inFrame = false;
             Time.Reset();
@@ -153,20 +143,6 @@ namespace UnityEngine
                     if (ReferenceEquals(w.m_wait, co) && !w.m_done) Step(w);
         }
 
-        static void RunInvokes()
-        {
-            foreach (Invocation inv in s_invokes.ToArray())
-            {
-                if (!s_invokes.Contains(inv)) continue;
-                if (!Object.Alive(inv.owner)) { s_invokes.Remove(inv); continue; }
-                if (Time.s_time < inv.at - 1e-6) continue;
-                if (inv.rate > 0f) inv.at += inv.rate;
-                else s_invokes.Remove(inv);
-                Messages.Invoke(inv.owner, inv.method, null, out bool found);
-                if (!found) Debug.LogError($"Trying to Invoke method: {inv.owner.GetType().Name}.{inv.method} couldn't be called.");
-            }
-        }
-
         // ---- deferred Awake/OnEnable while a tree is being made ----
         internal static void BeginDefer() => s_defer.Push(new List<Behaviour>());
         internal static void EndDefer()
@@ -219,7 +195,7 @@ namespace UnityEngine
             foreach (Component c in comps)
             {
                 if (c is Behaviour b && b.m_live) { b.m_live = false; Messages.Call(b, "OnDisable"); }
-                if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); }
+                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
             }
             foreach (Component c in comps)
                 if (c is Behaviour b && b.m_awoken && !b.m_destroyed) Messages.Call(b, "OnDestroy");
@@ -281,16 +257,9 @@ namespace UnityEngine
         /// <summary>Calls a method taking no parameter or one (given value); false if there is none.</summary>
         internal static bool Send(object target, string name, object value)
         {
-            Invoke(target, name, value, out bool found);
-            return found;
-        }
-
-        internal static object Invoke(object target, string name, object value, out bool found)
-        {
             MethodInfo m = Find(target.GetType(), name, true);
-            found = m != null;
-            if (m == null) return null;
-            return Run(target, m, m.GetParameters().Length == 0 ? null : new[] { value });
+            if (m != null) Run(target, m, m.GetParameters().Length == 0 ? null : new[] { value });
+            return m != null;
         }
 
         static object Run(object target, MethodInfo m, object[] args)

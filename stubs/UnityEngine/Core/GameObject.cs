@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's GameObject: components, active state (with OnEnable/OnDisable cascades down the
-// tree), tag, layer, Find/FindWithTag over live objects and SendMessage to its MonoBehaviours.
+// tree), tag, layer, Find over live objects and SendMessage to its MonoBehaviours.
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -32,7 +31,6 @@ namespace UnityEngine
 
         public Transform transform => m_transform;
         public GameObject gameObject => this;
-        public SceneManagement.Scene scene => new SceneManagement.Scene(m_transform.root.gameObject.m_scene);
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && !m_destroyed && !m_prefab &&
             (ReferenceEquals(m_transform?.m_parent, null) || m_transform.m_parent.gameObject.activeInHierarchy);
@@ -76,10 +74,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
-            }
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             if (c is Transform nt)
             {
@@ -106,11 +101,6 @@ namespace UnityEngine
             foreach (Component c in m_components)
                 if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
             return null;
-        }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
         public T[] GetComponents<T>() => m_components.FindAll(c => c is T && !c.m_destroyed).ConvertAll(c => (T)(object)c).ToArray();
 
@@ -142,17 +132,8 @@ namespace UnityEngine
             }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (Transform t = m_transform; !ReferenceEquals(t, null); t = t.m_parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
-        }
 
         // ---- messages ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -164,11 +145,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in m_transform.m_children.ToArray()) t.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            SendMessage(methodName, value, options);
         }
 
         // ---- finding ----
@@ -183,9 +159,6 @@ namespace UnityEngine
             }
             return EngineLoop.s_gameObjects.Find(g => Live(g) && g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.s_gameObjects.Find(g => Live(g) && g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.s_gameObjects.FindAll(g => Live(g) && g.tag == tag).ToArray();
         static bool Live(GameObject g) => !g.m_destroyed && g.activeInHierarchy;
     }
 }

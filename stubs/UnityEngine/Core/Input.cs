@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Input and KeyCode: keys are pressed and released by the stand-in call
-// Input.SetKey(key, down); GetKeyDown/GetKeyUp are true only during the frame after the change.
+// Input.SetKey(key, down); GetKeyDown is true only during the frame after the press.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,20 +15,18 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key) => s_held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
 
         /// <summary>Stand-in only: presses (true) or releases (false) a key.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down && s_held.Add(key)) s_down.Add(key);
-            else if (!down && s_held.Remove(key)) s_up.Add(key);
+            if (!down) s_held.Remove(key);
+            else if (s_held.Add(key)) s_down.Add(key);
         }
 
-        internal static void EndFrame() { s_down.Clear(); s_up.Clear(); }
-        internal static void Reset() { s_held.Clear(); EndFrame(); }
+        internal static void EndFrame() => s_down.Clear();
+        internal static void Reset() { s_held.Clear(); s_down.Clear(); }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         string m_name = "";
 
         public virtual string name { get { return m_name; } set { m_name = value; } }
-        public int GetInstanceID() => m_id;
         public override string ToString() => $"{name} ({GetType().FullName})";
         public override int GetHashCode() => m_id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_destroyed;
@@ -63,7 +62,7 @@ namespace UnityEngine
                 copy.name = original.name + "(Clone)";
                 map[original] = copy;
                 CopyFields(original, copy, original.GetType(), map);
-                if (copy is ScriptableObject) { Messages.Call(copy, "Awake"); Messages.Call(copy, "OnEnable"); }
+                if (copy is ScriptableObject so) ScriptableObject.Awaken(so);
                 return copy;
             }
             var pairs = new List<(Component, Component)>();
@@ -208,7 +207,6 @@ namespace UnityEngine
         {
             if (Alive(obj)) EngineLoop.DestroyNow(obj);
         }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -10,15 +10,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-
-        internal void Finish()
-        {
-            isDone = true;
-            completed?.Invoke(this);
-        }
     }
 }
 
@@ -31,7 +22,6 @@ namespace UnityEngine.SceneManagement
         public Scene(string name) { this.name = name ?? ""; }
         public string name { get; }
         public bool isLoaded => SceneManager.s_loaded.Contains(name);
-        public bool IsValid() => !string.IsNullOrEmpty(name);
         public override string ToString() => name;
     }
 
@@ -53,10 +43,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, false);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, false);
         public static AsyncOperation UnloadSceneAsync(string sceneName) => Queue(sceneName, LoadSceneMode.Additive, true);
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
         static AsyncOperation Queue(string name, LoadSceneMode mode, bool unload)
         {
@@ -79,7 +66,7 @@ namespace UnityEngine.SceneManagement
                 s_pending.RemoveAt(0);
                 if (p.unload) Unload(p.name);
                 else Load(p.name, p.mode);
-                p.op.Finish();
+                p.op.isDone = true;
             }
         }
 

@@ -12,9 +12,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = EngineLoop.FrameTime;
         public static float unscaledDeltaTime { get; private set; } = EngineLoop.FrameTime;
         public static float time => (float)s_time;
-        public static double timeAsDouble => s_time;
-        public static float unscaledTime => (float)s_unscaledTime;
-        public static float realtimeSinceStartup => (float)s_unscaledTime;
         public static float timeSinceLevelLoad => (float)(s_time - s_levelLoadTime);
         public static int frameCount { get; private set; }
 

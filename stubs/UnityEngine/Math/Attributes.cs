@@ -1,42 +1,24 @@
-// Stand-in for UnityEngine's inspector/serialization attributes (SerializeField, Header, Range, Tooltip,
-// CreateAssetMenu, RequireComponent...), UnityEngine.Serialization.FormerlySerializedAs and
-// ISerializationCallbackReceiver. They only mark code; nothing reads them here.
+// Stand-in for UnityEngine's inspector/serialization attributes (SerializeField, HideInInspector, Header, Range,
+// CreateAssetMenu, RequireComponent), UnityEngine.Serialization.FormerlySerializedAs and
+// ISerializationCallbackReceiver. They only mark code, except RequireComponent, which AddComponent follows.
 using System;
 
 namespace UnityEngine
 {
-    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
-
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() : this(8f) { } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : PropertyAttribute { public readonly int minLines, maxLines; public TextAreaAttribute() : this(3, 3) { } public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : PropertyAttribute { public readonly int lines; public MultilineAttribute() : this(3) { } public MultilineAttribute(int lines) { this.lines = lines; } }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type t0) { m_Type0 = t0; }
-        public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
-        public RequireComponent(Type t0, Type t1, Type t2) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
+        public readonly Type m_Type0;
+        public RequireComponent(Type type) { m_Type0 = type; }
     }
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
 
     public interface ISerializationCallbackReceiver
     {
@@ -48,9 +30,5 @@ namespace UnityEngine
 namespace UnityEngine.Serialization
 {
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public string oldName { get; }
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-    }
+    public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }

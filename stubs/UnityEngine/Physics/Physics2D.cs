@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Physics2D: a small world of axis-aligned boxes and circles. Simulate(step) moves the
-// rigidbodies (gravity, forces, drag; dynamic bodies stop at solid colliders, per axis), then tracks touching
+// rigidbodies (velocity, gravity; dynamic bodies stop at solid colliders, per axis), then tracks touching
 // collider pairs and sends OnTriggerEnter2D/Exit2D and OnCollisionEnter2D/Exit2D; Raycast, CircleCastAll and
 // OverlapCircleAll query the same shapes.
 using System.Collections.Generic;
@@ -14,8 +14,7 @@ namespace UnityEngine
         /// <summary>Shapes closer than this count as touching (Unity's default contact offset).</summary>
         const float ContactOffset = 0.01f;
 
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
-        public static bool queriesHitTriggers = true;
+        static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
         /// <summary>A world-space shape: a box (centre, half extents) or a circle (centre, radius in h.x).</summary>
         internal struct Shape
@@ -50,18 +49,13 @@ namespace UnityEngine
         internal static void Register(Rigidbody2D b) { s_bodies.Add(b); }
 
         /// <summary>Forgets every collider, body and contact (for a fresh world after everything is destroyed).</summary>
-        public static void ResetWorld()
+        static void ResetWorld()
         {
             s_colliders.Clear(); s_bodies.Clear(); s_ids.Clear(); s_active.Clear(); s_rb.Clear();
             s_contacts.Clear(); s_touching.Clear();
         }
 
-        static bool IsLive(Collider2D c)
-        {
-            if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) return false;
-            Rigidbody2D rb = c.attachedRigidbody;
-            return rb == null || rb.simulated;
-        }
+        static bool IsLive(Collider2D c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
 
         public static bool Simulate(float step)
         {
@@ -78,7 +72,7 @@ namespace UnityEngine
             }
             foreach (Rigidbody2D body in s_bodies)
             {
-                if (body.simulated && body.gameObject.activeInHierarchy) Move(body, step);
+                if (body.gameObject.activeInHierarchy) Move(body, step);
             }
             UpdateContacts();
             return true;
@@ -88,29 +82,9 @@ namespace UnityEngine
 
         static void Move(Rigidbody2D body, float dt)
         {
-            Vector2 delta;
-            if (body.bodyType == RigidbodyType2D.Static)
-            {
-                body.m_force = Vector2.zero;
-                body.m_movePosition = null;
-                return;
-            }
-            if (body.bodyType == RigidbodyType2D.Dynamic)
-            {
-                body.velocity += (gravity * body.gravityScale + body.m_force / body.mass) * dt;
-                body.velocity *= 1f / (1f + dt * body.drag);
-                body.angularVelocity *= 1f / (1f + dt * body.angularDrag);
-            }
-            body.m_force = Vector2.zero;
-            if (body.angularVelocity != 0f) body.rotation += body.angularVelocity * dt;
-
-            delta = body.velocity * dt;
-            if (body.m_movePosition.HasValue)
-            {
-                delta = body.m_movePosition.Value - body.position;
-                body.m_movePosition = null;
-            }
-            body.m_impactVelocity = body.velocity;
+            if (body.bodyType == RigidbodyType2D.Static) return;
+            if (body.bodyType == RigidbodyType2D.Dynamic) body.velocity += gravity * body.gravityScale * dt;
+            Vector2 delta = body.velocity * dt;
             if (delta.x == 0f && delta.y == 0f) return;
             if (body.bodyType == RigidbodyType2D.Kinematic)
             {
@@ -195,7 +169,7 @@ namespace UnityEngine
         static void UpdateContacts()
         {
             s_touching.Clear();
-            var events = new List<(Contact, bool enter, Vector2 point, Vector2 normal)>();
+            var events = new List<(Contact, bool enter)>();
             foreach (Collider2D a in s_active)
             {
                 Rigidbody2D rbA = s_rb[a];
@@ -213,23 +187,23 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && rbA.bodyType != RigidbodyType2D.Dynamic && (rbB == null || rbB.bodyType != RigidbodyType2D.Dynamic)) continue;
                     if (!b.GetAabb(out Vector2 bmin, out Vector2 bmax) || !Intersects(amin, amax, bmin, bmax)) continue;
-                    if (!Touch(a, b, amin, amax, bmin, bmax, out Vector2 point, out Vector2 normal)) continue;
+                    if (!Touch(a, b, amin, amax, bmin, bmax)) continue;
                     long key = PairKey(a, b);
                     var contact = new Contact { a = a, b = b, rbA = rbA, rbB = rbB, trigger = trigger };
                     s_touching[key] = contact;
-                    if (!s_contacts.ContainsKey(key)) events.Add((contact, true, point, normal));
+                    if (!s_contacts.ContainsKey(key)) events.Add((contact, true));
                 }
             }
             foreach (var pair in s_contacts)
             {
                 // Pairs that stopped touching, incl. a collider disabled, deactivated or destroyed
                 // (Unity 2D's default callbacksOnDisable).
-                if (!s_touching.ContainsKey(pair.Key)) events.Add((pair.Value, false, Vector2.zero, Vector2.zero));
+                if (!s_touching.ContainsKey(pair.Key)) events.Add((pair.Value, false));
             }
             var old = s_contacts;
             s_contacts = s_touching;
             s_touching = old;
-            foreach (var e in events) Deliver(e.Item1, e.enter, e.point, e.normal);
+            foreach (var e in events) Deliver(e.Item1, e.enter);
         }
 
         static long PairKey(Collider2D a, Collider2D b)
@@ -238,51 +212,24 @@ namespace UnityEngine
             return ia < ib ? (ia << 32) | ib : (ib << 32) | ia;
         }
 
-        static bool Touch(Collider2D a, Collider2D b, Vector2 amin, Vector2 amax, Vector2 bmin, Vector2 bmax, out Vector2 point, out Vector2 normal)
+        static bool Touch(Collider2D a, Collider2D b, Vector2 amin, Vector2 amax, Vector2 bmin, Vector2 bmax)
         {
             List<Shape> sa = s_shapesA, sb = s_shapesB;
             sa.Clear();
             sb.Clear();
             a.GetShapes(bmin, bmax, sa);
             b.GetShapes(amin, amax, sb);
-            float best = float.MaxValue;
-            Shape bestA = default, bestB = default;
             foreach (Shape x in sa)
-            {
                 foreach (Shape y in sb)
-                {
-                    float sep = Separation(x, y);
-                    if (sep < best) { best = sep; bestA = x; bestB = y; }
-                }
-            }
-            point = ClosestPoint(bestB, bestA.c);
-            normal = NormalFrom(bestB, bestA);
-            return best <= ContactOffset;
+                    if (Separation(x, y) <= ContactOffset) return true;
+            return false;
         }
 
-        static void Deliver(Contact c, bool enter, Vector2 point, Vector2 normal)
+        static void Deliver(Contact c, bool enter)
         {
-            if (c.trigger)
-            {
-                string msg = enter ? "OnTriggerEnter2D" : "OnTriggerExit2D";
-                Send(c.a, c.rbA, msg, c.b);
-                Send(c.b, c.rbB, msg, c.a);
-                return;
-            }
-            string name = enter ? "OnCollisionEnter2D" : "OnCollisionExit2D";
-            Vector2 va = c.rbA != null ? c.rbA.m_impactVelocity : Vector2.zero, vb = c.rbB != null ? c.rbB.m_impactVelocity : Vector2.zero;
-            Send(c.a, c.rbA, name, MakeCollision(c.a, c.b, vb - va, enter, point, normal));
-            Send(c.b, c.rbB, name, MakeCollision(c.b, c.a, va - vb, enter, point, -normal));
-        }
-
-        static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 relVel, bool withContact, Vector2 point, Vector2 normal)
-        {
-            var col = new Collision2D { collider = other, otherCollider = self, relativeVelocity = relVel };
-            if (withContact)
-            {
-                col.m_contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self, relativeVelocity = relVel } };
-            }
-            return col;
+            string msg = c.trigger ? (enter ? "OnTriggerEnter2D" : "OnTriggerExit2D") : (enter ? "OnCollisionEnter2D" : "OnCollisionExit2D");
+            Send(c.a, c.rbA, msg, c.trigger ? c.b : new Collision2D { collider = c.b });
+            Send(c.b, c.rbB, msg, c.trigger ? c.a : new Collision2D { collider = c.a });
         }
 
         /// <summary>Sends to the collider's object and, for a child collider, to its rigidbody's object too.</summary>
@@ -298,7 +245,7 @@ namespace UnityEngine
         // ---- queries ----
 
         static bool Eligible(Collider2D c, int layerMask) =>
-            IsLive(c) && (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger);
+            IsLive(c) && (layerMask & (1 << c.gameObject.layer)) != 0;
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -348,10 +295,8 @@ namespace UnityEngine
                     if (t >= 0f && t < best) { best = t; hitShape = s; }
                 }
                 if (best == float.MaxValue) continue;
-                Vector2 centroid = origin + d * best;
-                Vector2 point = radius == 0f ? centroid : ClosestPoint(hitShape, centroid);
-                Vector2 normal = best == 0f ? -d : radius == 0f ? SurfaceNormal(hitShape, point) : (centroid - point).normalized;
-                hits.Add(new RaycastHit2D { collider = c, point = point, normal = normal, centroid = centroid, distance = best, fraction = maxD > 0f ? best / maxD : 0f });
+                Vector2 centre = origin + d * best;
+                hits.Add(new RaycastHit2D { collider = c, point = radius == 0f ? centre : ClosestPoint(hitShape, centre), distance = best });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits;
@@ -383,29 +328,6 @@ namespace UnityEngine
                 return dir.sqrMagnitude > 0f ? s.c + dir.normalized * s.h.x : s.c;
             }
             return new Vector2(Mathf.Clamp(p.x, s.c.x - s.h.x, s.c.x + s.h.x), Mathf.Clamp(p.y, s.c.y - s.h.y, s.c.y + s.h.y));
-        }
-
-        /// <summary>Outward normal of a shape at a point on (or near) its surface.</summary>
-        static Vector2 SurfaceNormal(Shape s, Vector2 p)
-        {
-            Vector2 r = p - s.c;
-            if (s.circle) return r.sqrMagnitude > 0f ? r.normalized : Vector2.up;
-            float nx = s.h.x > 0f ? r.x / s.h.x : 0f, ny = s.h.y > 0f ? r.y / s.h.y : 0f;
-            return Mathf.Abs(nx) >= Mathf.Abs(ny) ? new Vector2(Mathf.Sign(r.x), 0f) : new Vector2(0f, Mathf.Sign(r.y));
-        }
-
-        /// <summary>Contact normal pointing from shape b towards shape a.</summary>
-        static Vector2 NormalFrom(Shape b, Shape a)
-        {
-            if (!a.circle && !b.circle)
-            {
-                Vector2 r = a.c - b.c;
-                float sx = Mathf.Abs(r.x) - a.h.x - b.h.x, sy = Mathf.Abs(r.y) - a.h.y - b.h.y;
-                return sx > sy ? new Vector2(Mathf.Sign(r.x), 0f) : new Vector2(0f, Mathf.Sign(r.y));
-            }
-            Vector2 n = a.c - ClosestPoint(b, a.c);
-            if (n.sqrMagnitude < 1e-12f) n = a.c - b.c;
-            return n.sqrMagnitude > 0f ? n.normalized : Vector2.up;
         }
 
         /// <summary>Distance along unit d where a circle of radius r from o first touches s (0 if it starts inside), or -1.</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine.Tilemaps
         public enum ColliderType { None = 0, Sprite = 1, Grid = 2 }
 
         public Sprite sprite;
-        public Color color = Color.white;
         public ColliderType colliderType = ColliderType.Sprite;
     }
 
@@ -20,11 +19,8 @@ namespace UnityEngine.Tilemaps
     {
         readonly Dictionary<(int, int, int), TileBase> m_tiles = new Dictionary<(int, int, int), TileBase>();
         readonly List<int> m_zs = new List<int>();
-        Vector3Int m_min, m_max;
-
-        /// <summary>Lowest cell of the bounds; size counts cells (bounds grow with SetTile).</summary>
-        public Vector3Int origin => m_min;
-        public Vector3Int size => m_max - m_min;
+        /// <summary>The cell bounds (max exclusive); they grow with SetTile.</summary>
+        internal Vector3Int CellMin, CellMax;
 
         public void SetTile(Vector3Int position, TileBase tile)
         {
@@ -34,41 +30,19 @@ namespace UnityEngine.Tilemaps
                 m_tiles.Remove(key);
                 return;
             }
-            if (m_tiles.Count == 0 && size == Vector3Int.zero)
-            {
-                m_min = position;
-                m_max = position + Vector3Int.one;
-            }
-            else
-            {
-                m_min = new Vector3Int(Mathf.Min(m_min.x, position.x), Mathf.Min(m_min.y, position.y), Mathf.Min(m_min.z, position.z));
-                m_max = new Vector3Int(Mathf.Max(m_max.x, position.x + 1), Mathf.Max(m_max.y, position.y + 1), Mathf.Max(m_max.z, position.z + 1));
-            }
+            if (m_tiles.Count == 0) { CellMin = position; CellMax = position + Vector3Int.one; }
+            CellMin = new Vector3Int(Mathf.Min(CellMin.x, position.x), Mathf.Min(CellMin.y, position.y), Mathf.Min(CellMin.z, position.z));
+            CellMax = new Vector3Int(Mathf.Max(CellMax.x, position.x + 1), Mathf.Max(CellMax.y, position.y + 1), Mathf.Max(CellMax.z, position.z + 1));
             if (!m_zs.Contains(position.z)) m_zs.Add(position.z);
             m_tiles[key] = tile;
         }
-
-        public TileBase GetTile(Vector3Int position) =>
-            m_tiles.TryGetValue((position.x, position.y, position.z), out TileBase tile) && tile != null ? tile : null;
-
-        public bool HasTile(Vector3Int position) => GetTile(position) != null;
 
         public void ClearAllTiles()
         {
             m_tiles.Clear();
             m_zs.Clear();
-            m_min = m_max = Vector3Int.zero;
+            CellMin = CellMax = Vector3Int.zero;
         }
-
-        public Vector3Int WorldToCell(Vector3 worldPosition)
-        {
-            Vector3 local = worldPosition - transform.position;
-            return new Vector3Int(Mathf.FloorToInt(local.x), Mathf.FloorToInt(local.y), 0);
-        }
-
-        public Vector3 CellToWorld(Vector3Int cellPosition) => transform.position + new Vector3(cellPosition.x, cellPosition.y, 0f);
-
-        public Vector3 GetCellCenterWorld(Vector3Int cellPosition) => CellToWorld(cellPosition) + new Vector3(0.5f, 0.5f, 0f);
 
         /// <summary>True when any layer (z) holds a tile with a collider at cell (x, y).</summary>
         internal bool IsSolid(int x, int y)
@@ -81,8 +55,6 @@ namespace UnityEngine.Tilemaps
             return false;
         }
 
-        internal Vector3Int CellMin => m_min;
-        internal Vector3Int CellMax => m_max;
         internal int TileCount => m_tiles.Count;
     }
 

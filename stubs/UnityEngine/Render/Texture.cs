@@ -1,72 +1,40 @@
-// Stand-in for UnityEngine's Texture, Texture2D, Sprite, Material, Shader, Font and the enums they use:
-// textures hold real pixels in memory (blank until set), sprites cut a rect of a texture, materials keep
-// their named properties; nothing is drawn.
+// Stand-in for UnityEngine's Texture, Texture2D, Sprite and Material: textures hold real pixels in memory
+// (blank until set; coordinates wrap as with Unity's default Repeat mode), sprites cut a rect of a texture,
+// materials keep their named int properties; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2 }
-
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
+        public int width { get; protected set; }
+        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
     {
-        private Color[] m_pixels;
-        public TextureFormat format { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        private readonly Color[] m_pixels;
 
         /// <summary>A blank (clear) texture of the given size.</summary>
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
-            base.width = Mathf.Max(1, width);
-            base.height = Mathf.Max(1, height);
-            format = textureFormat;
-            m_pixels = new Color[base.width * base.height];
+            this.width = Mathf.Max(1, width);
+            this.height = Mathf.Max(1, height);
+            m_pixels = new Color[this.width * this.height];
         }
 
-        public override int width { get { return base.width; } set { } }
-        public override int height { get { return base.height; } set { } }
-
-        private int Index(int x, int y)
-        {
-            if (wrapMode == TextureWrapMode.Repeat)
-            {
-                x = ((x % width) + width) % width;
-                y = ((y % height) + height) % height;
-            }
-            else
-            {
-                x = Mathf.Clamp(x, 0, width - 1);
-                y = Mathf.Clamp(y, 0, height - 1);
-            }
-            return y * width + x;
-        }
+        private int Index(int x, int y) => ((y % height) + height) % height * width + ((x % width) + width) % width;
 
         public Color GetPixel(int x, int y) { return m_pixels[Index(x, y)]; }
         public void SetPixel(int x, int y, Color color) { m_pixels[Index(x, y)] = color; }
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-        public void SetPixels(Color[] colors) { System.Array.Copy(colors, m_pixels, Mathf.Min(colors.Length, m_pixels.Length)); }
-
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public class Sprite : Object
     {
+        private Vector2 m_pivot;
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
-        /// <summary>Pivot in pixels from the rect's bottom-left corner, as in Unity.</summary>
-        public Vector2 pivot { get; private set; }
+        public Rect textureRect { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
         /// <summary>Local bounds in units around the pivot.</summary>
@@ -74,74 +42,38 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 size = new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit);
-                Vector2 center = new Vector2((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit);
-                return new Bounds(new Vector3(center.x, center.y, 0), new Vector3(size.x, size.y, 0));
+                Rect r = textureRect;
+                Vector3 center = new Vector3((r.width * 0.5f - m_pivot.x) / pixelsPerUnit, (r.height * 0.5f - m_pivot.y) / pixelsPerUnit, 0);
+                return new Bounds(center, new Vector3(r.width / pixelsPerUnit, r.height / pixelsPerUnit, 0));
             }
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return Create(texture, rect, pivot, 100f);
-        }
-
         /// <summary>pivot is normalized (0..1) over rect, as in Unity.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             return new Sprite
             {
                 texture = texture,
-                rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
+                textureRect = rect,
+                m_pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 pixelsPerUnit = pixelsPerUnit > 0 ? pixelsPerUnit : 100f,
                 name = texture != null ? texture.name : "Sprite",
             };
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Material : Object
     {
-        private Dictionary<string, object> m_props = new Dictionary<string, object>();
-        public Shader shader;
+        private readonly Dictionary<string, int> m_props = new Dictionary<string, int>();
 
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : "Material"; }
-
+        /// <summary>A copy of source's properties (a blank material when source is null).</summary>
         public Material(Material source)
         {
-            if (source == null) return;
-            shader = source.shader;
-            name = source.name;
-            m_props = new Dictionary<string, object>(source.m_props);
+            name = source != null ? source.name : "Material";
+            if (source != null) m_props = new Dictionary<string, int>(source.m_props);
         }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-        public bool HasProperty(string name) { return m_props.ContainsKey(name); }
-
-        private T Get<T>(string name, T fallback)
-        {
-            return m_props.TryGetValue(name, out object v) && v is T t ? t : fallback;
-        }
-
-        public void SetColor(string name, Color value) { m_props[name] = value; }
-        public Color GetColor(string name) { return Get(name, name == "_Color" ? Color.white : default(Color)); }
-        public void SetFloat(string name, float value) { m_props[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { m_props[name] = (float)value; }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
-        public void SetTexture(string name, Texture value) { m_props[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-    }
-
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
+        public void SetInt(string name, int value) { m_props[name] = value; }
+        public int GetInt(string name) { return m_props.TryGetValue(name, out int v) ? v : 0; }
     }
 }
