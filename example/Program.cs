@@ -30,7 +30,7 @@ public static class Program
         Run(FRAMES_PER_COMMAND);
         Report();
         string line;
-        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#"))

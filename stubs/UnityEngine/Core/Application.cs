@@ -20,9 +20,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL: " + url);
-
-        /// <summary>Stand-in only: the console start stops once this is set (nothing in the game calls Quit).</summary>
-        public static bool QuitRequested { get; set; }
     }
 
     public static class PlayerPrefs
