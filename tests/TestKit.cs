@@ -26,6 +26,10 @@ public abstract class GameTest : IDisposable
 
     public virtual void Dispose()
     {
+        if (Directory.Exists(PlayGamesPlatform.SavedGamesFolder))
+        {
+            Directory.Delete(PlayGamesPlatform.SavedGamesFolder, true);
+        }
         Assert.Empty(EngineLoop.Exceptions);
     }
 
