@@ -56,6 +56,8 @@ public static class Program
             Run(FRAMES_PER_COMMAND);
             Report();
         }
+        // Unity saves the PlayerPrefs when the application quits.
+        PlayerPrefs.Save();
         return 0;
     }
 

@@ -1,8 +1,10 @@
 // Stand-in for UnityEngine's Application and PlayerPrefs: OpenURL prints the URL, persistentDataPath is a
-// folder under the temp folder; PlayerPrefs are kept in memory for the run.
+// folder under the temp folder; PlayerPrefs are kept in a file there (PlayerPrefs.json), read at first use and written
+// by Save, or only in memory after EngineLoop.Reset (the tests).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -24,16 +26,40 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
+        static string s_file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        static Dictionary<string, object> s_values;
 
-        public static int GetInt(string key, int defaultValue = 0) => s_values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => s_values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => s_values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => s_values[key] = value;
-        public static void SetString(string key, string value) => s_values[key] = value ?? "";
-        public static bool HasKey(string key) => s_values.ContainsKey(key);
-        public static void DeleteKey(string key) => s_values.Remove(key);
-        public static void DeleteAll() => s_values.Clear();
-        public static void Save() { }
+        static Dictionary<string, object> Values => s_values ??= Load();
+
+        /// <summary>The values kept in the file: numbers are ints, the rest strings (only SetInt and SetString are called).</summary>
+        static Dictionary<string, object> Load()
+        {
+            var values = new Dictionary<string, object>();
+            if (!File.Exists(s_file)) return values;
+            foreach (var pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(s_file)))
+                values[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? pair.Value.GetInt32() : pair.Value.GetString();
+            return values;
+        }
+
+        /// <summary>Empty values kept in memory only, for a fresh world (EngineLoop.Reset).</summary>
+        internal static void Reset()
+        {
+            s_file = null;
+            s_values = new Dictionary<string, object>();
+        }
+
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static void SetInt(string key, int value) => Values[key] = value;
+        public static void SetString(string key, string value) => Values[key] = value ?? "";
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) => Values.Remove(key);
+        public static void DeleteAll() => Values.Clear();
+
+        public static void Save()
+        {
+            if (s_file != null) File.WriteAllText(s_file, JsonSerializer.Serialize(Values));
+        }
     }
 }

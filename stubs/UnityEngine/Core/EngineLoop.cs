@@ -70,7 +70,7 @@ namespace UnityEngine
             s_inFrame = false;
             Time.Reset();
             Input.Reset();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Reset();
             SceneManager.ResetState();
             Exceptions.Clear();
             OnReset?.Invoke();

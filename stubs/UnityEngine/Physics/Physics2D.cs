@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Physics2D: a small world of axis-aligned boxes and circles. Simulate(step) moves the
-// rigidbodies (velocity, gravity; dynamic bodies stop at solid colliders, per axis), then tracks touching
+// rigidbodies (velocity, gravity; dynamic bodies stop at solid colliders and slide along them), then tracks touching
 // collider pairs and sends OnTriggerEnter2D/Exit2D and OnCollisionEnter2D/Exit2D; Raycast, CircleCastAll and
 // OverlapCircleAll query the same shapes.
 using System.Collections.Generic;
@@ -91,14 +91,30 @@ namespace UnityEngine
                 body.position += delta;
                 return;
             }
-            if (MoveAxis(body, new Vector2(delta.x, 0f))) body.velocity = new Vector2(0f, body.velocity.y);
-            if (MoveAxis(body, new Vector2(0f, delta.y))) body.velocity = new Vector2(body.velocity.x, 0f);
+            // A blocked step slides: the part into the contact's normal is dropped (from the velocity too), the rest
+            // goes on, so a body runs along a wall and round a corner but stops head-on.
+            for (int i = 0; i < 3 && (delta.x != 0f || delta.y != 0f); i++)
+            {
+                if (!MoveUntilBlocked(body, delta, out float moved, out Vector2 normal)) break;
+                delta = Slide(delta * (1f - moved), normal);
+                body.velocity = Slide(body.velocity, normal);
+            }
         }
 
-        /// <summary>Moves a dynamic body by d, stopping where its solid shapes would enter another solid. True if stopped.</summary>
-        static bool MoveAxis(Rigidbody2D body, Vector2 d)
+        static Vector2 Slide(Vector2 v, Vector2 normal)
         {
-            if (d.x == 0f && d.y == 0f) return false;
+            float into = Vector2.Dot(v, normal);
+            return into < 0f ? v - normal * into : v;
+        }
+
+        /// <summary>
+        /// Moves a dynamic body by d, stopping where its solid shapes would enter another solid. True if stopped, with the
+        /// share of d moved and the normal of the surface it stopped at.
+        /// </summary>
+        static bool MoveUntilBlocked(Rigidbody2D body, Vector2 d, out float moved, out Vector2 normal)
+        {
+            moved = 1f;
+            normal = Vector2.zero;
             List<Shape> own = s_shapesA, obstacles = s_shapesB;
             own.Clear();
             obstacles.Clear();
@@ -143,6 +159,19 @@ namespace UnityEngine
                 else lo = mid;
             }
             if (lo > 0f) body.position += d * lo;
+            moved = lo;
+            // The surface met is the nearest of the shapes that block the rest of the step.
+            float nearest = float.MaxValue;
+            foreach (Shape o in obstacles)
+            {
+                if (!Blocks(own, d * hi, o)) continue;
+                foreach (Shape s in own)
+                {
+                    Shape at = s.Moved(d * lo);
+                    float gap = Separation(at, o);
+                    if (gap < nearest) { nearest = gap; normal = Normal(at, o); }
+                }
+            }
             return true;
         }
 
@@ -328,6 +357,19 @@ namespace UnityEngine
                 return dir.sqrMagnitude > 0f ? s.c + dir.normalized * s.h.x : s.c;
             }
             return new Vector2(Mathf.Clamp(p.x, s.c.x - s.h.x, s.c.x + s.h.x), Mathf.Clamp(p.y, s.c.y - s.h.y, s.c.y + s.h.y));
+        }
+
+        /// <summary>The unit normal of o's surface where it is nearest to s, pointing towards s.</summary>
+        static Vector2 Normal(Shape s, Shape o)
+        {
+            Vector2 p = s.c - o.c;
+            if (!s.circle && !o.circle)
+            {
+                bool xGap = Mathf.Abs(p.x) - s.h.x - o.h.x > Mathf.Abs(p.y) - s.h.y - o.h.y;
+                return xGap ? new Vector2(Mathf.Sign(p.x), 0f) : new Vector2(0f, Mathf.Sign(p.y));
+            }
+            Vector2 n = s.circle ? s.c - ClosestPoint(o, s.c) : ClosestPoint(s, o.c) - o.c;
+            return (n.sqrMagnitude > 0f ? n : p).normalized;
         }
 
         /// <summary>Distance along unit d where a circle of radius r from o first touches s (0 if it starts inside), or -1.</summary>
