@@ -11,9 +11,7 @@ public class LootItemConfig_PowerDrink : LootItemConfig
 
 	public override void UnuseItem()
 	{
-		var player = GameStats.m_playerController;
-		var weapon = player.m_currentWeapon.GetComponent<BaseWeapon>();
-		weapon.UnCloneWeapon();
+		GameStats.m_weaponManager.UnCloneWeapon();
 		Destroy(m_fireEffect);
 	}
 

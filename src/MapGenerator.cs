@@ -178,10 +178,16 @@ public class MapGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// A cleared boss room leaves its chest; other fighting rooms may leave a stone chest.
+    /// A cleared boss room leaves its chest; other fighting rooms may leave a stone chest. In the
+    /// tutorial, clearing the first fighting room shows the way to the portal.
     /// </summary>
     public void RoomCleared(RoomController room)
     {
+        if (!MainMenu.IsCompletedTutorial() && room == Rooms[1] && room.RoomType == MapLayoutStruct.RoomTypes.Normal)
+        {
+            StartCoroutine(ShowPortalIntro());
+        }
+
         if (room.RoomType == MapLayoutStruct.RoomTypes.Boss)
         {
             SpawnChest(_ArtConfig.goldChestPrefab, room, LootItemSource.Unknown);
@@ -193,14 +199,24 @@ public class MapGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Brings the hero back, with full health, at the centre of the room it died in.
+    /// Turns the camera to the portal, then shows the Intro hint, which pauses the game (and the
+    /// camera) until its button turns the camera back.
+    /// </summary>
+    IEnumerator ShowPortalIntro()
+    {
+        GameStats.m_mainCamera.GetComponent<CameraController>().SetNonPlayerTarget(FindObjectOfType<Portal>().transform);
+        yield return new WaitForSeconds(1f);
+        GameStats.m_inGameMenu.SetTutPanelEnabled(InGameMenu.GUITutPanelType.Intro, true);
+    }
+
+    /// <summary>
+    /// Brings the hero back, with full health, where it fell.
     /// </summary>
     public void RevivePlayer()
     {
         PlayerController hero = GameStats.m_playerController;
-        Vector3 pos = hero.BelongingRoom ? hero.BelongingRoom.CentrePosition() : hero.transform.position;
         int weaponLevel = hero.m_currentWeapon ? hero.m_currentWeapon.GetComponent<BaseWeapon>().WeaponLevel : PlayerPrefs.GetInt(GameStorage.KEY_WEAPON_LEVEL, 0);
-        GameStats.m_heroManager.SpawnAHero(pos, true, true, weaponLevel, true);
+        GameStats.m_heroManager.SpawnAHero(hero.transform.position, true, true, weaponLevel, true);
     }
     #endregion
 

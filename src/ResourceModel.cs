@@ -41,9 +41,16 @@ public class ResourceModel : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds (or with a negative amount spends) gems; source names the reason for tracking.
+    /// Adds (or with a negative amount spends) gems; source names the reason for tracking. The
+    /// listeners hear of it as a product of those gems.
     /// </summary>
     public void AddGem(string source, int amount)
+    {
+        StoreGem(source, amount);
+        OnDataChanged.Invoke(new ResourceConfig.Product { ProductId = source, RewardGem = amount });
+    }
+
+    private void StoreGem(string source, int amount)
     {
         PlayerPrefs.SetInt(GameStorage.KEY_GEMS, GetGem() + amount);
         PlayerPrefs.Save();
@@ -114,7 +121,7 @@ public class ResourceModel : MonoBehaviour
     {
         if (productCfg.RewardGem != 0)
         {
-            AddGem(source, productCfg.RewardGem);
+            StoreGem(source, productCfg.RewardGem);
         }
         if (productCfg.RewardGold != 0)
         {

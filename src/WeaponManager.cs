@@ -72,6 +72,23 @@ public class WeaponManager : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Removes the clone of the default weapon, from the weapon in hand or from its backup while
+    /// the melee weapon is out.
+    /// </summary>
+    public void UnCloneWeapon()
+    {
+        if (m_backupClonedWp)
+        {
+            Destroy(m_backupClonedWp.gameObject);
+            m_backupClonedWp = null;
+        }
+        else
+        {
+            GameStats.m_playerController.m_currentWeapon.GetComponent<BaseWeapon>().UnCloneWeapon();
+        }
+    }
+
     private void EquipWeapon(GameObject weaponPrefab, bool isDestroyOld = true)
     {
         //Remove the current weapon

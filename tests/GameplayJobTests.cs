@@ -54,6 +54,19 @@ public class GameplayJobTests : GameTest
         return enemy;
     }
 
+    /// <summary>Kills the room's enemies, wave after wave, until it is cleared (20 s at most).</summary>
+    static void KillAll(RoomController room)
+    {
+        for (int i = 0; i < 20 && !room.IsCleared; i++)
+        {
+            foreach (EnemyController e in room.GetComponentsInChildren<EnemyController>())
+            {
+                e.TakeDamage(100000, false, "test");
+            }
+            EngineLoop.RunSeconds(1f);
+        }
+    }
+
     static bool Active(string name)
     {
         GameObject go = Find(name);
@@ -242,16 +255,36 @@ public class GameplayJobTests : GameTest
         Assert.True(Active("BossHealthSlider"));
         Assert.NotNull(bossRoom.GetComponentInChildren<BossController>());
         EngineLoop.RunSeconds(3f);
-        for (int i = 0; i < 20 && !bossRoom.IsCleared; i++)
-        {
-            foreach (EnemyController e in bossRoom.GetComponentsInChildren<EnemyController>())
-            {
-                e.TakeDamage(100000, false, "test");
-            }
-            EngineLoop.RunSeconds(1f);
-        }
+        KillAll(bossRoom);
         Assert.True(bossRoom.IsCleared);
         Assert.NotNull(bossRoom.GetComponentInChildren<ChestBossRoom>());
+    }
+
+    [Fact]
+    public void TheLastMapsBossIsTheGoblinPriestWhoseAttacksComeInTurnAndHurtTheHero()
+    {
+        PlayerPrefs.SetInt(GameStorage.KEY_CURRENT_MAP, 1);
+        PlayerPrefs.SetInt(GameStorage.KEY_CURRENT_LEVEL, 2);
+        StartGameplay();
+        Hero.CurrentHealth = 1000;
+        RoomController bossRoom = Map.Rooms.Single(r => r.RoomType == RoomTypes.Boss);
+        Hero.transform.position = bossRoom.CentrePosition() + new Vector3(0, -3, 0);
+        Frames(3);
+        Assert.NotNull(bossRoom.GetComponentInChildren<BossController>().GetComponentInChildren<GoblinPriestWeapon>());
+        var attacks = new List<string>();
+        for (int i = 0; i < 40 * 60 && attacks.Count < 3; i++)
+        {
+            Frames(1);
+            foreach (string name in new[] { "TowerCircle(Clone)", "TowerLine(Clone)", "Asteroid(Clone)" })
+            {
+                if (!attacks.Contains(name) && GameObject.Find(name))
+                {
+                    attacks.Add(name);
+                }
+            }
+        }
+        Assert.Equal(new[] { "TowerCircle(Clone)", "TowerLine(Clone)", "Asteroid(Clone)" }, attacks);
+        Assert.True(Hero.CurrentHealth < 1000);
     }
 
     [Fact]
@@ -260,7 +293,7 @@ public class GameplayJobTests : GameTest
         StartGameplay();
         Hero.IsUnhurtable = true;
         ComboAttackConfig.ComboLevel top = GameContent.Combo.levels[2];
-        EnemyController tough = Spawn("Golem", new Vector3(2, 2, 0)), victim = Spawn("Golem", new Vector3(-2, -2, 0));
+        EnemyController tough = Spawn("GoblinPriest", new Vector3(2, 2, 0)), victim = Spawn("GoblinPriest", new Vector3(-2, -2, 0));
         Frames(1);
         tough.TakeDamage(top.damageThreshold, false, "test");
         Assert.Equal(top.damageThreshold, Hero.ComboDamage, 0);
@@ -356,6 +389,29 @@ public class GameplayJobTests : GameTest
     }
 
     [Fact]
+    public void APowerDrinkEndingWithTheMeleeWeaponOutTakesItsCloneAndFireAway()
+    {
+        StartGameplay();
+        Hero.IsUnhurtable = true;
+        LootItemConfig drink = GameContent.ItemsWeight.lootItems[(int)LootItemType.PowerDrink].item;
+        Hero.EquipLootItem((int)LootItemType.PowerDrink, 1, drink.group);
+        Press(PlayerController.K_USE_ITEM_BUTTON + drink.group);
+        Assert.Equal(2, Hero.GetComponentsInChildren<BaseWeapon>().Length);
+
+        // Up close the melee weapon is out while the drink wears off; away again, the default weapon has no clone.
+        EnemyController enemy = Spawn("Melee", new Vector3(1, 0, 0));
+        enemy.Freeze(100f, 0f);
+        Frames(2);
+        Assert.NotNull(Hero.m_currentWeapon.GetComponent<MeleeWeapon>());
+        EngineLoop.RunSeconds(drink.useTime);
+        enemy.transform.position += new Vector3(5, 0, 0);
+        Frames(2);
+        Assert.Single(Hero.GetComponentsInChildren<BaseWeapon>());
+        Assert.NotNull(Hero.m_currentWeapon.GetComponent<RangingWeapon>());
+        Assert.DoesNotContain(Hero.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("PowerFire"));
+    }
+
+    [Fact]
     public void J24_TheHUDFollowsTheHeroAndTheTutorialHintsChain()
     {
         StartGameplay();
@@ -383,6 +439,19 @@ public class GameplayJobTests : GameTest
         Assert.False(string.IsNullOrEmpty(TextOf("TutHintAttack")));
         Click("TutAttack");
         Assert.Equal(1f, Time.timeScale);
+
+        // Clearing the first fighting room turns the camera to the portal under the Intro hint; its button turns it back.
+        Hero.IsUnhurtable = true;
+        RoomController room = Map.Rooms[1];
+        Hero.transform.position = room.CentrePosition();
+        Frames(3);
+        KillAll(room);
+        EngineLoop.RunSeconds(1f);
+        Assert.True(Active("TutPanelIntro"));
+        Assert.InRange(Vector2.Distance(Camera.main.transform.position, Object.FindObjectOfType<Portal>().transform.position), 0f, 1f);
+        Click("TutIntro");
+        EngineLoop.RunSeconds(2f);
+        Assert.InRange(Vector2.Distance(Camera.main.transform.position, Hero.transform.position), 0f, 1f);
     }
 
     [Fact]
@@ -446,6 +515,8 @@ public class GameplayJobTests : GameTest
         int cost = GameContent.GameConstants.reviveCost;
         void Die()
         {
+            Hero.transform.position = Hero.BelongingRoom.CentrePosition() + new Vector3(2, 1, 0);
+            Frames(1);
             Hero.TakeDamage(100000, false, "test");
             EngineLoop.RunSeconds(2f);
             Assert.True(Active("PlayerDiePanel"));
@@ -456,6 +527,7 @@ public class GameplayJobTests : GameTest
             Click(button);
             Assert.False(Active("PlayerDiePanel"));
             Assert.True(Hero != dead && !Hero.IsDie());
+            Assert.Equal(Hero.BelongingRoom.CentrePosition() + new Vector3(2, 1, 0), Hero.transform.position);
         }
 
         PlayerPrefs.SetInt(GameStorage.KEY_GEMS, cost);

@@ -218,7 +218,8 @@ public class LivingRoomJobTests : GameTest
         Assert.Null(Find("BuyDailyReward"));
         Click("ClaimDailyReward");
         Click("ClaimDailyReward");
-        Assert.Equal(gems + GameContent.GameConstants.dailyRewardValue, Gems());
+        gems += GameContent.GameConstants.dailyRewardValue;
+        Assert.Equal((gems, gems.ToString()), (Gems(), TextOf("Gems")));
     }
 
     /// <summary>The shop scene loaded anew (as when the shop is reopened), two frames in.</summary>

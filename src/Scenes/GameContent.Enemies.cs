@@ -19,7 +19,7 @@ public static partial class GameContent
 
     private static Dictionary<string, GameObject> s_enemies;
 
-    /// <summary>Enemy prefabs by kind: Melee, Beast, Bug, Bomb, Scorpion, Ranger, Flower, Worm; bosses PyramidDevil and Golem.</summary>
+    /// <summary>Enemy prefabs by kind: Melee, Beast, Bug, Bomb, Scorpion, Ranger, Flower, Worm; bosses PyramidDevil and GoblinPriest.</summary>
     public static Dictionary<string, GameObject> Enemies { get { EnsureWorld(); return s_enemies; } }
 
     private static void BuildEnemies()
@@ -76,11 +76,15 @@ public static partial class GameContent
         devil.AddComponent<BossController>();
         Brain(devil, null, null);
 
-        GameObject golem = Enemy("Golem", typeof(EnemyController_Melee), 400, 0.8f, "moveSpeed=1.5 attackMoveSpeed=5 warningTime=0.8 attackRange=3");
-        Arm(golem, typeof(MeleeWeapon), Foe<MeleeWeaponConfig>("GolemFist", 15, 0.6f, "FlameSlash"));
-        golem.AddComponent<BossController>();
-        Brain(golem, new EnemyStatePatrol(), new EnemyStateTrace(), new EnemyStateBeforeAttack(), new EnemyActionAttack(), new EnemyStateAfterAttack());
-        foreach (GameObject boss in new[] { devil, golem })
+        // The goblin priest keeps its distance and holds its own weapon: each attack is the next of its cycle.
+        GameObject priest = Enemy("GoblinPriest", typeof(EnemyController_Ranger), 400, 0.8f,
+            "moveSpeed=1.5 attackRange=9 attackCooldown=1.5,2.5 warningTime=0.8 distanceToPlayer=4,6");
+        GameObject staff = UnityEngine.Object.Instantiate(Weapon("GoblinPriest"), priest.transform);
+        staff.GetComponent<BaseWeapon>().m_owner = priest;
+        priest.GetComponent<EnemyController>().m_currentWeapon = staff;
+        priest.AddComponent<BossController>();
+        Brain(priest, new EnemyStatePatrol(), Chase(), new EnemyStateBeforeAttack(), new EnemyActionAttack(), new EnemyStateAfterAttack());
+        foreach (GameObject boss in new[] { devil, priest })
         {
             boss.GetComponent<EnemyController>().m_config.knockbackAffect = 0;
         }

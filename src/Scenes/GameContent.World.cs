@@ -406,7 +406,7 @@ public static partial class GameContent
             new MapConfig_GameDesigner.MapLevelConfig
             {
                 name = "Forest", themeConfig = s_mapArt[1],
-                bossRoomConfig = Room("1-1 Golem | 2-3 Melee Ranger", arena),
+                bossRoomConfig = Room("1-1 GoblinPriest | 2-3 Melee Ranger", arena),
                 levelsConfig = new[]
                 {
                     Level(3, Room("2-3 Scorpion Ranger | 3-4 Bug Bomb", halls), Side(RoomConfig.ShopType.Shop), Room("3-4 Melee Worm Flower", pillars)),
