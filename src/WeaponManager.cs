@@ -39,6 +39,8 @@ public class WeaponManager : MonoBehaviour
         if (m_currentWeaponId == m_defaultWeapon) return;
 
         m_currentWeaponId = m_defaultWeapon;
+        // A clone made while the melee weapon was out goes with it, and the default weapon gets one of its own.
+        BaseWeapon meleeClone = m_currentWeapon ? m_currentWeapon.GetComponent<BaseWeapon>().ClonedWeapon : null;
 
         EquipWeapon(m_weaponsList[m_currentWeaponId]);
 
@@ -48,6 +50,11 @@ public class WeaponManager : MonoBehaviour
             // The new default weapon gets back the clone saved when switching to melee.
             GameStats.m_playerController.m_currentWeapon.GetComponent<BaseWeapon>().ClonedWeapon = m_backupClonedWp;
             m_backupClonedWp = null;
+        }
+        else if (meleeClone)
+        {
+            Destroy(meleeClone.gameObject);
+            GameStats.m_playerController.m_currentWeapon.GetComponent<BaseWeapon>().CloneWeapon();
         }
     }
 

@@ -389,18 +389,23 @@ public class GameplayJobTests : GameTest
     }
 
     [Fact]
-    public void APowerDrinkEndingWithTheMeleeWeaponOutTakesItsCloneAndFireAway()
+    public void APowerDrinkClonesTheDefaultWeaponAndEndingWithTheMeleeWeaponOutTakesTheCloneAndFireAway()
     {
         StartGameplay();
         Hero.IsUnhurtable = true;
         LootItemConfig drink = GameContent.ItemsWeight.lootItems[(int)LootItemType.PowerDrink].item;
         Hero.EquipLootItem((int)LootItemType.PowerDrink, 1, drink.group);
-        Press(PlayerController.K_USE_ITEM_BUTTON + drink.group);
-        Assert.Equal(2, Hero.GetComponentsInChildren<BaseWeapon>().Length);
-
-        // Up close the melee weapon is out while the drink wears off; away again, the default weapon has no clone.
         EnemyController enemy = Spawn("Melee", new Vector3(1, 0, 0));
-        enemy.Freeze(100f, 0f);
+        enemy.GetComponent<FSMOwner>().enabled = false; // it stands still and never hits
+        Frames(2);
+        Assert.NotNull(Hero.m_currentWeapon.GetComponent<MeleeWeapon>());
+        Press(PlayerController.K_USE_ITEM_BUTTON + drink.group);
+
+        // Drunk with the melee weapon out, the clone goes to the default weapon, which keeps it while the melee weapon is out.
+        enemy.transform.position += new Vector3(5, 0, 0);
+        Frames(2);
+        Assert.Equal(2, Hero.GetComponentsInChildren<RangingWeapon>().Length);
+        enemy.transform.position -= new Vector3(5, 0, 0);
         Frames(2);
         Assert.NotNull(Hero.m_currentWeapon.GetComponent<MeleeWeapon>());
         EngineLoop.RunSeconds(drink.useTime);
