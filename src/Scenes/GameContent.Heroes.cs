@@ -437,7 +437,8 @@ public static partial class GameContent
             weapons.m_weaponsList = new[] { s_weapons[h.weapon], s_weapons[h.melee] };
             weapons.m_defaultWeapon = 0;
             weapons.m_meleeWeapon = 1;
-            weapons.m_meleeRange = 1.5f;
+            // Within this range the swing (0.9 around the weapons' point) reaches an enemy's body on every side.
+            weapons.m_meleeRange = 1.2f;
 
             HeroConfig hero = SceneKit.Asset<HeroConfig>(h.name);
             hero.heroName = h.name;
