@@ -54,7 +54,7 @@ public class WeaponManager : MonoBehaviour
         else if (meleeClone)
         {
             Destroy(meleeClone.gameObject);
-            GameStats.m_playerController.m_currentWeapon.GetComponent<BaseWeapon>().CloneWeapon();
+            m_currentWeapon.GetComponent<BaseWeapon>().CloneWeapon();
         }
     }
 
@@ -92,7 +92,7 @@ public class WeaponManager : MonoBehaviour
         }
         else
         {
-            GameStats.m_playerController.m_currentWeapon.GetComponent<BaseWeapon>().UnCloneWeapon();
+            m_currentWeapon.GetComponent<BaseWeapon>().UnCloneWeapon();
         }
     }
 
