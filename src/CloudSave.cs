@@ -210,10 +210,14 @@ public class CloudSave : MonoBehaviour
 
     private void SaveUpdated(SavedGameRequestStatus status, ISavedGameMetadata meta)
     {
-        // Properties is replaced with what was written without checking status, and the task
-        // always reports true.
-        UpdateProperties(m_savingProperties);
-        m_savingTask.SetResult(true);
+        // Properties is replaced with what was written only when the commit succeeded, and the
+        // task reports whether it did.
+        bool success = status == SavedGameRequestStatus.Success;
+        if (success)
+        {
+            UpdateProperties(m_savingProperties);
+        }
+        m_savingTask.SetResult(success);
     }
 
     private void UpdateProperties(Dictionary<string, string> savingProperties)

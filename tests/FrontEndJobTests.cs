@@ -248,5 +248,6 @@ public class FrontEndJobTests : GameTest
         Assert.Equal(profile.saves, back.saves);
         Assert.Equal(profile.saves, Json.Decode<Profile>(Json.Encode(profile, false)).saves);
         Assert.DoesNotContain("\n", Json.Encode(profile, false));
+        Assert.Equal(new[] { new List<string> { "a", "b" }, new List<string> { "c" } }, Json.Decode<List<List<string>>>("[[\"a\", \"b\"], [\"c\"]]"));
     }
 }
