@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Base for shop entries. IsActive is read once in Start to decide whether the click listener is
-/// attached at all.
+/// Base for shop entries. IsActive is read in Start to enable the buy button; the click listener is
+/// always attached, so a button enabled later works.
 /// </summary>
 public abstract class ShopItem : MonoBehaviour
 {
@@ -15,11 +15,7 @@ public abstract class ShopItem : MonoBehaviour
     protected virtual void Start()
     {
         MainMenu.SetEnabledButton(m_buyButton, IsActive);
-        // If IsActive is false at Start, no listener is ever added, even if the button is enabled
-        // later.
-        if (IsActive) {
-            m_buyButton.onClick.AddListener(OnBuyBtnClicked);
-        }
+        m_buyButton.onClick.AddListener(OnBuyBtnClicked);
     }
 
     protected virtual void Update()

@@ -37,6 +37,12 @@ public class ShopMenu : MonoBehaviour
         ResourceModel.Instance.OnDataChanged.AddListener(OnResourceChanged);
     }
 
+    private void OnDestroy()
+    {
+        // The model outlives the shop scene, so the closed menu stops listening.
+        ResourceModel.Instance.OnDataChanged.RemoveListener(OnResourceChanged);
+    }
+
     private void OnResourceChanged(ResourceConfig.Product productCfg)
     {
         // Only products that grant gems change the balance shown.

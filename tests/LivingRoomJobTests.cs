@@ -163,11 +163,15 @@ public class LivingRoomJobTests : GameTest
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ShopMenu>());
         Assert.Equal(SceneIDsDefine.SCENE_ID_LIVING_ROOM, SceneManager.GetActiveScene().name);
         Assert.Equal("12", TextOf("Gems"));
+        Text closed = Find("Gems").GetComponent<Text>();
         Click("Back");
         Assert.Null(Find("ShopMenu"));
         Assert.True(Find("Door") != null);
         Interact();
         Assert.True(Find("ShopMenu") != null);
+        // Only the open shop hears of new gems.
+        ResourceModel.Instance.AddGem("test", 1);
+        Assert.Equal(("12", "13"), (closed.text, TextOf("Gems")));
     }
 
     [Fact]

@@ -12,6 +12,7 @@ namespace UnityEngine.Events
     {
         protected readonly List<TAction> m_listeners = new List<TAction>();
         public void AddListener(TAction call) { if (call != null) m_listeners.Add(call); }
+        public void RemoveListener(TAction call) => m_listeners.Remove(call);
     }
 
     [System.Serializable]
