@@ -58,8 +58,9 @@ public abstract class BaseWeapon : MonoBehaviour
 
     protected virtual void Start()
     {
-        // Must come before UpgradeWeapon below, which increments it.
-        WeaponLevel = s_weaponLevel;
+        // Must come before UpgradeWeapon below, which increments it. A clone keeps the level
+        // CloneWeapon gave it.
+        WeaponLevel = m_isClonedWeapon ? WeaponLevel - 1 : s_weaponLevel;
         m_oriRot = transform.localRotation;
         if (m_animator)
         {
@@ -252,6 +253,7 @@ public abstract class BaseWeapon : MonoBehaviour
         clonedWeaponObj.transform.Translate(cloneOffset, Space.Self);
         ClonedWeapon = clonedWeaponObj.GetComponent<BaseWeapon>();
         ClonedWeapon.m_isClonedWeapon = true;
+        ClonedWeapon.WeaponLevel = WeaponLevel;
         ClonedWeapon.DontRotateWeapon = true;
         SortZBaseOnYRuntime sortZ = clonedWeaponObj.GetComponent<SortZBaseOnYRuntime>();
         if (sortZ)

@@ -19,6 +19,7 @@ public class BowWeapon : RangingWeapon
    BowPowerBar m_powerBar;
 
    int m_chargeID;
+   Coroutine m_chargeCoroutine;
 
    protected override void OnDestroy()
    {
@@ -59,7 +60,7 @@ public class BowWeapon : RangingWeapon
        
         m_animator.SetTrigger("Aim");
         RotateWeapon();
-        StartCoroutine(IncreaseExtraDam());
+        m_chargeCoroutine = StartCoroutine(IncreaseExtraDam());
 
         return false;
    }
@@ -75,6 +76,8 @@ public class BowWeapon : RangingWeapon
    protected override bool DoEndAttack()
    {
         base.DoEndAttack();
+        // Charging stops with the release, or this loop would count beside the next charge's.
+        StopCoroutine(m_chargeCoroutine);
 
         if (!m_isClonedWeapon)
         {

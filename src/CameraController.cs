@@ -79,9 +79,7 @@ public class CameraController : MonoBehaviour
         {
             // move speed
             float lerpValue = m_config.moveSpeed * deltaTime;
-            // Slerp on positions also blends the length of the vectors, so the path is not a
-            // straight line.
-            m_realPosition = Vector3.Slerp(m_realPosition, newPlayerPos, lerpValue);
+            m_realPosition = Vector3.Lerp(m_realPosition, newPlayerPos, lerpValue);
         }
 
         transform.position = m_realPosition;

@@ -58,7 +58,7 @@ public class CameraTargetAdjust : MonoBehaviour
 
 			if (Mathf.Abs(dir.x) > maxDistance)
 				dir.x = Mathf.Sign(dir.x) * maxDistance;
-			else if (Mathf.Abs(dir.y) > m_maxDistance)
+			if (Mathf.Abs(dir.y) > m_maxDistance)
 				dir.y = Mathf.Sign(dir.y) * m_maxDistance;
 			// This goal is in world space, while the branch below moves the target in local space
 			// around the player.

@@ -27,7 +27,7 @@ public class EnemyStateAttack : ActionTask<BaseActorController>
         EnemyController controller = agent as EnemyController;
         if (controller)
         {
-            controller.IsLookingPlayer = true;
+            controller.IsLookingPlayer = false;
         }
         // weapon attack
         GameObject weaponObj = agent.m_currentWeapon;

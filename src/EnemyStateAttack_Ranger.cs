@@ -46,6 +46,8 @@ public class EnemyStateAttack_Ranger : EnemyStateBeforeAttack
 
         m_isAttacking = true;
         agent.Velocity = Vector2.zero;
+        // The base OnUpdate starts no new patrol leg while firing; StartPatrol below resets it.
+        m_moveTimeLeft = float.MaxValue;
 
         // state for ranger : stop move, turn on weapon, then attack
         

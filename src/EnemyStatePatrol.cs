@@ -81,7 +81,7 @@ public class EnemyStatePatrol : ActionTask<BaseActorController>
         // used as the fallback direction.
         Vector3? oppositeTarget = (targetTransform != null) ? 2 * agent.transform.position - target : null;
         
-        // Tries toward the target first, then away from it, and ends the state if neither side has
+        // Tries toward the target first, then away from it, and ends the action if neither side has
         // a clear path.
         if(RandomPosition(out m_randomPos, center, m_patrolRange.value, radius, target))
         {
@@ -93,7 +93,7 @@ public class EnemyStatePatrol : ActionTask<BaseActorController>
         }
         else
         {
-            EndState();
+            EndAction();
         }
     }
     
@@ -108,8 +108,7 @@ public class EnemyStatePatrol : ActionTask<BaseActorController>
 
     protected void EndState()
     {
-        // Ending either stops the action or immediately starts a new leg, so a failed search can
-        // recurse while m_idleChance stays low.
+        // Ending either stops the action or immediately starts a new leg.
         float chance = Random.Range(0.0f, 1.0f);
         if (chance < m_idleChance.value)
         {
@@ -207,7 +206,7 @@ public class EnemyStatePatrol_Beast : EnemyStatePatrol
         }
         else
         {
-            EndState();
+            EndAction();
         }
     }
 }

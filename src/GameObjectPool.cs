@@ -48,11 +48,11 @@ public class GameObjectPool {
 
 	public void FreeAll() {
 		for(int i = 0; i < m_freeSlots.Count; ++i) {
-			// Destroyed copies test false in Unity, so they are skipped but their slot is still
-			// marked free.
-			if(m_objs[i])
+			// Destroyed copies test false in Unity, so they are skipped and their slot stays taken.
+			if(m_objs[i]) {
 				m_objs[i].SetActive(false);
-			m_freeSlots[i] = true;
+				m_freeSlots[i] = true;
+			}
 		}
 	}
 

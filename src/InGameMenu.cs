@@ -207,13 +207,21 @@ public class InGameMenu : MonoBehaviour
     {
         DisablePanel();
         int mapIndex = PlayerPrefs.GetInt(GameStorage.KEY_CURRENT_MAP);
+        int numMaps = GameStats.m_mapGenerator.m_configGameDesigner.mapsConfig.Length;
         int numLvlSum = GameStats.m_mapGenerator.m_configGameDesigner.mapsConfig[mapIndex].levelsConfig.Length;
         int levelIdx = PlayerPrefs.GetInt(GameStorage.KEY_CURRENT_LEVEL);
 
         // Past the last level of a map, play moves to level 0 of the next map. For example, with 5
-        // levels, index 4 goes to map+1, level 0. There is no check that the next map exists.
+        // levels, index 4 goes to map+1, level 0. Past the last map the game is won, as Portal
+        // shows it.
         if (levelIdx == numLvlSum - 1)
         {
+            if (mapIndex == numMaps - 1)
+            {
+                GameOverPanel.s_isWinGame = true;
+                EnablePanel(GUIPanelType.GameOver);
+                return;
+            }
             mapIndex++;
             levelIdx = 0;
         }
@@ -532,8 +540,8 @@ public class InGameMenu : MonoBehaviour
                 Vector2 rectSize = propBarRect.sizeDelta;
                 // This maps maxVal from the range maxLimit.x to maxLimit.y onto the bar widths.
                 // For example, with limits (100,300) and maxVal 200, the ratio is 0.5 and the
-                // width is halfway between the two. Equal limits divide by zero.
-                var ratio = (float)(maxVal - maxLimit.x) / (float)(maxLimit.y - maxLimit.x);
+                // width is halfway between the two. Equal limits give the narrowest bar.
+                var ratio = Mathf.InverseLerp(maxLimit.x, maxLimit.y, maxVal);
                 ratio = Mathf.Clamp(ratio, 0, 1);
                 rectSize.x = Mathf.Lerp(m_propBarWidthLimit.x, m_propBarWidthLimit.y, ratio);
                 propBarRect.sizeDelta = rectSize;

@@ -21,8 +21,8 @@ public class IslandController : MonoBehaviour
         float scale = Random.Range(m_scale.x, m_scale.y);
         transform.localScale = new Vector3(scale, scale, 1f);
 
-        // Normalises scale to 0..1; equal min and max scale gives a divide by zero.
-        float rate = (scale - m_scale.x) / (m_scale.y - m_scale.x);
+        // Normalises scale to 0..1; equal min and max scale gives 0.
+        float rate = Mathf.InverseLerp(m_scale.x, m_scale.y, scale);
         Color spriteClr = spriteRdr.color;
         spriteClr.a = Mathf.Lerp(0.2f, 1f, rate);
         spriteRdr.color = spriteClr;
@@ -37,9 +37,8 @@ public class IslandController : MonoBehaviour
         if (inCam)
         {
             Vector2 deltaMove = (curCamPos - m_prevCamPos);
-            // Movement is camera delta times amount times deltaTime, so the effect depends on
-            // frame rate.
-            transform.Translate(deltaMove * m_moveByCameraAmount * Time.deltaTime);
+            // Movement is the camera's delta for this frame times the amount.
+            transform.Translate(deltaMove * m_moveByCameraAmount);
         }
 
         // Updated even when off screen so the next visible frame does not jump.

@@ -62,9 +62,7 @@ public class LightningBolt : MonoBehaviour
                 BaseDebuff debuff = go.GetComponent<BaseDebuff>();
 
                 debuff.HostVictim = m_lightningBolt.EndObject.transform;
-                // The debuff lifetime comes from the weapon config; m_eletricShockTime is not used
-                // here.
-                debuff.m_lifetime = WeaponConfig.lightningLife;
+                debuff.m_lifetime = m_eletricShockTime;
             }
         }
     }

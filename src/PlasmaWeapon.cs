@@ -37,16 +37,15 @@ public class PlasmaWeapon : BaseWeapon
         m_beam.MaxLifeTime = 1;
         m_beam.CastLaser(m_tip.position, dirToTarget);
 
-        // The timer ends whatever beam m_beam refers to when it fires, which is the latest one if
-        // another attack came in meanwhile.
-        StartCoroutine(WaitToKillBeam());
+        // Each timer ends its own beam, even if another attack came in meanwhile.
+        StartCoroutine(WaitToKillBeam(m_beam));
     }
 
-    private IEnumerator WaitToKillBeam()
+    private IEnumerator WaitToKillBeam(LaserBeam beam)
     {
         yield return new WaitForSeconds(m_beamTime);
 
         //Kill beam
-        m_beam.EndLaser();
+        beam.EndLaser();
     }
 }

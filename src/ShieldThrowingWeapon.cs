@@ -17,12 +17,13 @@ public class ShieldThrowingWeapon : RangingWeapon
     protected override void OnDisable()
     {
         base.OnDisable();
-        // Removes the thrown shield when the weapon is disabled, so none is left flying and the
-        // reference is cleared.
+        // Removes the thrown shield when the weapon is disabled, so none is left flying, the
+        // reference is cleared and the weapon shows again.
         if (m_shotBullet)
         {
             Destroy(m_shotBullet.gameObject);
             m_shotBullet = null;
+            if(!m_isClonedWeapon) m_sprite.enabled = true;
         }
     }
 

@@ -39,6 +39,8 @@ public class TrailSpamBullet : BaseBullet
                 {
                     Destroy(bl.gameObject, m_childrenLifetime);
                 }
+                // The copy goes with the bullets that use it.
+                Destroy(config, m_childrenLifetime);
             }
 
             m_generation++;

@@ -54,7 +54,11 @@ public class WeaponManager : MonoBehaviour
         else if (meleeClone)
         {
             Destroy(meleeClone.gameObject);
-            m_currentWeapon.GetComponent<BaseWeapon>().CloneWeapon();
+            // The weapon has not started yet: it takes now the level its Start gives it, so its
+            // clone gets that level too.
+            BaseWeapon weapon = m_currentWeapon.GetComponent<BaseWeapon>();
+            weapon.WeaponLevel = BaseWeapon.s_weaponLevel + 1;
+            weapon.CloneWeapon();
         }
     }
 

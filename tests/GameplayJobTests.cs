@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -95,8 +96,22 @@ public class GameplayJobTests : GameTest
         Vector2Int grid = start.GridPosition;
         Vector2 dir = !Map.Layout.HasLeftGate(grid) ? Vector2.left : !Map.Layout.HasRightGate(grid) ? Vector2.right
             : !Map.Layout.HasTopGate(grid) ? Vector2.up : Vector2.down;
-        Walk(dir.x, dir.y, 3f);
+        // On the way an island in view follows the camera by its share of the camera's move.
+        Transform camera = Camera.main.transform;
+        IslandController island = Object.FindObjectsOfType<IslandController>()[0];
+        island.transform.position = new Vector3(camera.position.x, camera.position.y, 0);
+        Frames(1);
+        Vector3 camera0 = camera.position, island0 = island.transform.position;
+        Walk(dir.x, dir.y, 0.5f);
+        float share = Vector2.Distance(island.transform.position, island0) / Vector2.Distance(camera.position, camera0);
+        Assert.InRange(share, island.m_moveByCameraAmountLimit.x, island.m_moveByCameraAmountLimit.y);
+        Walk(dir.x, dir.y, 2.5f);
         Assert.True(start.IsInRoom(Hero.transform.position, false));
+        // An island of a fixed size is still seen.
+        IslandController fixedSize = Object.Instantiate(island.gameObject).GetComponent<IslandController>();
+        fixedSize.m_scale = new Vector2(1f, 1f);
+        Frames(1);
+        Assert.Equal(0.2f, fixedSize.GetComponent<SpriteRenderer>().color.a, 3);
 
         // The minimap shows the start room and its neighbour; entering the next room reveals more.
         GameObject minimap = Find("Minimap");
@@ -183,6 +198,18 @@ public class GameplayJobTests : GameTest
             }
             Frames(2);
         }
+
+        // A bow drawn again soon after a release counts only the new charge's steps.
+        BowWeapon bow = Object.Instantiate(GameContent.Weapon("Bow"), Hero.transform).GetComponent<BowWeapon>();
+        bow.m_owner = Hero.gameObject;
+        Frames(1);
+        bow.BeforeAttack();
+        EngineLoop.RunSeconds(0.6f);
+        bow.EndAttack();
+        Frames(1);
+        bow.BeforeAttack();
+        EngineLoop.RunSeconds(0.4f);
+        Assert.Equal(1, Object.FindObjectOfType<BowPowerBar>().m_power);
     }
 
     [Fact]
@@ -243,6 +270,38 @@ public class GameplayJobTests : GameTest
         Assert.Equal("Die", fsm.currentStateName);
         EngineLoop.RunSeconds(3f);
         Assert.True(enemy == null);
+
+        // A ranger stands still while it fires.
+        EnemyController ranger = Spawn("Ranger", new Vector3(4, 0, 0));
+        BaseWeapon rangerBow = ranger.m_currentWeapon.GetComponent<BaseWeapon>();
+        List<float> firingSpeeds = new List<float>();
+        for (int i = 0; i < 8 * 60; i++)
+        {
+            Frames(1);
+            if (rangerBow.IsLockDirection)
+            {
+                firingSpeeds.Add(ranger.Velocity.magnitude);
+            }
+        }
+        Assert.NotEmpty(firingSpeeds);
+        Assert.All(firingSpeeds, speed => Assert.Equal(0f, speed));
+        Object.Destroy(ranger.gameObject);
+
+        // An enemy with no clear way to patrol ends its patrol rather than searching again at once.
+        EnemyController boxed = Spawn("Melee", new Vector3(4, 0, 0));
+        Blackboard bb = boxed.GetComponent<Blackboard>();
+        bb.GetVariable<float>("patrolRange").value = 100f;
+        bb.GetVariable<float>("idleChance").value = 0f;
+        bb.GetVariable<float>("traceRange").value = 0f;
+        fsm = boxed.GetComponent<FSMOwner>();
+        states.Clear();
+        for (int i = 0; i < 5 * 60; i++)
+        {
+            Frames(1);
+            states.Add(fsm.currentStateName);
+        }
+        Assert.Contains("Patrol", states);
+        Object.Destroy(boxed.gameObject);
 
         // The last level of a map ends in the boss room.
         PlayerPrefs.SetInt(GameStorage.KEY_CURRENT_LEVEL, 2);
@@ -338,6 +397,13 @@ public class GameplayJobTests : GameTest
         InteractAt(stone.transform.position);
         Assert.Equal((1, 0, "2"), (Hero.m_currentWeapon.GetComponent<BaseWeapon>().WeaponLevel, Hero.Golds, TextOf("WeaponLevelText")));
         Assert.True(stone == null);
+        // A power drink then clones the upgraded weapon at its level.
+        LootItemConfig drink = GameContent.ItemsWeight.lootItems[(int)LootItemType.PowerDrink].item;
+        Hero.EquipLootItem((int)LootItemType.PowerDrink, 1, drink.group);
+        Press(PlayerController.K_USE_ITEM_BUTTON + drink.group);
+        Assert.Equal(new[] { 1, 1 }, Hero.GetComponentsInChildren<BaseWeapon>().Select(w => w.WeaponLevel));
+        Assert.Equal("2", TextOf("WeaponLevelText"));
+        EngineLoop.RunSeconds(drink.useTime);
 
         Hero.transform.position = spot + new Vector3(-6, 0, 0);
         BaseActorController barrel = Put("Barrel").GetComponent<BaseActorController>();
@@ -395,6 +461,7 @@ public class GameplayJobTests : GameTest
         Hero.IsUnhurtable = true;
         LootItemConfig drink = GameContent.ItemsWeight.lootItems[(int)LootItemType.PowerDrink].item;
         Hero.EquipLootItem((int)LootItemType.PowerDrink, 1, drink.group);
+        Hero.m_currentWeapon.GetComponent<BaseWeapon>().UpgradeWeapon();
         EnemyController enemy = Spawn("Melee", new Vector3(1, 0, 0));
         enemy.GetComponent<FSMOwner>().enabled = false; // it stands still and never hits
         Frames(2);
@@ -404,7 +471,8 @@ public class GameplayJobTests : GameTest
         // Drunk with the melee weapon out, the clone goes to the default weapon, which keeps it while the melee weapon is out.
         enemy.transform.position += new Vector3(5, 0, 0);
         Frames(2);
-        Assert.Equal(2, Hero.GetComponentsInChildren<RangingWeapon>().Length);
+        Assert.Equal(new[] { 1, 1 }, Hero.GetComponentsInChildren<RangingWeapon>().Select(w => w.WeaponLevel));
+        Assert.Equal("2", TextOf("WeaponLevelText")); // the clone is as upgraded as its original
         enemy.transform.position -= new Vector3(5, 0, 0);
         Frames(2);
         Assert.NotNull(Hero.m_currentWeapon.GetComponent<MeleeWeapon>());

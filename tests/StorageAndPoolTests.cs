@@ -38,6 +38,13 @@ public class StorageAndPoolTests : GameTest
         ObjectPoolsManager.DestroyAll(prefab);
         Assert.False(b.activeSelf || c.activeSelf);
         Assert.Contains(ObjectPoolsManager.Instantiate(prefab), new[] { b, c });
+
+        // A copy destroyed from outside is not handed out again after FreeAll.
+        GameObjectPool pool = new GameObjectPool(1, prefab, null);
+        Object.Destroy(pool.Instantiate());
+        Frames(1);
+        pool.FreeAll();
+        Assert.True(pool.Instantiate() != null);
     }
 
     [Fact]

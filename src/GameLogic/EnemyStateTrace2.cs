@@ -81,8 +81,8 @@ namespace GameLogic
             {
                 if (Time.time - m_startWarningTime > warningTime.value)
                 {
-                    // The sign is only hidden in OnStop; here only the state returns to hidden.
                     m_warningState = 0;
+                    ToggleWarning(false);
                     m_lastAttackTime = Time.time;
                 }
             }
