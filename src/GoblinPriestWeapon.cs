@@ -39,9 +39,8 @@ public class GoblinPriestWeapon : RangingWeapon
     {
         // Any value at or past NType wraps back to CircularShoot. Because m_prevAttack starts at
         // None, None + 1 is past NType, so the first attack is CircularShoot.
-        AttackType NumberOfAttacks = AttackType.NType;
         m_currAttack = (AttackType)(((int)m_prevAttack) + 1);
-        if ( (((int)m_currAttack)  >= (int)NumberOfAttacks))
+        if (m_currAttack >= AttackType.NType)
         {
             m_currAttack = AttackType.CircularShoot;
         }
@@ -119,15 +118,15 @@ public class GoblinPriestWeapon : RangingWeapon
     private void SummonTowerLineShoot()
     {
         Vector2[] dirs = new Vector2[] { new Vector2(1, 1), new Vector2(1, -1), new Vector2(1, 0), new Vector2(0, 1) };
-        Vector3 dirr = dirs[Random.Range(0,dirs.Length)].normalized;
+        Vector3 dir = dirs[Random.Range(0,dirs.Length)].normalized;
 
         Vector3 position = Vector3.zero;
         float distBetweenTowers = 5;
 
         // Placing towers on both sides of the room's local origin gives a full line with one gap
         // of 5 centred on the origin.
-        SummonTowerOneSide(position, dirr, distBetweenTowers);
-        SummonTowerOneSide(position, -dirr, distBetweenTowers);
+        SummonTowerOneSide(position, dir, distBetweenTowers);
+        SummonTowerOneSide(position, -dir, distBetweenTowers);
 
     }
 
@@ -173,7 +172,7 @@ public class GoblinPriestWeapon : RangingWeapon
     /// </summary>
     public void SwingAttack() 
     {
-        GameObject summonedObj = GameObject.Instantiate(m_towerCircularShoot, m_tip.position, Quaternion.identity, GameStats.m_mapGenerator.transform);
+        GameObject.Instantiate(m_towerCircularShoot, m_tip.position, Quaternion.identity, GameStats.m_mapGenerator.transform);
         StartCoroutine(ShootWavesOfBullets());
     }
 

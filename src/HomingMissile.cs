@@ -14,11 +14,10 @@ public class HomingMissile : BaseBullet
         dir = desiredPos - transform.position;
 
         // homing missile direction
-        Quaternion quaternion1 = Quaternion.identity;
-        Quaternion quaternion2 = Quaternion.FromToRotation(MoveDir, (Vector3)dir);
+        Quaternion desiredTurn = Quaternion.FromToRotation(MoveDir, dir);
         // Limits the turn to m_steeringSpeed degrees per second, so a high speed turns sharply and
         // zero never turns.
-        Quaternion result = Quaternion.RotateTowards(quaternion1, quaternion2, m_steeringSpeed * Time.deltaTime);
+        Quaternion result = Quaternion.RotateTowards(Quaternion.identity, desiredTurn, m_steeringSpeed * Time.deltaTime);
         MoveDir = result * MoveDir;
 
         // MoveDir is changed before the base update so this frame's movement already uses the new

@@ -70,7 +70,7 @@ public class LightningWeapon : RangingWeapon
         {
             foreach (GameObject bolt in bolts)
             {
-                bolt.gameObject.SetActive(true);
+                bolt.SetActive(true);
             }
 
             // With no target the list is empty, and this only waits out lightningLife.
@@ -172,7 +172,7 @@ public class LightningWeapon : RangingWeapon
         GameObject prevBolt = null;
         foreach (GameObject bolt in bolts)
         {
-            bolt.gameObject.SetActive(true);
+            bolt.SetActive(true);
             // Each bolt stays for lightningLife before the next replaces it. For example, 4 bolts
             // at 0.1 s take about 0.4 s in total.
             if (prevBolt)
