@@ -15,11 +15,11 @@ public class EmitterWeapon : RangingWeapon
 
           GameObject bullet = GameObject.Instantiate(RangingConfig.bulletPrefab, m_tip.position + randomSpawPosition, Quaternion.identity,GameStats.m_mapGenerator.transform);
           
-          BaseBullet bulletConfig = bullet.GetComponent<BaseBullet>();
-          bulletConfig.Owner = m_owner;
-          bulletConfig.MoveDir = dir;
-          bulletConfig.WeaponConfig = RangingConfig;
-          bulletConfig.IsDestroyAfterCollide = true;
+          BaseBullet baseBullet = bullet.GetComponent<BaseBullet>();
+          baseBullet.Owner = m_owner;
+          baseBullet.MoveDir = dir;
+          baseBullet.WeaponConfig = RangingConfig;
+          baseBullet.IsDestroyAfterCollide = true;
             
             // Each bullet is destroyed after a random lifetime between m_bulletLifeTime.x and .y
             // seconds.

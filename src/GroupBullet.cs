@@ -22,8 +22,8 @@ public class GroupBullet : BaseBullet
 
         for (int polygon = 1; polygon <= numberPolygon; polygon++)
         {
-            float a = polygon * angle;
-            Vector3 endPoint = new Vector3(Mathf.Cos(a) * maxDistance, Mathf.Sin(a) * maxDistance, 0);
+            float vertexAngle = polygon * angle;
+            Vector3 endPoint = new Vector3(Mathf.Cos(vertexAngle) * maxDistance, Mathf.Sin(vertexAngle) * maxDistance, 0);
 
             // spawn the bullets along this edge
             for (int bullet = 0; bullet < numberBulletsEdge; bullet++)

@@ -145,9 +145,9 @@ public class LootItem : BaseInteractiveObj
     //----------------
     private void ResetLootItem()
     {
-        LootItemConfig weapCfg = GameStats.m_lootItemsUserInput.m_itemsWeight.lootItems[(int)m_itemID].item;
-        m_name = weapCfg.itemName;
-        m_sprite.sprite = weapCfg.avatar;
+        LootItemConfig itemCfg = GameStats.m_lootItemsUserInput.m_itemsWeight.lootItems[(int)m_itemID].item;
+        m_name = itemCfg.itemName;
+        m_sprite.sprite = itemCfg.avatar;
     }
 
     /// <summary>
@@ -182,11 +182,11 @@ public class LootItem : BaseInteractiveObj
 
         foreach (var item in newWeightCfg.lootItems)
         {
-            float rateFactor0 = newGroupCfg.GetMultiplier((int)item.item.group, (int)item.item.rarity);
+            float groupFactor = newGroupCfg.GetMultiplier((int)item.item.group, (int)item.item.rarity);
             // Rarity is shifted down by one here, so the map/level table is indexed from rarity 1.
-            float rateFactor1 = mapLvlCfg.GetMultiplier(map, lvl, (int)item.item.rarity - 1);
+            float mapLevelFactor = mapLvlCfg.GetMultiplier(map, lvl, (int)item.item.rarity - 1);
             // Both factors multiply, so a zero from either removes the item from the draw.
-            item.weight *= rateFactor0 * rateFactor1;
+            item.weight *= groupFactor * mapLevelFactor;
         }
 
         return newWeightCfg;

@@ -13,8 +13,8 @@ public class LootItemConfig_Robot : LootItemConfig
 	public override void UseItem()
 	{
 		// The robot is placed under the map generator and lives for m_robotLifeTime seconds.
-		GameObject skeletonObj = Instantiate(m_robotPrefab, GameStats.m_playerController.transform.position, Quaternion.identity, GameStats.m_mapGenerator.transform);
-		var controller = skeletonObj.GetComponent<CompanionController>();
+		GameObject robotObj = Instantiate(m_robotPrefab, GameStats.m_playerController.transform.position, Quaternion.identity, GameStats.m_mapGenerator.transform);
+		var controller = robotObj.GetComponent<CompanionController>();
 		controller.LifeTime = m_robotLifeTime;
 	}
 }

@@ -95,13 +95,13 @@ public class RPGRocket : BaseBullet
 
     protected virtual void DoWithExplosion(GameObject obj)
     {
-        Explosion ps = obj.GetComponent<Explosion>();
-        if (ps)
+        Explosion explosion = obj.GetComponent<Explosion>();
+        if (explosion)
         {
-            ps.Damage = WeaponConfig.damage;
-            ps.EnemyTags = WeaponConfig.enemiesTags;
+            explosion.Damage = WeaponConfig.damage;
+            explosion.EnemyTags = WeaponConfig.enemiesTags;
             // apply knockback to enemies inside explosive radius
-            if (Target && MyUtils.SqrDistance2D(transform.position, Target.position) < ps.m_explosiveRadius * ps.m_explosiveRadius)
+            if (Target && MyUtils.SqrDistance2D(transform.position, Target.position) < explosion.m_explosiveRadius * explosion.m_explosiveRadius)
             {
                 BaseActorController ba = Target.GetComponent<BaseActorController>();
                 if (ba)

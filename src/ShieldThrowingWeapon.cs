@@ -72,10 +72,10 @@ public class ShieldThrowingWeapon : RangingWeapon
         //Show weapon again when shield return to player
         if (m_shotBullet && m_shotBullet.IsGoingBackToHero)
         {
-            Vector3 BossPos = m_owner.transform.position;
+            Vector3 ownerPos = m_owner.transform.position;
             // The shield is caught within DIST_EPSILON (0.5) of the owner. Comparing squared
             // distances avoids a square root.
-            if(MyUtils.SqrDistance2D(m_shotBullet.transform.position, BossPos) < DIST_EPSILON * DIST_EPSILON)
+            if(MyUtils.SqrDistance2D(m_shotBullet.transform.position, ownerPos) < DIST_EPSILON * DIST_EPSILON)
             {
                 Destroy(m_shotBullet.gameObject);
                 m_shotBullet = null;

@@ -64,10 +64,10 @@ public class ThrowingBomb : RPGRocket
     {
         base.DoWithExplosion(obj);
 
-        PoisonTrap ps = obj.GetComponent<PoisonTrap>();
-        if (ps)
+        PoisonTrap poisonTrap = obj.GetComponent<PoisonTrap>();
+        if (poisonTrap)
         {
-            ps.EnemyTags = WeaponConfig.enemiesTags;
+            poisonTrap.EnemyTags = WeaponConfig.enemiesTags;
         }
     }
 
