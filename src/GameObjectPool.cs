@@ -9,7 +9,7 @@ public class GameObjectPool {
 		Prefab = prefab;
 		m_parent = parent;
 		for (int i = 0; i < capacity; i++) {
-			GameObject obj = Object.Instantiate(Prefab, m_parent) as GameObject;
+			GameObject obj = Object.Instantiate(Prefab, m_parent);
 			obj.SetActive(false);
 			m_objs.Add(obj);
 			m_freeSlots.Add(true);
@@ -26,7 +26,7 @@ public class GameObjectPool {
 		// length.
 		int index = m_freeSlots.IndexOf(true);
 		if (index < 0) {
-			GameObject obj = Object.Instantiate(Prefab, m_parent) as GameObject;
+			GameObject obj = Object.Instantiate(Prefab, m_parent);
 			m_objs.Add(obj);
 			m_freeSlots.Add(false);
 			return obj;

@@ -169,8 +169,7 @@ namespace GameLogic
             }
 
             // calculate an new destination position
-            int retry = 0;
-            retry = 3;
+            int retry = 3;
             // Shortens the forward part from full to two thirds to one third of traceRange until
             // walkable; if none is, retry ends at 0 and the move is sideways only.
             for (; retry > 0; --retry)

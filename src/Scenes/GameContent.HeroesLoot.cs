@@ -171,12 +171,12 @@ public static partial class GameContent
         float[] shop = { 1f, 1f, 0.8f, 0.5f, 0.25f };
         float[] lootRoom = { 1f, 0.6f, 1f, 1.2f, 0.6f };
         s_itemsGroupShop = SceneKit.Asset<LootItemsDistributeByGroupConfig>("ItemsGroupShop");
-        s_itemsGroupShop.data = Table(5, 3, (r, g) => shop[r]);
+        s_itemsGroupShop.data = Table(LootItemsDistributeByGroupConfig.s_rarities.Length, LootItemsDistributeByGroupConfig.s_groups.Length, (r, g) => shop[r]);
         s_itemsGroupLootRoom = SceneKit.Asset<LootItemsDistributeByGroupConfig>("ItemsGroupLootRoom");
-        s_itemsGroupLootRoom.data = Table(5, 3, (r, g) => lootRoom[r]);
+        s_itemsGroupLootRoom.data = Table(LootItemsDistributeByGroupConfig.s_rarities.Length, LootItemsDistributeByGroupConfig.s_groups.Length, (r, g) => lootRoom[r]);
         // Map-level table: row = map * 5 + level, column = rarity (Common..Legendary).
         s_itemsMapLevel = SceneKit.Asset<LootItemsDistributeByMapLevelConfig>("ItemsMapLevel");
-        s_itemsMapLevel.data = Table(LootItemsDistributeByMapLevelConfig.s_nMaps * LootItemsDistributeByMapLevelConfig.s_nLevels, 4,
+        s_itemsMapLevel.data = Table(LootItemsDistributeByMapLevelConfig.s_nMaps * LootItemsDistributeByMapLevelConfig.s_nLevels, LootItemsDistributeByMapLevelConfig.s_rarities.Length,
             (row, r) => r == 0 ? 1f : r == 1 ? 0.5f + 0.05f * row : r == 2 ? 0.2f + 0.04f * row : 0.02f * row);
 
         s_lootItemPrefab = SceneKit.Prefab("LootItem", typeof(CircleCollider2D), typeof(LootItem));
