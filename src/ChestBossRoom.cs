@@ -7,9 +7,9 @@ public class ChestBossRoom : Chest
     public override void OpenChest()
     {
         base.OpenChest();
-        LootItemType[] weaponIDs = GameStats.m_inGameMenu.m_gameConstants.bossRoomChestItems;
+        LootItemType[] itemIDs = GameStats.m_inGameMenu.m_gameConstants.bossRoomChestItems;
         // After the base open, the loot becomes a random boss-room item; an empty list would
         // throw.
-        m_lootItem.m_itemID = weaponIDs[UnityEngine.Random.Range(0, weaponIDs.Length)];
+        m_lootItem.m_itemID = itemIDs[UnityEngine.Random.Range(0, itemIDs.Length)];
     }
 }

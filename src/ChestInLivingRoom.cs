@@ -26,9 +26,9 @@ public class ChestInLivingRoom : Chest
     public override void OpenChest()
     {
         base.OpenChest();
-        LootItemType[] ignoreFreeItems = GameStats.m_chooseHeroMenu.m_gameConstants.livingRoomChestItems;
+        LootItemType[] itemIDs = GameStats.m_chooseHeroMenu.m_gameConstants.livingRoomChestItems;
         // Same random pick as the boss chest, from the living-room list; an empty list would
         // throw.
-        m_lootItem.m_itemID = ignoreFreeItems[UnityEngine.Random.Range(0, ignoreFreeItems.Length)];
+        m_lootItem.m_itemID = itemIDs[UnityEngine.Random.Range(0, itemIDs.Length)];
     }
 }

@@ -126,12 +126,12 @@ public class EnemyController : BaseActorController
         // Splits fractional gold into whole coins. With both rates at 10, 3.54 gives 3 gold, 5
         // silver and 3 copper.
         int nSpawnGold = Mathf.FloorToInt(goldsToSpawn);
-        int nSpawnSluver = Mathf.FloorToInt((goldsToSpawn - nSpawnGold) * PlayerController.K_GOLD_TO_SILVER);
-        int nSpawnCopper = Mathf.FloorToInt(((goldsToSpawn - nSpawnGold) * PlayerController.K_GOLD_TO_SILVER - nSpawnSluver) * PlayerController.K_SILVER_TO_COPPER);
+        int nSpawnSilver = Mathf.FloorToInt((goldsToSpawn - nSpawnGold) * PlayerController.K_GOLD_TO_SILVER);
+        int nSpawnCopper = Mathf.FloorToInt(((goldsToSpawn - nSpawnGold) * PlayerController.K_GOLD_TO_SILVER - nSpawnSilver) * PlayerController.K_SILVER_TO_COPPER);
         
         Chest.SpawnPickup(GameStats.m_mapGenerator._ArtConfig.manaPickup, 0, manaToSpawn, transform.position, m_config.characterName);
         Chest.SpawnPickup(GameStats.m_mapGenerator._ArtConfig.goldPickup, nSpawnGold, nSpawnGold, transform.position, m_config.characterName);
-        Chest.SpawnPickup(GameStats.m_mapGenerator._ArtConfig.silverPickup, nSpawnSluver, nSpawnSluver, transform.position, m_config.characterName);
+        Chest.SpawnPickup(GameStats.m_mapGenerator._ArtConfig.silverPickup, nSpawnSilver, nSpawnSilver, transform.position, m_config.characterName);
         Chest.SpawnPickup(GameStats.m_mapGenerator._ArtConfig.copperPickup, nSpawnCopper, nSpawnCopper, transform.position, m_config.characterName);
 
         // self destroy

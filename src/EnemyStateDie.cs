@@ -23,13 +23,13 @@ public class EnemyStateDie : ActionTask<Transform>
 
         // Impulse of 15 away from the player. Gravity 1 for 0.5 s gives an arc before the body
         // stops.
-        Vector3 point = (enemyPos - playerPos).normalized * 15f;
+        Vector3 force = (enemyPos - playerPos).normalized * 15f;
 
         m_rigidbody.velocity = new Vector2(0f, 0f);
         m_rigidbody.gravityScale = 1f;
-        m_rigidbody.AddForce(point, ForceMode2D.Impulse);
+        m_rigidbody.AddForce(force, ForceMode2D.Impulse);
 
-        StartCoroutine(WaitForSeconds());
+        StartCoroutine(WaitToStopBody());
 
         m_enemyController = agent.gameObject.GetComponent<EnemyController>();
         if (m_enemyController != null)
@@ -44,7 +44,7 @@ public class EnemyStateDie : ActionTask<Transform>
         }
     }
 
-    IEnumerator WaitForSeconds()
+    IEnumerator WaitToStopBody()
     {
         yield return (new WaitForSeconds(0.5f));
         // The body then stays put and takes no further collisions.

@@ -63,13 +63,13 @@ public class EnemyStatePatrol : ActionTask<BaseActorController>
         Transform targetTransform = agent.Target;
         if (!targetTransform)
         {
-            PlayerController playerTransform = GameStats.m_playerController;
+            PlayerController player = GameStats.m_playerController;
             // Only a visible, living player is used as a direction bias; otherwise the point is
             // fully random.
-            bool canTrackPlayer = playerTransform.gameObject.activeSelf && !playerTransform.IsDie();
+            bool canTrackPlayer = player.gameObject.activeSelf && !player.IsDie();
             if (canTrackPlayer)
             {
-                targetTransform = playerTransform.transform;
+                targetTransform = player.transform;
             }
             else
             {
@@ -146,17 +146,17 @@ public class EnemyStatePatrol : ActionTask<BaseActorController>
             // The cast always runs the full range along the offset, so a short offset is also
             // rejected when a wall lies beyond its end.
             RaycastHit2D[] hits = Physics2D.CircleCastAll(center, bodyRadius, randomPos, range);
-            bool succeed = false;
+            bool blocked = false;
             foreach (var hit in hits)
             {
                 if (!hit.collider.CompareTag("BulletBarrier") && RoomController.WallFilteredTags.Contains(hit.collider.tag))
                 {
-                    succeed = true;
+                    blocked = true;
                     break;
                 }
             }
             // On failure result keeps the last rejected point.
-            if (!succeed) return true;
+            if (!blocked) return true;
         }
         return false;
     }

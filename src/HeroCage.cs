@@ -87,24 +87,24 @@ public class HeroCage : BaseInteractiveObj
         dummyAnimator.runtimeAnimatorController = currentHeroAnimator.runtimeAnimatorController;
         
         // duplicate rocker
-        SpriteRenderer[] herokRockers = currentHero.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer herokRocker in herokRockers)
+        SpriteRenderer[] heroRockers = currentHero.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer heroRocker in heroRockers)
         {
             // GetComponentsInChildren includes the root, whose sprite was already copied onto the
             // dummy.
-            if (herokRocker.gameObject == currentHero.gameObject) continue;
+            if (heroRocker.gameObject == currentHero.gameObject) continue;
 
-            GameObject newObj = new GameObject(herokRocker.gameObject.name);
+            GameObject newObj = new GameObject(heroRocker.gameObject.name);
             SpriteRenderer newRocker = newObj.AddComponent<SpriteRenderer>();
             newObj.transform.SetParent(dummy.transform);
-            newObj.transform.position = herokRocker.transform.position;
-            newObj.transform.rotation = herokRocker.transform.rotation;
+            newObj.transform.position = heroRocker.transform.position;
+            newObj.transform.rotation = heroRocker.transform.rotation;
             // Copying local scale onto the new parent assumes the same parent scale as on the
             // hero.
-            newObj.transform.localScale = herokRocker.transform.localScale;
-            newRocker.sprite = herokRocker.sprite;
-            newRocker.sortingLayerID = herokRocker.sortingLayerID;
-            newRocker.sortingOrder = herokRocker.sortingOrder;
+            newObj.transform.localScale = heroRocker.transform.localScale;
+            newRocker.sprite = heroRocker.sprite;
+            newRocker.sortingLayerID = heroRocker.sortingLayerID;
+            newRocker.sortingOrder = heroRocker.sortingOrder;
         }
         
         // execute transparent

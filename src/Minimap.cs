@@ -279,7 +279,7 @@ public class Minimap : MonoBehaviour
 				_rooms.Add(getRoomKey(j, i), data);
 
 				int roomType = (map[i, j] & 0xF0000);
-				switch ((int) roomType)
+				switch (roomType)
 				{
 					case ROOM_NORMAL:
 					default:
@@ -370,9 +370,9 @@ public class Minimap : MonoBehaviour
 
 		// Resetting the field before assigning defeats the setter's equality check, so the new map
 		// highlights the same coordinate.
-		var aiRoOld = _activeRoom;
+		var oldActiveRoom = _activeRoom;
 		_activeRoom = Vector2Int.one * -1;
-		activeRoom = aiRoOld;
+		activeRoom = oldActiveRoom;
 	}
 
 	private void ClearOld()

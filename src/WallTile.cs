@@ -75,10 +75,10 @@ public class WallTile
     /// </summary>
     public static Tile CreateHeadTile(Sprite wallSprite)
     {
-        float roundness = wallSprite.textureRect.width;
+        float side = wallSprite.textureRect.width;
         Rect rect = new Rect(wallSprite.textureRect.x,
-            wallSprite.textureRect.y + wallSprite.textureRect.height - roundness,
-            roundness, roundness);
+            wallSprite.textureRect.y + wallSprite.textureRect.height - side,
+            side, side);
 
         Sprite sprite = Sprite.Create(wallSprite.texture, rect, Vector2.one / 2, wallSprite.pixelsPerUnit);
         sprite.name = $"{wallSprite.name}_head";
@@ -92,10 +92,10 @@ public class WallTile
     /// </summary>
     public static Tile CreateFootTile(Sprite wallSprite)
     {
-        float roundness = wallSprite.textureRect.width;
+        float side = wallSprite.textureRect.width;
         Rect rect = new Rect(wallSprite.textureRect.x,
             wallSprite.textureRect.y,
-            roundness, roundness);
+            side, side);
 
         Sprite sprite = Sprite.Create(wallSprite.texture, rect, Vector2.one / 2, wallSprite.pixelsPerUnit);
         sprite.name = $"{wallSprite.name}_foot";
