@@ -64,21 +64,18 @@ public class CloudSave : MonoBehaviour
             Debug.Log("SaveGame Connect " + success.ToString());
             tsc.SetResult(success);
         });
-        var response = await tsc.Task;
-        return response;
+        return await tsc.Task;
     }
 
     public async Task<bool> Save(Dictionary<string, string> savingProperties)
     {
-        var response = await OpenSave(true, savingProperties);
-        return response;
+        return await OpenSave(true, savingProperties);
     }
 
     public async Task<bool> Load()
     {
         Debug.Log("SaveGame Loading");
-        var response = await OpenSave(false);
-        return response;
+        return await OpenSave(false);
     }
 
     public int GetInt(string key, int defVal)
@@ -102,8 +99,7 @@ public class CloudSave : MonoBehaviour
 
     public string GetSaveString(Dictionary<string, string> savingProperties)
     {
-        var saveString = Json.Encode(savingProperties, true);
-        return saveString;
+        return Json.Encode(savingProperties, true);
     }
 
     private void LoadSaveString(string saveString)
@@ -154,8 +150,7 @@ public class CloudSave : MonoBehaviour
         {
             tsc.SetResult(false);
         }
-        var response = await tsc.Task;
-        return response;
+        return await tsc.Task;
     }
 
     private void SaveGameOpened(SavedGameRequestStatus status, ISavedGameMetadata meta)

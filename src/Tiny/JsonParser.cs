@@ -42,9 +42,7 @@ namespace Tiny
                 case TokenType.SqureOpen:
                     return ParseArray(json, iStart, out _);
                 default:
-                    int nLen;
-                    string lit = JsonReader.ReadLiteral(json, iStart, tokenType, out nLen);
-                    return lit;
+                    return JsonReader.ReadLiteral(json, iStart, tokenType, out _);
             }
         }
 
@@ -93,8 +91,8 @@ namespace Tiny
                 // ReadMapKey returns the key with its quotes, and trimming one character from each
                 // end gives the bare name ("\"hp\"" becomes "hp"). Escape sequences in the key are
                 // kept as written.
-                string propertyValue = JsonReader.ReadMapKey(json, iStart, out nLen);
-                propertyName = propertyValue.Substring(1, propertyValue.Length - 2);
+                string quotedName = JsonReader.ReadMapKey(json, iStart, out nLen);
+                propertyName = quotedName.Substring(1, quotedName.Length - 2);
                 iStart += nLen;     // read: property name
                 // Whitespace is skipped before each member and around the colon.
                 iStart = ReadSpace(json, iStart);
@@ -105,16 +103,13 @@ namespace Tiny
                 switch (token)
                 {
                     case TokenType.BraceOpen:
-                        Dictionary<string, object> nestedObj = ParseObject(json, iStart, out nLen);
-                        table[propertyName] = nestedObj;
+                        table[propertyName] = ParseObject(json, iStart, out nLen);
                         break;
                     case TokenType.SqureOpen:
-                        List<object> arr = ParseArray(json, iStart, out nLen);
-                        table[propertyName] = arr;
+                        table[propertyName] = ParseArray(json, iStart, out nLen);
                         break;
                     default:
-                        string lit = JsonReader.ReadLiteral(json, iStart, token, out nLen);
-                        table[propertyName] = lit;
+                        table[propertyName] = JsonReader.ReadLiteral(json, iStart, token, out nLen);
                         break;
                 }
 
@@ -167,16 +162,13 @@ namespace Tiny
                 switch (tokenType)
                 {
                     case TokenType.BraceOpen:
-                        Dictionary<string, object> nestedObj = ParseObject(json, iStart, out nLen);
-                        lst.Add(nestedObj);
+                        lst.Add(ParseObject(json, iStart, out nLen));
                         break;
                     case TokenType.SqureOpen:
-                        List<object> nestedLst = ParseArray(json, iStart, out nLen);
-                        lst.Add(nestedLst);
+                        lst.Add(ParseArray(json, iStart, out nLen));
                         break;
                     default:
-                        string lit = JsonReader.ReadLiteral(json, iStart, tokenType, out nLen);
-                        lst.Add(lit);
+                        lst.Add(JsonReader.ReadLiteral(json, iStart, tokenType, out nLen));
                         break;
                 }
 
