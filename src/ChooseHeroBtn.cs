@@ -17,8 +17,8 @@ public class ChooseHeroBtn : MonoBehaviour, IPointerDownHandler
         HeroConfig config = GameStats.m_chooseHeroMenu.m_heroesList.heroList[m_id];
         // Free heroes default to level 0, so they count as owned; others default to -1 until a
         // level is stored.
-        int unlocked = config.purchaseType == HeroPurchaseType.Free ? 0 : -1;
-        int level = PlayerPrefs.GetInt(GameStorage.HeroLevelKey(m_id), unlocked);
+        int defaultLevel = config.purchaseType == HeroPurchaseType.Free ? 0 : -1;
+        int level = PlayerPrefs.GetInt(GameStorage.HeroLevelKey(m_id), defaultLevel);
 
         bool isActive = level >= 0;
         UpdateColor(isActive);

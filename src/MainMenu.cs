@@ -82,11 +82,11 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
         GameStats.m_musicManager.PlayOneShot(m_musicTheme);
-        int mapLevelID = PlayerPrefs.GetInt(GameStorage.KEY_CURRENT_MAP);
+        int mapID = PlayerPrefs.GetInt(GameStorage.KEY_CURRENT_MAP);
         int levelID = PlayerPrefs.GetInt(GameStorage.KEY_CURRENT_LEVEL);
         // Missing keys read as 0, so a run at the first map and first level counts as no run to
         // resume.
-        if (mapLevelID == 0 && levelID == 0)
+        if (mapID == 0 && levelID == 0)
         {
             SetEnabledButton(GetButton(GUIButtonType.Resume), false);
             SetText(GUITextType.MapLevelID, "-");
@@ -95,7 +95,7 @@ public class MainMenu : MonoBehaviour
         {
             // Stored IDs are zero-based and shown one-based. For example, map 1 level 4 is shown
             // as "2-5".
-            SetText(GUITextType.MapLevelID, string.Format("{0}-{1}", mapLevelID + 1, levelID + 1));
+            SetText(GUITextType.MapLevelID, string.Format("{0}-{1}", mapID + 1, levelID + 1));
         }
 
         // The static flag outlives scene reloads, so app-open is tracked once per process, not on
@@ -196,9 +196,8 @@ public class MainMenu : MonoBehaviour
         PlayerPrefs.DeleteKey(GameStorage.KEY_HERO_ARMOR);
         PlayerPrefs.DeleteKey(GameStorage.KEY_HERO_MANA);
 
-        // Assumes the loot key arrays hold at least three entries. Item IDs are set to -1, not
-        // deleted.
-        for (int i = 0; i < 3; i++)
+        // The loot key arrays hold one entry per loot group. Item IDs are set to -1, not deleted.
+        for (int i = 0; i < (int)LootItemGroup.NGroups; i++)
         {
             PlayerPrefs.SetInt(GameStorage.KEY_LOOT_ITEM_ID[i], -1);
             PlayerPrefs.DeleteKey(GameStorage.KEY_LOOT_ITEM_QUANTITY[i]);
