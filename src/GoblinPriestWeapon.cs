@@ -39,7 +39,7 @@ public class GoblinPriestWeapon : RangingWeapon
     {
         // Any value at or past NType wraps back to CircularShoot. Because m_prevAttack starts at
         // None, None + 1 is past NType, so the first attack is CircularShoot.
-        m_currAttack = (AttackType)(((int)m_prevAttack) + 1);
+        m_currAttack = m_prevAttack + 1;
         if (m_currAttack >= AttackType.NType)
         {
             m_currAttack = AttackType.CircularShoot;
