@@ -28,14 +28,14 @@ public class MessageNotifier : MonoBehaviour
     {
         var go = GameObject.Instantiate(m_messagePrefab[id], transform);
 
-        var textGo = go.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>();
+        var messageText = go.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>();
         go.transform.position = target + targetOffset;
-        textGo.text = message;
-        textGo.color = color;
+        messageText.text = message;
+        messageText.color = color;
 
         if (fontSz > 0)
         {
-            textGo.fontSize = fontSz;
+            messageText.fontSize = fontSz;
         }
 
         return go;
