@@ -542,7 +542,6 @@ public class InGameMenu : MonoBehaviour
                 // For example, with limits (100,300) and maxVal 200, the ratio is 0.5 and the
                 // width is halfway between the two. Equal limits give the narrowest bar.
                 var ratio = Mathf.InverseLerp(maxLimit.x, maxLimit.y, maxVal);
-                ratio = Mathf.Clamp(ratio, 0, 1);
                 rectSize.x = Mathf.Lerp(m_propBarWidthLimit.x, m_propBarWidthLimit.y, ratio);
                 propBarRect.sizeDelta = rectSize;
             }
